@@ -1,0 +1,10 @@
+namespace Jalvoto.Glam.Mobile.Forms.Controls
+{
+    /// <summary>
+    /// Adds nothing; it is a separate type so styles can target it on its own.
+    /// </summary>
+    public class CustomItemControlListeCriteres : ItemsControl
+    {
+        public CustomItemControlListeCriteres() {}
+    }
+}

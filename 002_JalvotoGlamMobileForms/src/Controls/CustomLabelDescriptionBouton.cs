@@ -1,0 +1,48 @@
+using Jalvoto.Glam.Mobile.Forms.Converters;
+using System;
+
+using Xamarin.Forms;
+
+namespace Jalvoto.Glam.Mobile.Forms.Controls
+{
+    /// <summary>
+    /// Label that swaps between two resource styles according to EstSelectionne.
+    /// </summary>
+    public class CustomLabelDescriptionBouton : Label
+    {
+        public static readonly BindableProperty EstSelectionneProperty = BindableProperty.Create(
+                                              propertyName: "EstSelectionne",
+                                            returnType: typeof(bool),
+                                            declaringType: typeof(CustomStackLayoutBoutonDescription),
+                                            defaultValue: false,
+                                            defaultBindingMode: BindingMode.TwoWay,
+                                          propertyChanged: EstSelectionneChanged);
+
+        /// <summary>
+        /// Static and built once, so both style keys must be in Application resources before the
+        /// type is first used; later resource changes are not picked up.
+        /// </summary>
+        internal static BoolToObjectConverter BoolToStyleConverter { get; set; } = new BoolToObjectConverter { TrueObject = App.Current.Resources["CustomLabelDescriptionBoutonSelectionne"], FalseObject = App.Current.Resources["CustomLabelDescriptionBouton"] };
+
+        public bool EstSelectionne
+        {
+            get { return (bool)GetValue(EstSelectionneProperty); }
+            set { SetValue(EstSelectionneProperty, value); }
+        }
+
+        static void EstSelectionneChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var ctrl = bindable as CustomLabelDescriptionBouton;
+            // The cast requires both resources to be Style objects.
+            var style = (Style)BoolToStyleConverter.Convert(newValue, null, null, null);
+            ctrl.Style = style;
+        }
+
+        public CustomLabelDescriptionBouton()
+        {
+            // Applies the unselected style up front, because the callback does not run for the
+            // default false.
+            EstSelectionneChanged(this, false, false);
+        }
+    }
+}

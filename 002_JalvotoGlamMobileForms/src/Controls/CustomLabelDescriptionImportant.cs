@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace Jalvoto.Glam.Mobile.Forms.Controls
+{
+    /// <summary>
+    /// Empty subclass that a style can target by type.
+    /// </summary>
+    public class CustomLabelDescriptionImportant : Label
+    {
+        public CustomLabelDescriptionImportant()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Jalvoto.Glam.Mobile
+{
+    public partial class App : Microsoft.Maui.Controls.Application
+    {
+    }
+}

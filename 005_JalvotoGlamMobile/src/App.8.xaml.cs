@@ -1,0 +1,8 @@
+namespace Jalvoto.Glam.Mobile;
+
+public partial class App : Application
+{
+	private sealed partial class ap
+	{
+	}
+}

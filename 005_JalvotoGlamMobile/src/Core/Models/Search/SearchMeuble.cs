@@ -1,0 +1,8 @@
+namespace Jalvoto.Glam.Mobile.Core.Models.Search;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+internal class SearchMeuble
+{
+}

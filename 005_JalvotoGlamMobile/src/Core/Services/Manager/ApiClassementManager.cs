@@ -1,0 +1,19 @@
+using Jalvoto.Glam.Mobile.Core.ViewModels;
+using Jalvoto.Glam.Mobile.Core.Extension;
+
+namespace Jalvoto.Glam.Mobile.Core.Services.Manager
+{
+  internal class ApiClassementManager : BaseManager
+  {
+    public ApiClassementManager()
+    { }
+
+
+    public async Task<Jalvoto.Glam.Models.Classement> GetClassement(Guid classementID)
+    {
+      // The id is appended to the GetMeuble route, and the reply is read as a Classement.
+      return await ApplicationViewModel.Instance.APIClient
+                                   .GetAsync<Jalvoto.Glam.Models.Classement>("/api/Meuble/GetMeuble".UriCombine(classementID.ToString()));
+    }
+  }
+}

@@ -1,0 +1,10 @@
+using Microsoft.Maui.Controls;
+
+namespace Jalvoto.Glam.Mobile.Forms.Controls;
+
+/// <summary>
+/// Adds nothing to Frame. A distinct type lets styles target it.
+/// </summary>
+public class CustomFrameBlocBoutonDescription : Frame
+{
+}

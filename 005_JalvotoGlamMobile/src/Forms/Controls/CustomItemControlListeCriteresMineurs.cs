@@ -1,0 +1,13 @@
+namespace Jalvoto.Glam.Mobile.Forms.Controls;
+
+/// <summary>
+/// Adds nothing to ItemsControl; it exists as a distinct type that styles or templates can target.
+/// </summary>
+public class CustomItemControlListeCriteresMineurs : ItemsControl
+{
+    public CustomItemControlListeCriteresMineurs()
+    {
+
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace Jalvoto.Glam.Mobile.Forms.Controls;
+
+public class CustomLabelFooterApplication : Label
+{
+
+    public CustomLabelFooterApplication()
+    {
+
+        this.FontFamily = "Inter";
+        this.FontSize = 12;
+    }
+}

@@ -1,0 +1,15 @@
+using Jalvoto.Glam.Mobile.Forms.Controls;
+
+namespace Jalvoto.Glam.Mobile.Forms.Controls
+{
+    /// <summary>
+    /// Named layout type with no behaviour of its own.
+    /// </summary>
+    public class CustomStackLayoutBlocsFiche : StackLayout
+    {
+        public CustomStackLayoutBlocsFiche()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace Jalvoto.Glam.Mobile.Forms.Controls
+{
+    /// <summary>
+    /// Named layout type with no behaviour of its own.
+    /// </summary>
+    public class CustomStackLayoutLigneSeparatriceFiltre : StackLayout
+    {
+        public CustomStackLayoutLigneSeparatriceFiltre()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+#if ANDROID
+using Android.App;
+using Android.Widget;
+using AndroidX.ConstraintLayout.Widget;
+#elif IOS
+using UIKit;
+#endif
+using Jalvoto.Glam.Mobile.Forms.Ressources.Helpers;
+using System.Runtime.CompilerServices;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Maui.Core.Extensions;
+using Jalvoto.Glam.Moteur.Interfaces;
+using Jalvoto.Glam.Mobile.Forms.Controls;
+using Syncfusion.Maui.Charts;
+using Jalvoto.Glam.Moteur.Outils;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class UC_LaVisite_PopupContent : ContentView
+    {
+        public UC_LaVisite_PopupContent()
+        {
+            InitializeComponent();
+        }
+    }
+}

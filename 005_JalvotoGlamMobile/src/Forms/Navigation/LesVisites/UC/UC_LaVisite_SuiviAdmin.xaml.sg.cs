@@ -1,0 +1,22 @@
+#nullable enable
+namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC;
+[global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Navigation\\LesVisites\\UC\\UC_LaVisite_SuiviAdmin.xaml")]
+[global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
+public partial class UC_LaVisite_SuiviAdmin : global::Microsoft.Maui.Controls.ContentView
+{
+    [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
+    private global::Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC.UC_LaVisite_Versions visiVersion;
+    public UC_LaVisite_SuiviAdmin()
+    {
+        // InitializeComponent assigns visiVersion; OnBindingContextChanged dereferences it, so a
+        // context set before this call would throw.
+        InitializeComponent();
+    }
+    protected override void OnBindingContextChanged()
+    {
+        // The embedded versions view gets this view's binding context on every change, so both
+        // views always show the same visit.
+        visiVersion.BindingContext = BindingContext;
+        base.OnBindingContextChanged();
+    }
+}

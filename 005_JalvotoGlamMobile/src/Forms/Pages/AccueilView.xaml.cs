@@ -1,0 +1,290 @@
+using Jalvoto.Glam.Mobile.Forms.Controls;
+using Jalvoto.Glam.Mobile.Helpers;
+using Microsoft.Maui.Controls.Internals;
+using Syncfusion.Maui.DataGrid;
+
+using System.ComponentModel;
+
+namespace Jalvoto.Glam.Mobile.Forms.Pages;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class AccueilView : ContentView
+{
+   private CustomStackLayoutBlocsFiche MarginPage;
+   private SfDataGrid dataExtraitesGrid;
+   private GridMainTextColumn CellPro;
+   private GridBaseTextColumn CellDeno;
+   private GridBaseTextColumn CellAdr;
+   private GridBaseTextColumn CellComm;
+   private GridBaseTextColumn CellDate;
+   private GridBaseTextColumn CellEtat;
+   private GridBaseTemplateColumn CellVers;
+   private GridBaseTemplateColumn CellAction;
+   private DataPager dataExtraitesPager;
+   private SfDataGrid dataGrid;
+   private DataPager dataPager;
+   private Button AnnulerMemo;
+   private Button bRechercher;
+
+   /// <summary>
+   /// Builds the page in code: each named control is registered in the name scope so it can be
+   /// found by name, and bindings resolve against the inherited BindingContext.
+   /// </summary>
+   private void InitializeComponent()
+   {
+      INameScope nameScope = NameScope.GetNameScope(this) ?? new NameScope();
+      NameScope.SetNameScope(this, nameScope);
+
+      MarginPage = new CustomStackLayoutBlocsFiche { StyleId = "MarginPage" };
+      dataExtraitesGrid = new SfDataGrid { StyleId = "dataExtraitesGrid" };
+      CellPro = new GridMainTextColumn();
+      CellDeno = new GridBaseTextColumn();
+      CellAdr = new GridBaseTextColumn();
+      CellComm = new GridBaseTextColumn();
+      CellDate = new GridBaseTextColumn();
+      CellEtat = new GridBaseTextColumn();
+      CellVers = new GridBaseTemplateColumn();
+      CellAction = new GridBaseTemplateColumn();
+      dataExtraitesPager = new DataPager { StyleId = "dataExtraitesPager" };
+      dataGrid = new SfDataGrid { StyleId = "dataGrid" };
+      dataPager = new DataPager { StyleId = "dataPager" };
+      AnnulerMemo = new Button { StyleId = "AnnulerMemo" };
+      bRechercher = new Button { StyleId = "bRechercher" };
+
+      nameScope.RegisterName("MarginPage", MarginPage);
+      nameScope.RegisterName("dataExtraitesGrid", dataExtraitesGrid);
+      nameScope.RegisterName("CellPro", CellPro);
+      nameScope.RegisterName("CellDeno", CellDeno);
+      nameScope.RegisterName("CellAdr", CellAdr);
+      nameScope.RegisterName("CellComm", CellComm);
+      nameScope.RegisterName("CellDate", CellDate);
+      nameScope.RegisterName("CellEtat", CellEtat);
+      nameScope.RegisterName("CellVers", CellVers);
+      nameScope.RegisterName("CellAction", CellAction);
+      nameScope.RegisterName("dataExtraitesPager", dataExtraitesPager);
+      nameScope.RegisterName("dataGrid", dataGrid);
+      nameScope.RegisterName("dataPager", dataPager);
+      nameScope.RegisterName("AnnulerMemo", AnnulerMemo);
+      nameScope.RegisterName("bRechercher", bRechercher);
+
+      Resources.Add("CustomElementVersion", new DataTemplate(LoadCustomElementVersion));
+      Resources.Add("CustomElementID", new DataTemplate(LoadCustomElementID));
+      Resources.Add("CustomElementEnCoursID", new DataTemplate(LoadCustomElementEnCoursID));
+
+      MarginPage.HorizontalOptions = LayoutOptions.FillAndExpand;
+      MarginPage.Margin = new Thickness(0, 0, 0, 0);
+      MarginPage.Padding = new Thickness(100, 8);
+
+      // Visits taken out for mobile mode
+      var syncButton = new Button
+      {
+         Style = FindStyle("BoutonPrincipal"),
+         Text = "Synchronisation mode central"
+      };
+      syncButton.SetBinding(Button.CommandProperty, "SynchroniserTout");
+      syncButton.SetBinding(VisualElement.IsVisibleProperty, "EstModifiable");
+      syncButton.SetValue(CursorBehavior.CursorProperty, CursorIcon.Hand);
+
+      var syntheseHeader = new StackLayout { Orientation = StackOrientation.Horizontal };
+      syntheseHeader.Children.Add(new CustomLabelTitreSectionAccueil { Text = "Synthèse du mode mobile" });
+      syntheseHeader.Children.Add(syncButton);
+
+      dataExtraitesGrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding("PagedSource", BindingMode.TwoWay, source: dataExtraitesPager));
+      dataExtraitesGrid.SortingMode = DataGridSortingMode.None;
+      dataExtraitesGrid.HeaderRowHeight = 58;
+      dataExtraitesGrid.AutoGenerateColumnsMode = AutoGenerateColumnsMode.None;
+      dataExtraitesGrid.ColumnWidthMode = ColumnWidthMode.Fill;
+      dataExtraitesGrid.HeaderGridLinesVisibility = GridLinesVisibility.Both;
+
+      CellPro.HeaderText = "Propriétaire / Mandataire";
+      CellPro.MappingName = "Nom";
+      CellPro.MinimumWidth = 120;
+      dataExtraitesGrid.Columns.Add(CellPro);
+
+      CellDeno.HeaderText = "Dénomination";
+      CellDeno.MappingName = "DenominationCommerciale";
+      CellDeno.MinimumWidth = 120;
+      dataExtraitesGrid.Columns.Add(CellDeno);
+
+      CellAdr.HeaderText = "Adresse";
+      CellAdr.MappingName = "Adresse";
+      CellAdr.MinimumWidth = 120;
+      dataExtraitesGrid.Columns.Add(CellAdr);
+
+      CellComm.MappingName = "Commune";
+      CellComm.MinimumWidth = 120;
+      dataExtraitesGrid.Columns.Add(CellComm);
+
+      CellDate.MappingName = "Date";
+      CellDate.Width = 120;
+      dataExtraitesGrid.Columns.Add(CellDate);
+
+      CellEtat.MappingName = "Etat";
+      CellEtat.MinimumWidth = 120;
+      dataExtraitesGrid.Columns.Add(CellEtat);
+
+      CellVers.MappingName = "Date";
+      CellVers.HeaderText = "Version";
+      CellVers.Width = 120;
+      CellVers.AllowSorting = false;
+      CellVers.CellTemplate = new DataTemplate(LoadCellVersionExtraite);
+      dataExtraitesGrid.Columns.Add(CellVers);
+
+      CellAction.MappingName = "Date";
+      CellAction.Width = 120;
+      CellAction.HeaderText = "Actions";
+      CellAction.AllowSorting = false;
+      CellAction.CellTemplate = new DataTemplate(LoadCellActionExtraite);
+      dataExtraitesGrid.Columns.Add(CellAction);
+
+      dataExtraitesPager.SetBinding(DataPager.SourceProperty, "ListeVisitesExtraites");
+      dataExtraitesPager.HeightRequest = 35;
+
+      var extraitesContent = new StackLayout();
+      extraitesContent.Children.Add(dataExtraitesGrid);
+      extraitesContent.Children.Add(dataExtraitesPager);
+
+      var extraitesScroll = new ScrollView
+      {
+         Orientation = ScrollOrientation.Horizontal,
+         Content = extraitesContent
+      };
+
+      var extraitesStack = new StackLayout();
+      extraitesStack.Children.Add(extraitesScroll);
+
+      var syntheseFields = new CustomStackLayoutChampsFormulaire();
+      syntheseFields.Children.Add(syntheseHeader);
+      syntheseFields.Children.Add(extraitesStack);
+
+      var syntheseBloc = new CustomFrameBlocFormulaire { Content = syntheseFields };
+      MarginPage.Children.Add(syntheseBloc);
+
+      // Visits in progress
+      dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding("PagedSource", BindingMode.TwoWay, source: dataPager));
+      dataGrid.SortingMode = DataGridSortingMode.None;
+      dataGrid.HeaderRowHeight = 50;
+      dataGrid.AutoGenerateColumnsMode = AutoGenerateColumnsMode.None;
+      dataGrid.ColumnWidthMode = ColumnWidthMode.Fill;
+      dataGrid.HeaderGridLinesVisibility = GridLinesVisibility.Both;
+
+      dataGrid.Columns.Add(new GridMainTextColumn
+      {
+         HeaderText = "Propriétaire / Mandataire",
+         MappingName = "Nom",
+         MinimumWidth = 120
+      });
+      dataGrid.Columns.Add(new GridBaseTextColumn
+      {
+         HeaderText = "Dénomination",
+         MappingName = "DenominationCommerciale",
+         MinimumWidth = 140
+      });
+      dataGrid.Columns.Add(new GridBaseTextColumn
+      {
+         MappingName = "Date",
+         MinimumWidth = 115
+      });
+      dataGrid.Columns.Add(new GridBaseTemplateColumn
+      {
+         MinimumWidth = 90,
+         MappingName = "Date",
+         HeaderText = "Version",
+         AllowSorting = false,
+         CellTemplate = new DataTemplate(LoadCellVersionEnCours)
+      });
+      dataGrid.Columns.Add(new GridBaseTemplateColumn
+      {
+         MinimumWidth = 90,
+         MappingName = "Date",
+         HeaderText = "Actions",
+         AllowSorting = false,
+         CellTemplate = new DataTemplate(LoadCellActionEnCours)
+      });
+
+      dataPager.SetBinding(DataPager.SourceProperty, "ListeVisitesEnCours");
+
+      var enCoursContent = new StackLayout();
+      enCoursContent.Children.Add(dataGrid);
+      enCoursContent.Children.Add(dataPager);
+
+      var enCoursScroll = new ScrollView
+      {
+         Orientation = ScrollOrientation.Horizontal,
+         Content = enCoursContent
+      };
+
+      var enCoursFields = new CustomStackLayoutChampsFormulaire();
+      enCoursFields.Children.Add(new CustomLabelTitreSectionAccueil { Text = "Visites en cours" });
+      enCoursFields.Children.Add(enCoursScroll);
+
+      var enCoursBloc = new CustomFrameBlocFormulaire { Content = enCoursFields };
+
+      // Shared memo
+      var memoEditor = new Editor
+      {
+         HeightRequest = 150,
+         Keyboard = Keyboard.Plain,
+         MaxLength = 500
+      };
+      memoEditor.SetBinding(VisualElement.IsEnabledProperty, "EstModifiable");
+      memoEditor.SetBinding(Editor.TextProperty, "Memo");
+
+      var memoBorder = new CustomBorderWrappingEntry { Content = memoEditor };
+
+      AnnulerMemo.SetBinding(VisualElement.IsVisibleProperty, "EstModifie");
+      AnnulerMemo.Style = FindStyle("BoutonSecondaire");
+      AnnulerMemo.Text = "Annuler";
+      AnnulerMemo.SetBinding(Button.CommandProperty, "AnnulerMemo");
+      AnnulerMemo.SetValue(CursorBehavior.CursorProperty, CursorIcon.Hand);
+
+      bRechercher.SetBinding(VisualElement.IsVisibleProperty, "EstModifiable");
+      bRechercher.Style = FindStyle("BoutonPrincipal");
+      bRechercher.Text = "Enregistrer";
+      bRechercher.SetBinding(Button.CommandProperty, "MemoEnregistrer");
+      bRechercher.SetValue(CursorBehavior.CursorProperty, CursorIcon.Hand);
+
+      var memoButtons = new StackLayout
+      {
+         Orientation = StackOrientation.Horizontal,
+         HorizontalOptions = LayoutOptions.End,
+         Spacing = 24
+      };
+      memoButtons.Children.Add(AnnulerMemo);
+      memoButtons.Children.Add(bRechercher);
+
+      var memoFields = new CustomStackLayoutChampsFormulaire();
+      memoFields.Children.Add(new CustomLabelTitreSectionAccueil
+      {
+         Text = "Mémo partagé",
+         Margin = new Thickness(1, 0, 0, 0)
+      });
+      memoFields.Children.Add(memoBorder);
+      memoFields.Children.Add(memoButtons);
+
+      var memoBloc = new CustomBorderBlocFormulaire
+      {
+         Padding = new Thickness(20),
+         Content = memoFields
+      };
+      Grid.SetColumn(memoBloc, 1);
+      memoBloc.SetBinding(VisualElement.IsVisibleProperty, "IsNotLocal");
+
+      var bottomGrid = new CustomGrid2Columns { ColumnSpacing = 16 };
+      bottomGrid.Children.Add(enCoursBloc);
+      bottomGrid.Children.Add(memoBloc);
+
+      MarginPage.Children.Add(bottomGrid);
+
+      Content = new ScrollView { Content = MarginPage };
+   }
+
+   private Style FindStyle(string key)
+   {
+      // Looks in this view's resources first, then the application's; a missing key or a non-Style
+      // value yields null.
+      if (Resources.TryGetValue(key, out var value) || (Application.Current?.Resources.TryGetValue(key, out value) ?? false))
+         return value as Style;
+      return null;
+   }
+   }

@@ -1,0 +1,19 @@
+namespace Jalvoto.Glam.Models.Enums
+{
+    /// <summary>
+    /// Display style of a criterion; the numbers are out of order, so look members up by value, not
+    /// by position.
+    /// </summary>
+    public enum eAttributAffichage
+    {
+        CritereOuiNonViewModel = 1,
+        CritereOuiNonNonApplicable = 2,
+        CritereMajeurMineur = 3,
+        CritereComposite = 4,
+        CritereComposite2 = 5,
+        CritereOuiNonInverse = 6,
+        CritereComposite2Nc = 8,
+        CritereCompositeNc = 9,
+        CritereCompositeOuiNonNa = 7
+    }
+}

@@ -1,0 +1,45 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Jalvoto.Glam.Models.Enums
+{
+    /// <summary>
+    /// Values 3 to 9 are the 2022 bike grids and 10 to 16 the 2025 ones. Value 9 has no Display
+    /// name, so any display lookup on it gets nothing back.
+    /// </summary>
+    public enum eGrilleVisite
+    {
+        [Display(Name = "Grille meublés (Classement 2011)")]
+        Classement2011 = 0,
+        [Display(Name = "Grille meublés (Classement 2022)")]
+        Classement2022 = 1,
+        [Display(Name = "Grille CHR")]
+        GrilleCHR = 2,
+        [Display(Name = "Grille accueil vélo (hébergements)")]
+        GrilleAccueilVeloHebergements2025 = 10,
+        [Display(Name = "Grille accueil vélo (loueurs)")]
+        GrilleAccueilVeloLoueurs2025 = 11,
+        [Display(Name = "Grille accueil vélo (office de tourisme)")]
+        GrilleAccueilVeloOfficeDeTourisme2025 = 12,
+        [Display(Name = "Grille accueil vélo (réparateurs)")]
+        GrilleAccueilVeloReparateurs2025 = 13,
+        [Display(Name = "Grille accueil vélo (restaurants)")]
+        GrilleAccueilVeloRestaurants2025 = 14,
+        [Display(Name = "Grille accueil vélo (sites touristiques)")]
+        GrilleAccueilVeloSitesTouristiques2025 = 15,
+        [Display(Name = "Grille accueil vélo (activités de loisirs)")]
+        GrilleAccueilVeloActivitesDeLoisirs2025 = 16,
+        [Display(Name = "Grille accueil vélo 2022 (hébergements)")]
+        GrilleAccueilVeloHebergements = 3,
+        [Display(Name = "Grille accueil vélo 2022 (loueurs)")]
+        GrilleAccueilVeloLoueurs = 4,
+        [Display(Name = "Grille accueil vélo 2022 (office de tourisme)")]
+        GrilleAccueilVeloOfficeDeTourisme = 5,
+        [Display(Name = "Grille accueil vélo 2022 (réparateurs)")]
+        GrilleAccueilVeloReparateurs = 6,
+        [Display(Name = "Grille accueil vélo 2022 (restaurants)")]
+        GrilleAccueilVeloRestaurants = 7,
+        [Display(Name = "Grille accueil vélo 2022 (sites touristiques)")]
+        GrilleAccueilVeloSitesTouristiques = 8,
+        GrilleAccueilVeloActivitesDeLoisirs = 9
+    }
+}

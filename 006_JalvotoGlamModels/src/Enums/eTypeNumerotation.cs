@@ -1,0 +1,13 @@
+namespace Jalvoto.Glam.Models.Enums
+{
+    /// <summary>
+    /// How numbers are assigned, numbered from 0.
+    /// </summary>
+    public enum eTypeNumerotation
+    {
+        Aucun,
+        Manuel,
+        Incremental,
+        ParClient
+    }
+}

@@ -179,6 +179,14 @@ public class Meuble : ISerializableObject
     }
 
     /// <summary>
+    /// Like Visite and Contact, a meublé is not synchronised through this path: the managers do it.
+    /// </summary>
+    public void SynchronizeIntoBase(bool pourAnnulation = false, bool entiteSeule = false, Action? actionFin = null)
+    {
+        throw new NotSupportedException();
+    }
+
+    /// <summary>
     /// Label shown as "address / applicant". If both parts are empty it still returns " /".
     /// </summary>
     [NotMapped]

@@ -10,7 +10,7 @@ namespace Jalvoto.Glam.Models.DTO
         /// <summary>
         /// Description du meuble synchronise
         /// </summary>
-        public Meuble Meuble { get; set; }
+        public Models.Meuble Meuble { get; set; }
 
         /// <summary>
         /// Utilisateur

@@ -1,5 +1,4 @@
 using Jalvoto.Glam.Models.DTO.Document.Partial;
-using Jalvoto.Glam.Models.Services;
 
 namespace Jalvoto.Glam.Models.DTO.Edition
 {

@@ -17,7 +17,7 @@ namespace Jalvoto.Glam.Models.DTO.Edition
         /// Throws if SourceVisite is null. The later null-conditional reads through Meuble only
         /// guard a missing property.
         /// </summary>
-        public Meuble Meuble=> SourceVisite.Meuble;
+        public Models.Meuble Meuble=> SourceVisite.Meuble;
 
         public TechnicienOrganismeDocumentDto? SourceTechnicienOrganisme { get; set; }
 

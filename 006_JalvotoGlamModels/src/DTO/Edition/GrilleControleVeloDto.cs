@@ -1,4 +1,3 @@
-using Jalvoto.Glam.Models.Attributes;
 using Jalvoto.Glam.Models.DTO.Document.Partial;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Models.Helpers;
@@ -25,7 +24,7 @@ namespace Jalvoto.Glam.Models.DTO.Edition
 		public ContactDocumentDto SourceMandataire { get; set; }
 		public ContactDocumentDto SourceProprietaire { get; set; }
 		public Visite SourceVisite { get; set; }
-		public Meuble Meuble => SourceVisite.Meuble;
+		public Models.Meuble Meuble => SourceVisite.Meuble;
 		public TechnicienOrganismeDocumentDto SourceTechnicienOrganisme { get; set; }
 		public ResultatVeloDto SourceResultat { get; set; }
 		public string SignatureInspecteur => SourceTechnicienOrganisme.UtilSignature;

@@ -1,4 +1,3 @@
-using Jalvoto.Glam.Models.Attributes;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Models.Helpers;
 using System;

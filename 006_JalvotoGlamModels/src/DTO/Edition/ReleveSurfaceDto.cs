@@ -22,7 +22,7 @@ namespace Jalvoto.Glam.Models.DTO.Edition
         #region Propriétés supplémentaires pour le template PDF
 
         public Visite? SourceVisite { get; set; }        
-        public Meuble? Meuble => SourceVisite?.Meuble;
+        public Models.Meuble? Meuble => SourceVisite?.Meuble;
         /// <summary>
         /// Falls back to level 1 when there is no source visit or it has no requested rating.
         /// </summary>

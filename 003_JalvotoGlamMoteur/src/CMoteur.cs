@@ -115,25 +115,25 @@ namespace Jalvoto.Glam.Moteur
         public CMoteur()
         {
             string sXml = File.ReadAllText( Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "XML", "Criteres.xml"));
-            Critere[] criteresAChercher = XMLHelper.DeserializeXML<Criteres>(sXml).Items;
+            Critere[] criteresAChercher = XMLHelper.DeserializeXML<Criteres>(sXml).Items.ToArray();
             
             foreach (Critere critereTrouve in criteresAChercher)
             {
                 _Criteres.Add(critereTrouve.Numero, critereTrouve);
             }
 
-            QC0_NbPiecesHabitable = new Question<int>();
-            QC1_NbPersonnes = new Question<int>();
-            QC2_TypeMeuble = new Question<eTypeLogement>();
-            QC3_Etage = new Question<int>();
-            QC4_DomTom = new Question<bool>();
-            QC5_ContraintesAscenceurs = new Question<bool>();
-            QC6_ContraintesParkingProximite = new Question<bool>();
-            QC6_ContraintesParkingPrivatif = new Question<bool>();
-            QC7_Internet = new Question<bool>();
-            QC8_Handicape = new Question<bool>();
-            QC9_TriSelectif = new Question<bool>();
-            QC10_Sejour = new Question<bool>();
+            QC0_NbPiecesHabitable = new Question<int>() { Type = eQuestion.QC0_NbPiecesHabitable };
+            QC1_NbPersonnes = new Question<int>() { Type = eQuestion.QC1_NbPersonnes };
+            QC2_TypeMeuble = new Question<eTypeLogement>() { Type = eQuestion.QC2_TypeMeuble };
+            QC3_Etage = new Question<int>() { Type = eQuestion.QC3_Etage };
+            QC4_DomTom = new Question<bool>() { Type = eQuestion.QC4_DomTom };
+            QC5_ContraintesAscenceurs = new Question<bool>() { Type = eQuestion.QC5_ContraintesAscenceurs };
+            QC6_ContraintesParkingProximite = new Question<bool>() { Type = eQuestion.QC6_ContraintesParkingProximite };
+            QC6_ContraintesParkingPrivatif = new Question<bool>() { Type = eQuestion.QC6_ContraintesParkingPrivatif };
+            QC7_Internet = new Question<bool>() { Type = eQuestion.QC7_Internet };
+            QC8_Handicape = new Question<bool>() { Type = eQuestion.QC8_Handicape };
+            QC9_TriSelectif = new Question<bool>() { Type = eQuestion.QC9_TriSelectif };
+            QC10_Sejour = new Question<bool>() { Type = eQuestion.QC10_Sejour };
 
             // The order of the questions does not matter for lookup, because RechercherQuestion
             // searches by Type. Each Type must still appear only once, or First returns only the
@@ -199,7 +199,7 @@ namespace Jalvoto.Glam.Moteur
                             };
             }
 
-            if (type == eTypePiece.Cuisine)
+            if (type == eTypePiece.CuisineCoinCuisine)
             {
                 return new int[] 
                             {
@@ -307,7 +307,7 @@ namespace Jalvoto.Glam.Moteur
                 }
             }
 
-            if (type == eTypePiece.Cuisine)
+            if (type == eTypePiece.CuisineCoinCuisine)
             {
                 return new int[] 
                             {
@@ -354,7 +354,7 @@ namespace Jalvoto.Glam.Moteur
                             };
             }
 
-            if (typePiece == eTypePiece.Cuisine)
+            if (typePiece == eTypePiece.CuisineCoinCuisine)
             {
                 return new int[] 
                              {
@@ -541,7 +541,7 @@ namespace Jalvoto.Glam.Moteur
         {
             switch (type)
             {
-                case eTypePiece.Cuisine:
+                case eTypePiece.CuisineCoinCuisine:
                 case eTypePiece.SDE:
                 case eTypePiece.Veranda:
                 case eTypePiece.Terrasse:
@@ -1368,7 +1368,7 @@ namespace Jalvoto.Glam.Moteur
                     var _pieceSejour = res.Pieces.Where(
                             (_piece) => _piece.Type == eTypePiece.Sejour || _piece.Type == eTypePiece.Hall).FirstOrDefault();
                     var _pieceCuisine = res.Pieces.Where(
-                            (_piece) => _piece.Type == eTypePiece.Cuisine).FirstOrDefault();
+                            (_piece) => _piece.Type == eTypePiece.CuisineCoinCuisine).FirstOrDefault();
 
                     if (_pieceSejour != null && _pieceSejour.Surface >= 9d
                         && _pieceCuisine != null && _pieceCuisine.Surface > 0d)

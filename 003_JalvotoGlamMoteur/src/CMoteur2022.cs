@@ -97,18 +97,18 @@ namespace Jalvoto.Glam.Moteur
                 _Criteres.Add(oCritere.Numero, oCritere);
             }
 
-            QC0_NbPiecesHabitable = new Question<int>();
-            QC1_NbPersonnes = new Question<int>();
-            QC2_TypeMeuble = new Question<eTypeLogement>();
-            QC3_Etage = new Question<int>();
-            QC4_DomTom = new Question<bool>();
-            QC5_ContraintesAscenceurs = new Question<bool>();
-            QC6_ContraintesParkingProximite = new Question<bool>();
-            QC6_ContraintesParkingPrivatif = new Question<bool>();
-            QC7_Internet = new Question<bool>();
-            QC9_TriSelectif = new Question<bool>();
-            QC10_Sejour = new Question<bool>();
-            QC11_Sport = new Question<bool>();
+            QC0_NbPiecesHabitable = new Question<int>() { Type = eQuestion.QC0_NbPiecesHabitable };
+            QC1_NbPersonnes = new Question<int>() { Type = eQuestion.QC1_NbPersonnes };
+            QC2_TypeMeuble = new Question<eTypeLogement>() { Type = eQuestion.QC2_TypeMeuble };
+            QC3_Etage = new Question<int>() { Type = eQuestion.QC3_Etage };
+            QC4_DomTom = new Question<bool>() { Type = eQuestion.QC4_DomTom };
+            QC5_ContraintesAscenceurs = new Question<bool>() { Type = eQuestion.QC5_ContraintesAscenceurs };
+            QC6_ContraintesParkingProximite = new Question<bool>() { Type = eQuestion.QC6_ContraintesParkingProximite };
+            QC6_ContraintesParkingPrivatif = new Question<bool>() { Type = eQuestion.QC6_ContraintesParkingPrivatif };
+            QC7_Internet = new Question<bool>() { Type = eQuestion.QC7_Internet };
+            QC9_TriSelectif = new Question<bool>() { Type = eQuestion.QC9_TriSelectif };
+            QC10_Sejour = new Question<bool>() { Type = eQuestion.QC10_Sejour };
+            QC11_Sport = new Question<bool>() { Type = eQuestion.Question18 };
             // The order of this list matters only to RechercherQuestion, which returns the first
             // question of the requested type.
             this._Questions.Add(QC0_NbPiecesHabitable);
@@ -1527,7 +1527,7 @@ namespace Jalvoto.Glam.Moteur
             res.SurfaceReference = 0;
             if (oQ2 != null)
             {
-                res.SurfaceReference = this.Arrondir1((double)CSurface2022Helper.CalculerSurfaceReference(iCategorie, Convert.ToInt32(oQ2.Value), iNbPiecesHabitables));
+                res.SurfaceReference = this.Arrondir1((double)CSurface2022Helper.CalculerSurfaceReference(iCategorie, Convert.ToInt32(oQ2.Value), iNbPiecesHabitables, false));
                 res.SurfaceReferenceAvecTolerance10 = this.Arrondir1((double)CSurface2022Helper.CalculerSurfaceReference(iCategorie, Convert.ToInt32(oQ2.Value), iNbPiecesHabitables, true));
             }
 

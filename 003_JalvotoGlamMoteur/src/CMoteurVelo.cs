@@ -39,28 +39,28 @@ namespace Jalvoto.Glam.Moteur
             var fileName = "";
             switch (grilleVisite)
             {
-                case eGrilleVisite.Glam2022:
+                case eGrilleVisite.Classement2022:
                     fileName = "Criteres2022";
                     break;
-                case eGrilleVisite.Velo2022Hebergement:
+                case eGrilleVisite.GrilleAccueilVeloHebergements:
                     fileName = "CriteresHebergementVelo2022";
                     break;
-                case eGrilleVisite.Velo2022Location:
+                case eGrilleVisite.GrilleAccueilVeloLoueurs:
                     fileName = "CriteresLoueursVelo2022";
                     break;
-                case eGrilleVisite.Velo2022OfficeTourisme:
+                case eGrilleVisite.GrilleAccueilVeloOfficeDeTourisme:
                     fileName = "CriteresOfficeTourismeVelo2022";
                     break;
-                case eGrilleVisite.Velo2022Reparation:
+                case eGrilleVisite.GrilleAccueilVeloReparateurs:
                     fileName = "CriteresReparateursVelo2022";
                     break;
-                case eGrilleVisite.Velo2022Restauration:
+                case eGrilleVisite.GrilleAccueilVeloRestaurants:
                     fileName = "CriteresRestaurantsVelo2022";
                     break;
-                case eGrilleVisite.Velo2022SitesTouristiques:
+                case eGrilleVisite.GrilleAccueilVeloSitesTouristiques:
                     fileName = "CriteresSitesTouristiquesVelo2022";
                     break;
-                case eGrilleVisite.Velo2022ActiviteLoisir:
+                case eGrilleVisite.GrilleAccueilVeloActivitesDeLoisirs:
                     fileName = "CriteresActivitesDeLoisirs2022";
                     break;
                 case eGrilleVisite.Velo2016Hebergement:
@@ -157,7 +157,7 @@ namespace Jalvoto.Glam.Moteur
                 var ip = res.GetInfoCritere(c.Numero, "");
                 switch (ip.Statut)
                 {
-                    case eStatutCritere.Conforme:
+                    case eStatutCritere.Obligatoire:
                     // A derogation counts as mandatory and conforming, adding its earned points
                     // and full possible points.
                     case eStatutCritere.Derogation:

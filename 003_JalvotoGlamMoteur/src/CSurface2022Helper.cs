@@ -133,7 +133,7 @@ public class CSurface2022Helper
 	public static double CalculerSurfaceHabitable(List<IPiece> pieces)
 	{
 		return (from _piece in pieces.ToList()
-			where _piece.Type != Models.Enums.eTypePiece.TypePieceCommune && _piece.Type != Models.Enums.eTypePiece.TypePieceSDB
+			where _piece.Type != Glam.Models.Enums.eTypePiece.TypePieceCommune && _piece.Type != Glam.Models.Enums.eTypePiece.TypePieceSDB
 			select _piece).Sum((IPiece oPiece) => oPiece.Surface);
 	}
 

@@ -125,15 +125,15 @@ public class CSurfaceHelper
 			{
 			default:
 				continue;
-			case Models.Enums.eTypePiece.CatCHR_1:
+			case Glam.Models.Enums.eTypePiece.CatCHR_1:
 				num += 10.0 + 3.0 * Math.Max(piece.NbCouchages - 2, 0);
 				break;
-			case Models.Enums.eTypePiece.CatCHR_2:
-			case Models.Enums.eTypePiece.CatCHR_3:
+			case Glam.Models.Enums.eTypePiece.CatCHR_2:
+			case Glam.Models.Enums.eTypePiece.CatCHR_3:
 				num += 17.0 + 3.0 * Math.Max(piece.NbCouchages - 2, 0);
 				break;
-			case Models.Enums.eTypePiece.CatCHR_4:
-			case Models.Enums.eTypePiece.CatCHR_5:
+			case Glam.Models.Enums.eTypePiece.CatCHR_4:
+			case Glam.Models.Enums.eTypePiece.CatCHR_5:
 				num += 24.0 + 3.0 * Math.Max(piece.NbCouchages - 2, 0);
 				break;
 			}
@@ -145,7 +145,7 @@ public class CSurfaceHelper
 	{
 		// Rounded to 2 decimals, unlike the 2022 version.
 		return Math.Round((from _piece in pieces.ToList()
-			where _piece.Type != Models.Enums.eTypePiece.TypePieceCommune && _piece.Type != Models.Enums.eTypePiece.TypePieceSDB
+			where _piece.Type != Glam.Models.Enums.eTypePiece.TypePieceCommune && _piece.Type != Glam.Models.Enums.eTypePiece.TypePieceSDB
 			select _piece).Sum((IPiece oPiece) => oPiece.Surface), 2);
 	}
 }

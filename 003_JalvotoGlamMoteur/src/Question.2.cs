@@ -1,8 +1,6 @@
-using Jalvoto.Glam.Moteur.DemarcheTerritoriale;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.DTO.Document;
 using Jalvoto.Glam.Models.Enums;
-using Microsoft.Maui.Controls;
 using System.Xml.Serialization;
 
 namespace Jalvoto.Glam.Moteur {

@@ -5,10 +5,11 @@ using System.Xml.Serialization;
 namespace Jalvoto.Glam.Moteur.Helpers {
     public static class XMLHelper {
         public static string GetXMLAsString(XmlDocument myxml) {
-            // The XmlWriter is disposed first so its output is flushed before the text is read.
+            // The XmlWriter is flushed so its output is in the StringWriter before the text is read.
             using(var stringWriter = new StringWriter())
             using(var xmlText = XmlWriter.Create(stringWriter)) {
                 myxml.WriteTo(xmlText);
+                xmlText.Flush();
                 // StringWriter reports UTF-16, so the XML declaration written here names that
                 // encoding.
                 return stringWriter.ToString();

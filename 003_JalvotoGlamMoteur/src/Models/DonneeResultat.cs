@@ -89,10 +89,9 @@ namespace Jalvoto.Glam.Moteur.Models
                 // Non-compensable criteria count here too, so this total already includes them.
                 donnee.NombrePointsObligatoiresMeuble = criteresMeuble.Where(c => c.Statut == eStatutCritere.Obligatoire || c.Statut == eStatutCritere.ObligatoireNonCompensable).Sum(c => c.NbPoints);
                 donnee.NombrePointsObligatoiresAtteints = criteresMeuble.Where(c => c.Statut == eStatutCritere.Obligatoire || c.Statut == eStatutCritere.ObligatoireNonCompensable).Sum(c => c.PointsObtenus);
-                // Non-compensable points are added a second time on top of a total that already
-                // holds them; for example 40 compulsory plus 10 non-compensable gives (50 + 10) ×
-                // 0.95 = 57.
-                donnee.NombrePointsObligatoiresMin = Convert.ToInt32(Math.Round((donnee.NombrePointsObligatoiresMeuble + donnee.NombrePointsObligatoiresNonCompensableMeuble) * 0.95));
+                // 95 % of the compulsory points, non-compensable included; for example 40
+                // compulsory plus 10 non-compensable gives 50 × 0.95 = 47.5, rounded to 48.
+                donnee.NombrePointsObligatoiresMin = Convert.ToInt32(Math.Round(donnee.NombrePointsObligatoiresMeuble * 0.95));
                 // Missed compulsory points, non-compensable included; 50 possible and 46 reached
                 // gives 4.
                 donnee.NombrePointsObligatoiresNonConformes = donnee.NombrePointsObligatoiresMeuble - donnee.NombrePointsObligatoiresAtteints;

@@ -8,21 +8,24 @@ namespace Jalvoto.Glam.Moteur.Models
     /// </summary>
     public interface IResultat
     {
-        eTypeVisite TypeVisite { get; }
+        // The members with a body below are the ones a grid's result may not have (the CHR and
+        // Accueil Vélo results have no score counters, derived surfaces or rooms to notify): such a
+        // result keeps no value for them and ignores their notifications.
+        eTypeVisite TypeVisite => eTypeVisite.Classement;
         IVisite Visite { get; }
 
         /// <summary>
         /// Score counters come in pairs, an achieved value and its "Possibles" maximum, split
         /// between required and optional criteria.
         /// </summary>
-        int NbCriteresObligatoires { get; set; }
-        int NbCriteresObligatoiresPossibles { get; set; }
-        int NbPointsObligatoires { get; set; }
-        int NbPointsObligatoiresPossibles { get; set; }
-        int NbCriteresOptionnels { get; set; }
-        int NbCriteresOptionnelsPossibles { get; set; }
-        int NbPointsOptionnels { get; set; }
-        int NbPointsOptionnelsPossibles { get; set; }
+        int NbCriteresObligatoires { get => 0; set { } }
+        int NbCriteresObligatoiresPossibles { get => 0; set { } }
+        int NbPointsObligatoires { get => 0; set { } }
+        int NbPointsObligatoiresPossibles { get => 0; set { } }
+        int NbCriteresOptionnels { get => 0; set { } }
+        int NbCriteresOptionnelsPossibles { get => 0; set { } }
+        int NbPointsOptionnels { get => 0; set { } }
+        int NbPointsOptionnelsPossibles { get => 0; set { } }
 
         bool CanEdit { get; }
         bool EstModifiable { get; }
@@ -36,17 +39,17 @@ namespace Jalvoto.Glam.Moteur.Models
 
         Guid? VisiteIDSelectionne();
 
-        double? SurfaceHabitable { get; set; }
+        double? SurfaceHabitable { get => null; set { } }
         double? SurfaceMeuble { get; set; }
         double? SurfaceReference { get; set; }
         /// <summary>
         /// Derived variants of SurfaceReference; all stay null when no reference surface is known.
         /// </summary>
-        double? SurfaceReferenceAvecTolerance10 { get; set; }
-        double? SurfaceReferencePlus100Pourcent { get; set; }
-        double? SurfaceReferencePlus25Pourcent { get; set; }
-        double? SurfaceReferencePlus50Pourcent { get; set; }
-        double? SurfaceReferencePlus75Pourcent { get; set; }
+        double? SurfaceReferenceAvecTolerance10 { get => null; set { } }
+        double? SurfaceReferencePlus100Pourcent { get => null; set { } }
+        double? SurfaceReferencePlus25Pourcent { get => null; set { } }
+        double? SurfaceReferencePlus50Pourcent { get => null; set { } }
+        double? SurfaceReferencePlus75Pourcent { get => null; set { } }
 
 
         /// <summary>
@@ -72,36 +75,36 @@ namespace Jalvoto.Glam.Moteur.Models
 
         void ActualiserResultat();
 
-        IPiece AjouterPiece(int id);
+        IPiece AjouterPiece(int id) => null;
 
         void NotifierChangementContenuVisite();
 
-        void NotifierChangementPiece(IPiece piece, bool changementTypePiece = false);
+        void NotifierChangementPiece(IPiece piece, bool changementTypePiece = false) { }
         /// <summary>
         /// Passing false for notifierVM records the change without raising a notification to the
         /// view model.
         /// </summary>
         void NotifierChangementCritere(int numeroCritere, bool notifierVM = true);
 
-        void NotifierChangementQuestion(eQuestion typeQuestion, bool notifierVM = true);
+        void NotifierChangementQuestion(eQuestion typeQuestion, bool notifierVM = true) { }
 
-        string SuiviAdmin_DateEmissionDoc { get; set; }
+        string SuiviAdmin_DateEmissionDoc { get => null; set { } }
         string SuiviAdmin_DateCreation { get; }
 
-        List<IInfoCritere> GetCriteres(IPiece piece);
+        List<IInfoCritere> GetCriteres(IPiece piece) => new List<IInfoCritere>();
 
         void LoadChapitre(IEnumerable<IInfoCritere> criteres, IPiece piece);
 
-        void SelectOngletPieceAInspecter(IPiece pieceViewModel);
+        void SelectOngletPieceAInspecter(IPiece pieceViewModel) { }
 
         void SupprimerPiece(IPiece pieceVM);
 
-        void OpenInfoCritere0(IInfoCritere critereViewModel);
+        void OpenInfoCritere0(IInfoCritere critereViewModel) { }
 
         void OpenSaisieCommentaire(IInfoCritere critereViewModel);
         void OpenSaisieAide(IInfoCritere critereViewModel);
 
-        void ResetScroll();
+        void ResetScroll() { }
 
         void OnSousValeurChanged(int numero);
 

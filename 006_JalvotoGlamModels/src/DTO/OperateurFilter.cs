@@ -6,5 +6,11 @@ namespace Jalvoto.Glam.Models.DTO;
 public enum OperateurFilter
 {
     Contains,
-    Equals
+    Equals,
+    // Other names the search screens give to the same two operators.
+    Contient = Contains,
+    Like = Contains,
+    Egal = Equals,
+    Equal = Equals,
+    IsEqualTo = Equals
 }

@@ -61,5 +61,23 @@ namespace Jalvoto.Glam.Models.DTO
         public bool isVersionPrincipaleTermine { get; set; } = false;
         public bool isV1 { get; set; } = false;
 
+        /// <summary>
+        /// Fields the visit search filters on (FilterAttribute names them with nameof).
+        /// </summary>
+        public string DenominationRaisonSocial { get; set; }
+        public string NumeroDossier { get; set; }
+        public Guid? TerritoireId { get; set; }
+        public DateTime? DateDebut { get; set; }
+        public DateTime? DateFin { get; set; }
+        public eStatutVisite? VisiEtat { get; set; }
+        public string NatureVisite { get; set; }
+        public eTypeVisite? TypeVisite { get; set; }
+        public bool ReponseProprietaireOui { get; set; }
+        public bool ReponseProprietaireNon { get; set; }
+        public bool ReponseProprietaireNonRenseignee { get; set; }
+        public bool ExtraitOui { get; set; }
+        public bool ExtraitNon { get; set; }
+        public Guid? Technicien { get; set; }
+
     }
 }

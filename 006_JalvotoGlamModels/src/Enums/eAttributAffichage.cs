@@ -14,6 +14,9 @@ namespace Jalvoto.Glam.Models.Enums
         CritereOuiNonInverse = 6,
         CritereComposite2Nc = 8,
         CritereCompositeNc = 9,
-        CritereCompositeOuiNonNa = 7
+        CritereCompositeOuiNonNa = 7,
+        // Display types of the grid versions GrilleV2 to V7 (ChapitreViewModel).
+        GC_NoteCriteres = 10,
+        GC_CritereMajeurMineur = 11
     }
 }

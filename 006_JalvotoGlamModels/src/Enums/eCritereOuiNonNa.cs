@@ -8,6 +8,13 @@ namespace Jalvoto.Glam.Models.Enums
         Indefini = 1,
         NonConcerne = 2,
         Vrai = 3,
-        Faux = 4
+        Faux = 4,
+        // Names the criterion view models give to the same answers ("NC" is None; only a yes
+        // counts as met, which the "avec réserves" test reads).
+        NonDefini = Indefini,
+        None = NonConcerne,
+        Oui = Vrai,
+        Non = Faux,
+        Avecreserves = Vrai
     }
 }

@@ -12,5 +12,14 @@ namespace Jalvoto.Glam.Models.Enums
         VisiteTermineePourContact,
         VisiteTermineePourMeuble,
         NonTrouvee,
+        // Names the mobile screens and local managers give to the same reasons.
+        erNONE = Aucun,
+        ExisteMeublesExtraits = MeubleExtraitPourContact,
+        ExisteVisitesExtraites = VisiteExtraitePourContact,
+        ExisteVisitesTerminees = VisiteTermineePourContact,
+        ExisteVisitesExtraitesMeuble = VisiteExtraitePourMeuble,
+        ExisteVisitesTermineesMeuble = VisiteTermineePourMeuble,
+        ExisteExtraite = VisiteExtraitePourMeuble,
+        ExisteTermine = VisiteTermineePourMeuble,
     }
 }

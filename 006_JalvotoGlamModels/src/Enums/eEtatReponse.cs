@@ -9,6 +9,11 @@ namespace Jalvoto.Glam.Models.Enums
         Tous = 0,
         Acquis = 1,
         NonAcquis = 2,
-        NonRepondu = 3
+        NonRepondu = 3,
+        // Names the 2011 grid's answer filter gives to the same states.
+        Jamais = Tous,
+        Oui = Acquis,
+        Non = NonAcquis,
+        NonApplicable = NonRepondu
     }
 }

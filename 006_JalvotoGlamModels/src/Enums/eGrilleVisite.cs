@@ -40,6 +40,21 @@ namespace Jalvoto.Glam.Models.Enums
         GrilleAccueilVeloRestaurants = 7,
         [Display(Name = "Grille accueil vélo 2022 (sites touristiques)")]
         GrilleAccueilVeloSitesTouristiques = 8,
-        GrilleAccueilVeloActivitesDeLoisirs = 9
+        GrilleAccueilVeloActivitesDeLoisirs = 9,
+        // The earlier bike grids (CMoteurVelo), which no visit of this version is given.
+        Velo2016Hebergement = 17,
+        Velo2016Location = 18,
+        Velo2016OfficeTourisme = 19,
+        Velo2016Reparation = 20,
+        Velo2016Restauration = 21,
+        Velo2016SitesTouristiques = 22,
+        Velo2016ActiviteLoisir = 23,
+        // Grid versions the chapter completion rule names (ChapitreViewModel), which no visit of this version is given.
+        GrilleV2 = 24,
+        GrilleV3 = 25,
+        GrilleV4 = 26,
+        GrilleV5 = 27,
+        GrilleV6 = 28,
+        GrilleV7 = 29
     }
 }

@@ -61,5 +61,59 @@ namespace Jalvoto.Glam.Models.Enums
         /// </summary>
         [Display(Name = "BL")]
         BL,
+        /// <summary>
+        /// No status given: the engine takes the grid's status for the category.
+        /// </summary>
+        [Display(Name = "")]
+        None = 0,
+        /// <summary>
+        /// Names the engines give to the statuses above: the 2022 grid's optional criteria
+        /// (Facultatif, Optionnel), the 2011 grid's mandatory (Possible) and optional (PossibleOFFT)
+        /// ones.
+        /// </summary>
+        [Display(Name = "O")]
+        Facultatif = 2,
+        [Display(Name = "O")]
+        Optionnel = 2,
+        [Display(Name = "X")]
+        Possible = 1,
+        [Display(Name = "O")]
+        PossibleOFFT = 2,
+        /// <summary>
+        /// Mandatory, with points that may add up (2022 grid).
+        /// </summary>
+        [Display(Name = "X")]
+        ObligatoireCumulPossible = 8,
+        /// <summary>
+        /// Bike grids: criterion not met, and criterion waived.
+        /// </summary>
+        [Display(Name = "NC")]
+        NonConforme = 9,
+        [Display(Name = "D")]
+        Derogation = 10,
+        /// <summary>
+        /// Names the mobile view models give to the statuses above: not applicable (Inapplicable,
+        /// NonRetenu), not concerned (PasConcerne, and SaisieNonModifiee, which an explicit "NC"
+        /// answer sets), no status saved (NonRenseigne).
+        /// </summary>
+        [Display(Name = "NA")]
+        Inapplicable = NonApplicable,
+        [Display(Name = "NA")]
+        NonRetenu = NonApplicable,
+        [Display(Name = "NC")]
+        PasConcerne = NonConcerne,
+        [Display(Name = "NC")]
+        SaisieNonModifiee = NonConcerne,
+        [Display(Name = "")]
+        NonRenseigne = None,
+        /// <summary>
+        /// Statuses of the mobile view models that no grid of this version gives: criterion 0 of
+        /// the 2022 grid before the engine rates it, and a bike criterion whose equipment is
+        /// unavailable.
+        /// </summary>
+        [Display(Name = "")]
+        Passable = 11,
+        [Display(Name = "")]
+        IndisponibiliteMatériel = 12,
     }
 }

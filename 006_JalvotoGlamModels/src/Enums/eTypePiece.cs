@@ -22,6 +22,40 @@ namespace Jalvoto.Glam.Models.Enums
         Suite2Chambres2SallesDeBain = 11,
         Suite3Chambres1SalleDeBain = 12,
         Suite3Chambres2SallesDeBain = 13,
+        // Names the engines give to the room types above. 2022 grid (CMoteur2022): the studio
+        // check reads Cuisine/Interieur as the living room (with or without beds) and Exterieur as
+        // the kitchen; Piece is the room whose habitability the inspector decides.
+        Cuisine = 0,
+        Interieur = 1,
+        Exterieur = 2,
+        SalleDeBainCommune = 5,
+        Autre = 6,
+        Piece = 7,
+        Interieur2 = 8,
+        // 2011 grid (CMoteur):
+        Hall = 1,
+        Entree = 7,
+        Couchage = 3,
+        SDE = 4,
+        Veranda = 5,
+        Terrasse = 6,
+        Bureau = 8,
+        // Surfaces (CSurfaceHelper): the sanitary rooms left out of the living area.
+        TypePieceSDB = 4,
+        TypePieceCommune = 5,
+        // CHR grid (CMoteurCHR): new CHR rooms start as Chambre.
+        PIECEAVIVRE = 0,
+        COINCUISINE = 2,
+        CHAMBRE = 3,
+        SALLEDOUCHE = 4,
+        PIECEOPTIONNELLE = 7,
+        // CHR reference surface per room type (CSurfaceHelper.CalculerSurfaceReferenceCHR):
+        // a double room, then suites of 2 and 3 bedrooms.
+        CatCHR_1 = 9,
+        CatCHR_2 = 10,
+        CatCHR_3 = 11,
+        CatCHR_4 = 12,
+        CatCHR_5 = 13,
     }
     public static class eTypePieceEx
     {

@@ -7,6 +7,10 @@ namespace Jalvoto.Glam.Models.Enums
     {
         Contact = 0,
         Meuble,
-        Visite = 3
+        Visite = 3,
+        // Names the mobile synchronisation (SynchronisationHelper) gives to the same entities.
+        synchroContact = Contact,
+        synchroMeuble = Meuble,
+        synchroVisite = Visite
     }
 }

@@ -12,7 +12,6 @@ public class Moteur2022Tests
 
     public Moteur2022Tests()
     {
-        GrilleDeTest.Assurer("Criteres2022", 133);
         _moteur = CMoteur2022.Instance;
     }
 

@@ -14,8 +14,6 @@ public class MoteurCHRVeloTests
     [InlineData(eTypePiece.WC, 0, new int[0])]
     public void A_CHR_room_gets_the_criteria_of_its_type(eTypePiece type, int nombre, int[] inclus)
     {
-        GrilleDeTest.Assurer("CriteresCHR", 243);
-
         var criteres = CMoteurCHR.Instance.GetCriteresGeneraux(new Piece { Type = type });
 
         Assert.Equal(nombre, criteres.Length);
@@ -25,7 +23,6 @@ public class MoteurCHRVeloTests
     [Fact]
     public void CHR_rooms_give_the_surface_and_the_reference_surface()
     {
-        GrilleDeTest.Assurer("CriteresCHR", 243);
         var res = new ResultatDeTest(3);
         res.Pieces.Add(new Piece { Type = eTypePiece.ChambreDouble, Surface = 14, NbCouchages = 3 });
         res.Pieces.Add(new Piece { Type = eTypePiece.Suite2Chambres1SalleDeBain, Surface = 20.55, NbCouchages = 2 });
@@ -39,8 +36,7 @@ public class MoteurCHRVeloTests
     [Fact]
     public void Velo_totals_count_mandatory_waived_and_optional_criteria()
     {
-        GrilleDeTest.Assurer("CriteresHebergementVelo2022", 10);
-        var moteur = new CMoteurVelo(eGrilleVisite.GrilleAccueilVeloHebergements);
+        var moteur = new CMoteurVelo(eGrilleVisite.GrilleAccueilVeloRestaurants);
         var res = new ResultatDeTest(1, moteur.RechercherCritere);
         void Repondre(int n, eStatutCritere statut, bool valeur)
         {
@@ -65,7 +61,6 @@ public class MoteurCHRVeloTests
     [Fact]
     public void Velo_criterion_leaving_non_conforming_loses_its_comment()
     {
-        GrilleDeTest.Assurer("CriteresHebergementVelo2022", 10);
         var moteur = new CMoteurVelo(eGrilleVisite.GrilleAccueilVeloHebergements);
         var res = new ResultatDeTest(1, moteur.RechercherCritere);
         var critere = res.GetInfoCritere(1);

@@ -1,6 +1,5 @@
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Moteur;
-using Jalvoto.Glam.Moteur.Helpers;
 using Jalvoto.Glam.Moteur.Models;
 
 namespace Jalvoto.Glam.Tests.Moteur;
@@ -162,30 +161,4 @@ public class InfoQuestionDeTest<TValue> : IInfoQuestion<TValue> where TValue : s
     public eQuestion Type { get; set; }
     public bool EstModifie { get; set; }
     public TValue? Resultat { get; set; }
-}
-
-/// <summary>
-/// The engines read their grids from XML/&lt;grille&gt;.xml beside the engine assembly. When no grid
-/// file has been put there, a grid of the given size is written (every criterion mandatory, one
-/// point), so that the tests check only the rules the engine code itself sets.
-/// </summary>
-public static class GrilleDeTest
-{
-    private static readonly object _verrou = new();
-
-    public static void Assurer(string nomFichier, int nbCriteres)
-    {
-        lock (_verrou)
-        {
-            var dossier = Path.Combine(Path.GetDirectoryName(typeof(CMoteur2022).Assembly.Location), "XML");
-            var chemin = Path.Combine(dossier, nomFichier + ".xml");
-            if (File.Exists(chemin)) return;
-            Directory.CreateDirectory(dossier);
-            var criteres = new Criteres { Items = Enumerable.Range(1, nbCriteres).Select(n => new Critere {
-                Numero = n, Libelle = "Critère " + n, NbPoints = 1, Categorie = eAttributCategorie.Generalites,
-                Statut1 = eStatutCritere.Obligatoire, Statut2 = eStatutCritere.Obligatoire, Statut3 = eStatutCritere.Obligatoire,
-                Statut4 = eStatutCritere.Obligatoire, Statut5 = eStatutCritere.Obligatoire }).ToList() };
-            File.WriteAllText(chemin, XMLHelper.SerializeXML(criteres));
-        }
-    }
 }

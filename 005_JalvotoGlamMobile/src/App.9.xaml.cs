@@ -6,8 +6,6 @@ using Microsoft.Maui.Storage;
 
 using Newtonsoft.Json;
 
-using Sentry.Extensions.Logging;
-using Sentry.Maui;
 
 using Serilog;
 using Serilog.Sinks.SystemConsole.Themes;

@@ -1,7 +1,9 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 
+#if WINDOWS
 using Jalvoto.Glam.Mobile.Platforms.Windows;
+#endif
 
 namespace Jalvoto.Glam.Mobile.Helpers;
 
@@ -20,7 +22,9 @@ public class CursorBehavior
         {
             // The context comes from the main page's handler. Before that handler exists it is
             // null, and SetCustomCursor throws.
+#if WINDOWS
             visualElement.SetCustomCursor((CursorIcon)newvalue, Application.Current?.MainPage?.Handler?.MauiContext!);
+#endif
         }
     }
 

@@ -17,6 +17,16 @@ namespace Jalvoto.Glam.Models.Enums
         CritereCompositeOuiNonNa = 7,
         // Display types of the grid versions GrilleV2 to V7 (ChapitreViewModel).
         GC_NoteCriteres = 10,
-        GC_CritereMajeurMineur = 11
+        GC_CritereMajeurMineur = 11,
+        // Names the Accueil Vélo result gives to the display types above, and its restaurant-only
+        // yes/no/NA criterion.
+        NonDivisionnable_OuiNonNA = CritereOuiNonNonApplicable,
+        CompositeMineurMajeur = CritereMajeurMineur,
+        Divisionnable_OuiNon_ET = CritereComposite,
+        Divisionnable_OuiNon_OU = CritereComposite2,
+        Divisionnable_OuiNon_ET_NC = CritereCompositeNc,
+        Divisionnable_OuiNon_OU_NC = CritereComposite2Nc,
+        NonDivisionnable_OuiNonInverse = CritereOuiNonInverse,
+        NonDivisionnable_OuiNonRestauration = 12
     }
 }

@@ -55,6 +55,27 @@ namespace Jalvoto.Glam.Models.Enums
         GrilleV4 = 26,
         GrilleV5 = 27,
         GrilleV6 = 28,
-        GrilleV7 = 29
+        GrilleV7 = 29,
+        // Grid kinds the visit list (icon, extraction, group label) and the upload panel's default
+        // templates name, which no visit of this version is given.
+        [Display(Name = "Appartement")]
+        Appartement = 30,
+        Chambre = 31,
+        Hotel = 32,
+        Residence = 33,
+        Villages = 34,
+        TourismeRural = 35,
+        RMEMEUBLE = 36,
+        RMECARACTERE = 37,
+        RMEUR = 38,
+        RMELIC = 39,
+        RMEPLEIN_AIR = 40,
+        RMEMEUBLE1980 = 41,
+        RMEHor_Classement = 42,
+        RMEMeublesOuHorClassement = 43,
+        RMEPlusCommission = 44,
+        RMECaractereSansRel = 45,
+        CGA = 46,
+        SYNTHESE = 47
     }
 }

@@ -21,6 +21,12 @@ namespace Jalvoto.Glam.Models.Enums
         Acces,
         Pays,
         _Dernier = Pays,
-        AutresLabels = 100
+        AutresLabels = 100,
+        // Kinds of a meublé's classement rows (ClassementElementListe).
+        Protections = 101,
+        Classements = 102,
+        Proprietaire = 103,
+        SansListe = 104,
+        AutorisationTemporaire = 105
     }
 }

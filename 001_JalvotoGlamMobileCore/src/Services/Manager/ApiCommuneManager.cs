@@ -3,7 +3,6 @@ using Jalvoto.Glam.Models.DTO;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.Services.Manager.Implementations;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -13,7 +12,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
     /// <summary>
     /// Commune lookups and updates; every method creates a fresh ApiCommuneService.
     /// </summary>
-    internal class ApiCommuneManager: ICommuneManager
+    internal class ApiCommuneManager: Implementations.ICommuneManager
     {
         public async Task<CInfoCommune> GetCommune(string CommuneId)
         {

@@ -1,5 +1,4 @@
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
-using Jalvoto.Glam.Mobile.Core.Services.Manager.Interfaces;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.DTO;
@@ -31,10 +30,10 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
             if (!criteres.OrganismeID.HasValue)
                 criteres.OrganismeID = Mobile.Core.ViewModels.ApplicationViewModel.Instance.Session.OrganismeID;
 
-            var liste = await new Implementations.ApiContactService().RechercherContact(criteres);
+            var liste = await new ApiContactService().RechercherContact(criteres);
             // The total comes from a separate call with the same criteria, so it is the
             // server-side count and can differ from the number of items in the returned page.
-            var count = await new Implementations.ApiContactService().RechercherContactTotalResult(criteres);
+            var count = await new ApiContactService().RechercherContactTotalResult(criteres);
 
             // Count is passed by reference because each offline contact appended to the list
             // raises the total by one.
@@ -121,7 +120,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
             if (oContactTmp.ContactID == Guid.Empty) //création
                 oContactTmp.OrganismeID = Mobile.Core.ViewModels.ApplicationViewModel.Instance.Session.OrganismeID;
 
-            var Contact = await new Implementations.ApiContactService().Enregistrer(oContactTmp);
+            var Contact = await new ApiContactService().Enregistrer(oContactTmp);
 
             // After a server save the provisional ID is aligned with the real ID so offline
             // matching by provisional ID finds this contact.
@@ -158,7 +157,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
                 entiteSeule = entiteSeule,
             };
 
-            var contact = await new Implementations.ApiContactService().Extract(criteres);
+            var contact = await new ApiContactService().Extract(criteres);
 
             // The contact is stored under its provisional ID; the Value access throws if the
             // service returns it without one.
@@ -238,6 +237,21 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
         public async Task<List<Contact>> GetOTs()
         {
             return await new ApiContactService().GetOTs();
+        }
+
+        public Task<Contact> GetInfoContact(Guid ID)
+        {
+            throw new NotImplementedException("GetInfoContact");
+        }
+
+        public Task GetInfosMandataires(string critereNom)
+        {
+            throw new NotImplementedException("GetInfosMandataires");
+        }
+
+        public Task GetInfosProprietaires(string critereNom)
+        {
+            throw new NotImplementedException("GetInfosProprietaires");
         }
 
     }

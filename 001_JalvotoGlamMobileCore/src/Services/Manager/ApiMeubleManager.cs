@@ -1,6 +1,5 @@
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
-using Jalvoto.Glam.Mobile.Core.Services.Manager.Interfaces;
 using Jalvoto.Glam.Models.DTO.Meuble;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Models;
@@ -33,7 +32,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
             // This local counter is not returned, so the increments made for offline properties
             // are lost and callers get no total.
             int Count = 0;
-            var ret = await new Implementations.ApiMeubleService().RechercherMeuble(criteres);
+            var ret = await new ApiMeubleService().RechercherMeuble(criteres);
 
             ret = IdentifierEtConserverDonneesExtraite(ret, criteres.CritereExtrait, ref Count);
 
@@ -192,7 +191,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
                 entiteSeule = entiteSeule
             };
 
-            var meuble = await new Implementations.ApiMeubleService().Extract(criteres);
+            var meuble = await new ApiMeubleService().Extract(criteres);
 
             // The property is stored under its provisional ID before its visits, so a visit
             // failure still leaves the property on the device.

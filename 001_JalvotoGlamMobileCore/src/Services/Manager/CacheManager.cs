@@ -38,7 +38,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
 
         public static List<CInfoThesaurus> GetListePays()
         {
-            return Cache.LesThesaurus.Where(x => x.ThesType == (long) eTypeThesaurus.eTTPays).ToList();
+            return Cache.LesThesaurus.Where(x => x.ThesType == (long) eThesaurus.Pays).ToList();
         }
 
         #endregion THESAURUS

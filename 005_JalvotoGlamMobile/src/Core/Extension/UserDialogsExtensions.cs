@@ -1,16 +1,13 @@
-using CommunityToolkit.Maui;
 using Mopups.Services;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
-using Jalvoto.Glam.Mobile.Core.Views;
-using Jalvoto.Glam.Mobile.Popups;
 using Jalvoto.Glam.Mobile.ViewModels.PopUp;
 using System.Threading;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace Jalvoto.Glam.Mobile.Core.Extension
 {
-    public class UserDialogsExtensions
+    public static class UserDialogsExtensions
     {
         #region Allert
         static string DEFAULT_CANCEL_TEXT = "Annuler";
@@ -29,9 +26,21 @@ namespace Jalvoto.Glam.Mobile.Core.Extension
             return await Shell.Current.DisplayPromptAsync(title, message, okText ?? DEFAULT_OK_TEXT, (cancelText == "" ? null : cancelText) ?? DEFAULT_CANCEL_TEXT, placeholderText);
         }
 
-        public static async Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? token = null)
+        /// <summary>
+        /// Prompt called on its message. The MAUI prompt has no action tags, so okActionTag is not used.
+        /// </summary>
+        public static Task<string> PromptAsync(this string message, string title, string okText = null, string okActionTag = null, string placeholder = null, CancellationToken? token = null)
+            => PromptAsync(message, title, okText, cancelText: null, placeholderText: placeholder);
+
+        public static async Task AlertAsync(this string message, string title = null, string okText = null, CancellationToken? token = null)
         {
             await Shell.Current.DisplayAlert(title, message, okText ?? DEFAULT_OK_TEXT);
+        }
+
+        public static async Task<string> ActionSheetAsync(string title, string cancelText, params string[] buttons)
+        {
+            // Returns the text of the button chosen, or cancelText when the sheet is dismissed.
+            return await Shell.Current.DisplayActionSheet(title, cancelText ?? DEFAULT_CANCEL_TEXT, null, buttons);
         }
 
         public static async Task<bool> ConfirmEnregistrementNavigationAsync()
@@ -60,7 +69,7 @@ namespace Jalvoto.Glam.Mobile.Core.Extension
             Information = 4,
         }
 
-        public static void Toast(string message, eToastType toastType = eToastType.Information)
+        public static void Toast(this string message, eToastType toastType = eToastType.Information)
         {
             Color BackgroundColor;
             switch (toastType)

@@ -109,7 +109,7 @@ public class ElementListeVisiteViewModel : BaseViewModel
             Extension.UserDialogsExtensions.ShowLoading("Suppression de la visite");
             // The visit is reloaded from the manager by its effective id; if it no longer exists
             // nothing is deleted, but the parent list is still refreshed.
-            Models.Visite? visite = await VisiteManager.GetVisite(Id != Guid.Empty ? Id : IdProvisoire);
+            Jalvoto.Glam.Models.Visite? visite = await VisiteManager.GetVisite(Id != Guid.Empty ? Id : IdProvisoire);
             if (visite != null)
                 await VisiteManager.Supprimer(visite);
             Parent.OnVisitesChanged();
@@ -118,10 +118,10 @@ public class ElementListeVisiteViewModel : BaseViewModel
     }
 
     /// <summary>
-    /// The flagged V1 of a multi-version group cannot be deleted from the list, nor can an archived
+    /// The flagged V1 of a multi-version group cannot be deleted from the list, nor can a finished
     /// visit.
     /// </summary>
-    public bool SupprimerVisiteCommandVisible => Visite.VisiStatut.GetValueOrDefault() != eStatutVisite.Archivé && !IsV1;
+    public bool SupprimerVisiteCommandVisible => Visite.VisiStatut.GetValueOrDefault() != eStatutVisite.Termine && !IsV1;
 
     public IMvxCommand DuppliquerVisiteCommand
     {
@@ -162,7 +162,7 @@ public class ElementListeVisiteViewModel : BaseViewModel
         {
             // A visit sent without its property may trigger the property-picking popup here; if
             // the user declines, the original exception propagates to SafeExecuteAsync.
-            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.Online, Visite.VisiteIDProvisoire);
+            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.synchroVisite, Visite.VisiteIDProvisoire);
             Parent.OnVisitesChanged();
             ApplicationViewModel.Instance.BusyContent = null;
         }

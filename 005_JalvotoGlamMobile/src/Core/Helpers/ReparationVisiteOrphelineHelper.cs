@@ -38,10 +38,10 @@ public static class ReparationVisiteOrphelineHelper
 
             // The repaired visit is sent online on its own first, then the requested sync runs
             // again unless it was that same online sync.
-            await SynchronisationHelper.InitialiserEtSynchroniser(eTypeSynchro.Online, ex.VisiteIDProvisoire);
+            await SynchronisationHelper.InitialiserEtSynchroniser(eTypeSynchro.synchroVisite, ex.VisiteIDProvisoire);
 
             // La synchronisation initiale n'est rejouée que si elle diffère de celle de la visite réparée.
-            if (typeSynchro != eTypeSynchro.Online || Id != ex.VisiteIDProvisoire)
+            if (typeSynchro != eTypeSynchro.synchroVisite || Id != ex.VisiteIDProvisoire)
                 await SynchronisationHelper.InitialiserEtSynchroniser(typeSynchro, Id);
         }
     }

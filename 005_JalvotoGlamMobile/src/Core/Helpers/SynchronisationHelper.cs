@@ -140,7 +140,7 @@ public static class SynchronisationHelper
     }
     private async static Task<Contact> SynchroniserContact(Guid ContactId)
     {
-        var Contact = ListeContactOffLine.FirstOrDefault(x => x.ContactID == ContactId);
+        var Contact = ListeContactOffLine.FirstOrDefault(x => x.ContactIDProvisoire == ContactId);
         if(Contact != null)
         {
             ApiContactManager ApiContactManager = new ApiContactManager();
@@ -153,7 +153,7 @@ public static class SynchronisationHelper
     }
     private static void TagContactAsSynchro(Guid ContactId)
     {
-        ListeContactOffLine.Where(x => x.ContactID == ContactId).ForEach(x =>
+        ListeContactOffLine.Where(x => x.ContactIDProvisoire == ContactId).ForEach(x =>
         {
             x.SynchroniseOK = true;
         });

@@ -1,4 +1,3 @@
-using Jalvoto.Glam.Mobile.Core.ViewModels.Facturation;
 using System;
 
 namespace Jalvoto.Glam.Mobile.Core.Models;

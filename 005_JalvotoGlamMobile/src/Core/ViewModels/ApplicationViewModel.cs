@@ -1,5 +1,4 @@
 using Jalvoto.Glam.Mobile.Code;
-using Jalvoto.Glam.Mobile.Code.Configuration;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Helpers;
@@ -419,7 +418,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
             UtilisateurConnecte = false;
             // The menu is rebuilt before the login page opens, so it matches the logged-out state.
             Instance?.BaseNavigationViewModel?.ConstruireMenu(Instance.BaseNavigationViewModel, Instance.Session.User?.Profil);
-            await App.ApplicationViewModel.Navigate(new IdentificationViewModel());
+            await Navigate(new IdentificationViewModel());
         }
 
         public async Task NaviguerVersPremiereConnexion()
@@ -427,7 +426,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
             SeDeconnecterEstVisible = false;
             UtilisateurConnecte = false;
             Instance?.BaseNavigationViewModel?.ConstruireMenu(Instance.BaseNavigationViewModel, Instance.Session.User?.Profil);
-            await App.ApplicationViewModel.Navigate(new PremiereConnexionViewModel());
+            await Navigate(new PremiereConnexionViewModel());
         }
 
         public async Task NaviguerVersMotDepasseOublie()
@@ -467,7 +466,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
 
             #endregion
 
-            await App.ApplicationViewModel.Navigate(new AccueilViewModel());
+            await Navigate(new AccueilViewModel());
             // Clears the "Chargement des données" overlay set above. Through the BusyContent
             // setter this also resets IsBusy.
             ApplicationViewModel.Instance.BusyContent = null;
@@ -537,18 +536,18 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
         #region Gestion Profil Utilisateurs
 
         /// <summary>
-        /// A user with no profile counts as a writer. So does a user with the Direction, Gestion or
-        /// Edition profile, compared by exact equality.
+        /// A user with no profile counts as a writer. So does a user with the Technicien,
+        /// Administrateur or Rédacteur profile, compared by exact equality.
         /// </summary>
-        public bool EstRedacteur => Session.User?.Profil == null || (Session.User?.Profil == eProfilUtilisateur.Direction ||
-                Session.User?.Profil == eProfilUtilisateur.Gestion || Session.User?.Profil == eProfilUtilisateur.Edition);
+        public bool EstRedacteur => Session.User?.Profil == null || (Session.User?.Profil == eProfilUtilisateur.Technicien ||
+                Session.User?.Profil == eProfilUtilisateur.Administrateur || Session.User?.Profil == eProfilUtilisateur.Rédacteur);
 
-        public bool EstAdmin => Session.User?.Profil == eProfilUtilisateur.Gestion;
+        public bool EstAdmin => Session.User?.Profil == eProfilUtilisateur.Administrateur;
 
         /// <summary>
-        /// This is a flag test: true when the Guide bit is set, even alongside other profile bits.
+        /// This is a flag test: true when the Smart bit is set, even alongside other profile bits.
         /// </summary>
-        public bool EstSmart => (Session.User?.Profil & eProfilUtilisateur.Guide) == eProfilUtilisateur.Guide;
+        public bool EstSmart => (Session.User?.Profil & eProfilUtilisateur.Smart) == eProfilUtilisateur.Smart;
 
         #endregion
         #region Gestion single page
@@ -583,6 +582,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
         }
 
 
+
+        /// <summary>
+        /// Route des utilisateurs, à laquelle les écrans d'administration ajoutent l'action.
+        /// </summary>
+        public const string URI_UTILISATEUR = ApiRoute.Utilisateur_Get;
 
         /// <summary>
         /// Class pour l'accès à l'api glam
@@ -635,10 +639,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
             get
             {
                 if (_LesTypesThesaurus == null)
-                    _LesTypesThesaurus = [Tuple.Create<string, eThesaurus>("Prestations",eThesaurus.Prestation)
-                                       , Tuple.Create<string, eThesaurus>("Conforts",eThesaurus.Confort)
-                                        , Tuple.Create<string, eThesaurus>("Équipements",eThesaurus.Equipement)
-                                        , Tuple.Create<string, eThesaurus>("Services",eThesaurus.Service)
+                    _LesTypesThesaurus = [Tuple.Create<string, eThesaurus>("Prestations",eThesaurus.Prestations)
+                                       , Tuple.Create<string, eThesaurus>("Conforts",eThesaurus.Conforts)
+                                        , Tuple.Create<string, eThesaurus>("Équipements",eThesaurus.Equipements)
+                                        , Tuple.Create<string, eThesaurus>("Services",eThesaurus.Services)
                                         , Tuple.Create<string, eThesaurus>("Préfecture",eThesaurus.Prefecture)
                                         , Tuple.Create<string, eThesaurus>("CléVacances",eThesaurus.CleVacances)
                                         , Tuple.Create<string, eThesaurus>("Tourisme et handicap",eThesaurus.TourismeHandicap)
@@ -647,8 +651,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
                                         , Tuple.Create<string, eThesaurus>("Environnement",eThesaurus.Environnement)
                                         , Tuple.Create<string, eThesaurus>("Accès",eThesaurus.Acces)
                                         , Tuple.Create<string, eThesaurus>("Pays",eThesaurus.Pays)
-                                        , Tuple.Create<string, eThesaurus>("Autres labels",eThesaurus.Autre)
-                                         , Tuple.Create<string, eThesaurus>("Meublé de tourisme",eThesaurus.MeubleTourisme)];
+                                        , Tuple.Create<string, eThesaurus>("Autres labels",eThesaurus.AutresLabels)
+                                         , Tuple.Create<string, eThesaurus>("Meublé de tourisme",eThesaurus.MeubleDeTourisme)];
 
                 return _LesTypesThesaurus;
             }

@@ -121,11 +121,11 @@ public partial class CustomFrameNumeroCritere : ContentView
     //***********************************************
     private Color GetBoxEtiquetteColor()
     {
-        // Viciable, ViciableBloquant and PEC all count as mandatory and share one colour; any
-        // status not listed here falls back to plain grey.
+        // The mandatory statuses all share one colour; any status not listed here falls back to
+        // plain grey.
         return Statut switch
         {
-            eStatutCritere.Viciable or eStatutCritere.ViciableBloquant or eStatutCritere.PEC
+            eStatutCritere.Obligatoire or eStatutCritere.ObligatoireNonCompensable or eStatutCritere.ObligatoireCumulPossible
                 => (Color)Application.Current.Resources["CouleurCritereObligatoire"],
             eStatutCritere.Optionnel
                 => (Color)Application.Current.Resources["CouleurCritereOptionnel"],

@@ -1,6 +1,8 @@
 using Jalvoto.Glam.Mobile.Forms.Effects;
 using Jalvoto.Glam.Mobile.Helpers;
+#if WINDOWS
 using Jalvoto.Glam.Mobile.Platforms.Windows;
+#endif
 using Microsoft.Maui.Controls.Xaml;
 using System;
 

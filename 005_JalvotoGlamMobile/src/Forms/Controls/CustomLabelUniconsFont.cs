@@ -1,7 +1,9 @@
 using Jalvoto.Glam.Mobile.Forms.Controls;
 using Jalvoto.Glam.Mobile.Forms.Effects;
 using Jalvoto.Glam.Mobile.Helpers;
+#if WINDOWS
 using Jalvoto.Glam.Mobile.Platforms.Windows;
+#endif
 using System;
 
 namespace Jalvoto.Glam.Mobile.Forms.Controls
@@ -38,7 +40,9 @@ namespace Jalvoto.Glam.Mobile.Forms.Controls
 
         public CustomLabelUniconsFont()
         {
+#if WINDOWS
             this.SetCustomCursor(Jalvoto.Glam.Mobile.Helpers.CursorIcon.Hand, Microsoft.Maui.Controls.Application.Current?.MainPage?.Handler?.MauiContext);
+#endif
 
             TouchEffect touchEffect = new TouchEffect();
             touchEffect.TouchAction += OnTouchEffectAction;

@@ -1,5 +1,7 @@
 using Jalvoto.Glam.Mobile.Helpers;
+#if WINDOWS
 using Jalvoto.Glam.Mobile.Platforms.Windows;
+#endif
 
 namespace Jalvoto.Glam.Mobile.Forms.Controls
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using Jalvoto.Glam.Mobile.ViewModel;
-using Jalvoto.Glam.Mobile.Views;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Graphics;
 using MvvmCross.Binding.Extensions;
@@ -75,7 +73,7 @@ public partial class DataPager : ContentView
         pager.PagedSource = SetPagedSource((IEnumerable)newValue, pager.Index);
         // Ceiling division by the page size of 15: 31 records give (31 + 14) / 15 = 3 pages. An
         // empty source gives 0, which the maxIndex setter raises to 1.
-        pager.maxIndex = ((newValue as IEnumerable).Count() + 14) / 15;
+        pager.maxIndex = ((newValue as IEnumerable).Cast<object>().Count() + 14) / 15;
         
         
         pager.SetVisibleNumButon();
@@ -98,7 +96,7 @@ public partial class DataPager : ContentView
         int itemsToSkip = 15 * index - 15;
         // The source is copied into a list before it is sliced. Take(15) is lazy, so it is only
         // evaluated when the bound view enumerates it.
-        IEnumerable pagedSrc = source.ToList<object>().Skip(itemsToSkip).Take(15);
+        IEnumerable pagedSrc = source.Cast<object>().ToList().Skip(itemsToSkip).Take(15);
         return pagedSrc;
     }
 

@@ -26,6 +26,11 @@ public partial class AccueilView : ContentView
    private Button AnnulerMemo;
    private Button bRechercher;
 
+   public AccueilView()
+   {
+      InitializeComponent();
+   }
+
    /// <summary>
    /// Builds the page in code: each named control is registered in the name scope so it can be
    /// found by name, and bindings resolve against the inherited BindingContext.
@@ -287,4 +292,77 @@ public partial class AccueilView : ContentView
          return value as Style;
       return null;
    }
+
+   private object LoadCustomElementVersion()
+   {
+      var label = new CustomLabelCustomGridTemplate();
+      label.SetBinding(Label.TextProperty, "Version");
+      return new ViewCell { View = label };
    }
+
+   private object LoadCustomElementID()
+   {
+      var grid = new Grid { Margin = new Thickness(0, 5, 0, 0) };
+      grid.ColumnDefinitions.Add(new ColumnDefinition(GridLength.Star));
+      grid.ColumnDefinitions.Add(new ColumnDefinition(GridLength.Star));
+
+      var synchroniser = new CustomLabelUniconsFont { Text = "\uEB5A" };
+      synchroniser.SetBinding(VisualElement.IsVisibleProperty, "SynchroniserOnlineVisiteCommmandVisible");
+      var tap = new TapGestureRecognizer();
+      tap.SetBinding(TapGestureRecognizer.CommandProperty, "SynchroniserOnlineVisiteCommmand");
+      synchroniser.GestureRecognizers.Add(tap);
+      grid.Children.Add(synchroniser);
+
+      var naviguer = CreerIconeNaviguerVisite();
+      Grid.SetColumn(naviguer, 1);
+      grid.Children.Add(naviguer);
+      return new ViewCell { View = grid };
+   }
+
+   private object LoadCustomElementEnCoursID()
+   {
+      var grid = new Grid { Margin = new Thickness(0, 5, 0, 0) };
+      grid.Children.Add(CreerIconeNaviguerVisite());
+      return new ViewCell { View = grid };
+   }
+
+   /// <summary>
+   /// Edit icon for a visit the user may change, view icon otherwise; both open the visit.
+   /// </summary>
+   private static CustomLabelUniconsFont CreerIconeNaviguerVisite()
+   {
+      var label = new CustomLabelUniconsFont();
+      label.SetBinding(Label.TextProperty, new Binding("EstModifiable", converter: Application.Current.Resources["boolToIconeNaviguerVisite"] as IValueConverter));
+      var tap = new TapGestureRecognizer();
+      tap.SetBinding(TapGestureRecognizer.CommandProperty, "ModifierVisiteCommand");
+      label.GestureRecognizers.Add(tap);
+      return label;
+   }
+
+   private object LoadCellVersionExtraite() => CreerListeVisites(16, "CustomElementVersion");
+
+   private object LoadCellActionExtraite() => CreerListeVisites(12, "CustomElementID");
+
+   private object LoadCellVersionEnCours() => CreerListeVisites(16, "CustomElementVersion");
+
+   private object LoadCellActionEnCours() => CreerListeVisites(12, "CustomElementEnCoursID");
+
+   /// <summary>
+   /// One line per visit of the row (ListeVisites), drawn with the named template of this view
+   /// (ItemsControl takes the View of the ViewCell each template makes).
+   /// </summary>
+   private object CreerListeVisites(double spacing, string modele)
+   {
+      var liste = new ItemsControl
+      {
+         Spacing = spacing,
+         HorizontalOptions = LayoutOptions.Center,
+         VerticalOptions = LayoutOptions.Center,
+         ItemTemplate = (DataTemplate)Resources[modele]
+      };
+      liste.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("ListeVisites", BindingMode.OneWay));
+      var grid = new Grid();
+      grid.Children.Add(liste);
+      return grid;
+   }
+}

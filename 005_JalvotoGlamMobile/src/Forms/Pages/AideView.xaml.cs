@@ -1,10 +1,6 @@
-using Jalvoto.Glam.Mobile.Forms.Viewmodels.Navigation;
-using Jalvoto.Glam.Mobile.Forms.Viewmodels.Navigation.LesVisites.Details;
 using Jalvoto.Glam.Mobile.Helpers;
 using CommunityToolkit.Mvvm.Messaging;
 using MauiPopup;
-using Jalvoto.Glam.Mobile.Forms.Common;
-using Jalvoto.Glam.Mobile.Forms.Viewmodels;
 using Jalvoto.Glam.Models;
 
 namespace Jalvoto.Glam.Mobile.Forms.Pages;

@@ -1,6 +1,6 @@
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using MvvmCross.Commands;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Header
 {

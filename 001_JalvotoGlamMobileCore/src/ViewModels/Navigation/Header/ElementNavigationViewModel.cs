@@ -4,7 +4,7 @@ using MvvmCross.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Header
 {

@@ -5,11 +5,9 @@ using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
-using Jalvoto.Traces.CrossPlatform.Model;
 using MvvmCross;
 using MvvmCross.ViewModels;
 using MvvmCross.Commands;
-using static Jalvoto.Glam.Mobile.Core.Helpers.ConstantsHelper;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
 {

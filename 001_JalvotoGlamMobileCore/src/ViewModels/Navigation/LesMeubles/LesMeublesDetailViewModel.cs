@@ -4,7 +4,6 @@ using MvvmCross.Commands;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Acr.UserDialogs;
 using System.Linq;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using System.Threading.Tasks;
@@ -12,7 +11,6 @@ using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires;
 using Jalvoto.Glam.Mobile.Core.Helpers;
-using Jalvoto.Glam.Models.DTO.JsonContainers;
 using System.Globalization;
 using Jalvoto.Glam.Models.DTO.Recherche;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
@@ -85,7 +83,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             // A brand-new rental, with neither a server nor a provisional id, defaults to the
             // furnished-rental type.
             if (Business.MeubleID == Guid.Empty && Business.MeubleIDProvisoire == Guid.Empty)
-                Business.MeubTypeMeuble = eTypeMeuble.Meuble;
+                Business.MeubTypeMeuble = eTypeMeuble.MeubleTourisme;
             if (Business.ProprietaireID != null)
             {
                 Business.Proprietaire = await ContactManager.GetContact(Business.ProprietaireID.Value);
@@ -852,13 +850,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
 
         public bool IsMaison
         {
-            get { return Business.MeubType.HasValue && Business.MeubType == eTypeLogement.MaisonIndependante; }
+            get { return Business.MeubType.HasValue && Business.MeubType == eTypeLogement.Maison; }
             set
             {
                 if (value)
                 {
                     // A detached house has no floor, so the floor is cleared.
-                    Business.MeubType = eTypeLogement.MaisonIndependante;
+                    Business.MeubType = eTypeLogement.Maison;
                     Business.MeubEtage = null;
                 }
                 RaisePropertyChangedWithTrace(() => IsMaison);
@@ -936,12 +934,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         }
         public bool IsTypeMeubleTourismeChecked
         {
-            get { return Business.MeubTypeMeuble == eTypeMeuble.Meuble; }
+            get { return Business.MeubTypeMeuble == eTypeMeuble.MeubleTourisme; }
             set
             {
                 if (value)
                 {
-                    Business.MeubTypeMeuble = eTypeMeuble.Meuble;
+                    Business.MeubTypeMeuble = eTypeMeuble.MeubleTourisme;
                     RaisePropertyChanged(() => AfficherDetailCHR);
                     RaisePropertyChangedWithTrace(() => IsTypeMeubleTourismeChecked);
                 }
@@ -949,12 +947,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         }
         public bool IsTypeChambreHoteChecked
         {
-            get { return Business.MeubTypeMeuble == eTypeMeuble.Hotel; }
+            get { return Business.MeubTypeMeuble == eTypeMeuble.ChambreHote; }
             set
             {
                 if (value)
                 {
-                    Business.MeubTypeMeuble = eTypeMeuble.Hotel;
+                    Business.MeubTypeMeuble = eTypeMeuble.ChambreHote;
                     RaisePropertyChanged(() => AfficherDetailCHR);
                     RaisePropertyChangedWithTrace(() => IsTypeChambreHoteChecked);
                 }
@@ -1122,15 +1120,20 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             // is false, so saving is refused even though the other two read true.
             if (!IsRequiredProprietaireSet || !IsRequiredMandataireSet || !IsRequiredDemandeurSet)
             {
-                UserDialogs.Instance.Toast(new ToastConfig("Tous les champs obligatoires ne sont pas renseignés"));
+                UserDialogsExtensions.Toast("Tous les champs obligatoires ne sont pas renseignés");
                 return false;
             }
-            using (UserDialogs.Instance.Loading("Enregistrement"))
+            UserDialogsExtensions.ShowLoading("Enregistrement");
+            try
             {
                 await SaveMeuble();
                 if (reconstruireOnglet)
                     ConstruireOnglet();
                 return true;
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
             }
         }
 
@@ -1141,27 +1144,24 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             // if the required-field checks pass and the save has run.
             if (await Enregistrer(false))
             {
-                var config = new ActionSheetConfig()
-                       .SetTitle("Choisissez le type de visite")
-                       .SetCancel("Annuler", null);
+                var config = new Dictionary<string, eGrilleVisite>();
                 // The 2022 grid is always offered. CHR is offered only for the hotel type with CHR
                 // access, and the cycling grids only when the cycling step is "yes" with access.
-                // Grille2011 is never offered here, although GenererVisite still handles it.
-                var listGrilles = new List<eGrilleVisite>() { eGrilleVisite.Grille2022 };
+                // Classement2011 is never offered here, although GenererVisite still handles it.
+                var listGrilles = new List<eGrilleVisite>() { eGrilleVisite.Classement2022 };
                 if (AfficherDetailCHR)
                     listGrilles.Add(eGrilleVisite.GrilleCHR);
                 if (AfficherDetailDemarcheVelo)
-                    listGrilles.AddRange(new List<eGrilleVisite>() { eGrilleVisite.GrilleVelo, eGrilleVisite.GrilleVeloVallee, eGrilleVisite.GrilleVelo2018, eGrilleVisite.GrilleVelo2019, eGrilleVisite.GrilleVelo2020, eGrilleVisite.GrilleVelo2021 });
+                    listGrilles.AddRange(new List<eGrilleVisite>() { eGrilleVisite.GrilleAccueilVeloHebergements, eGrilleVisite.GrilleAccueilVeloLoueurs, eGrilleVisite.GrilleAccueilVeloOfficeDeTourisme, eGrilleVisite.GrilleAccueilVeloReparateurs, eGrilleVisite.GrilleAccueilVeloRestaurants, eGrilleVisite.GrilleAccueilVeloSitesTouristiques, eGrilleVisite.GrilleAccueilVeloActivitesDeLoisirs });
                 // Walking the enum values, rather than listGrilles, makes the action sheet follow
                 // the enum's declaration order, whatever order the grids were added in.
                 Enum.GetValues(typeof(eGrilleVisite)).Cast<eGrilleVisite>().Where(x => listGrilles.Contains(x)).ToList().ForEach((e) =>
                 {
-                    config = config.Add(e.ToDisplayNameString(), async () =>
-                    {
-                        await GenererVisite(e);
-                    }, null);
+                    config.Add(e.ToDisplayNameString(), e);
                 });
-                UserDialogs.Instance.ActionSheet(config);
+                var choix = await UserDialogsExtensions.ActionSheetAsync("Choisissez le type de visite", "Annuler", config.Keys.ToArray());
+                if (choix != null && config.ContainsKey(choix))
+                    await GenererVisite(config[choix]);
             }
         }
 
@@ -1176,8 +1176,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             {
                 VisiVersion = 1,
                 VisiGrille = grilleVisite,
-                VisiStatut = eStatutVisite.EnSaisie,
-                VisiStatutDossier = eStatutDossier.Actif,
+                VisiStatut = eStatutVisite.EnCours,
+                VisiStatutDossier = eStatutDossier.EnCours,
                 MeubleID = Business.MeubleID,
                 Meuble = Business,
                 OrganismeID = ApplicationViewModel.Instance.Session.OrganismeID,
@@ -1208,14 +1208,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         }
         private async Task GenererVisite2022()
         {
-            var vm = await GenererVisiteMoteur(eGrilleVisite.Grille2022);
+            var vm = await GenererVisiteMoteur(eGrilleVisite.Classement2022);
             var listTechniciens = ComboBoxHelper.GetTechniciens(ApplicationViewModel.Instance.Session.User.OrganismeID.Value);
             var rv = new ResultatVisite2022ViewModel(vm) { SuiviAdmin_ListeTechniciens = listTechniciens };
             await ApplicationViewModel.Instance.Navigate<ResultatVisite2022ViewModel>(rv);
         }
         private async Task GenererVisite2011()
         {
-            var vm = await GenererVisiteMoteur(eGrilleVisite.Grille2011);
+            var vm = await GenererVisiteMoteur(eGrilleVisite.Classement2011);
             var listTechniciens = ComboBoxHelper.GetTechniciens(ApplicationViewModel.Instance.Session.User.OrganismeID.Value);
             var rv = new ResultatVisiteViewModel(vm) { SuiviAdmin_ListeTechniciens = listTechniciens };
             await ApplicationViewModel.Instance.Navigate<ResultatVisiteViewModel>(rv);
@@ -1238,18 +1238,19 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         {
             switch (grilleVisite)
             {
-                case eGrilleVisite.Grille2011:
+                case eGrilleVisite.Classement2011:
                     await GenererVisite2011(); break;
-                case eGrilleVisite.Grille2022:
+                case eGrilleVisite.Classement2022:
                     await GenererVisite2022(); break;
                 case eGrilleVisite.GrilleCHR:
                     await GenererVisiteCHR(); break;
-                case eGrilleVisite.GrilleVelo:
-                case eGrilleVisite.GrilleVelo2018:
-                case eGrilleVisite.GrilleVelo2019:
-                case eGrilleVisite.GrilleVelo2020:
-                case eGrilleVisite.GrilleVelo2021:
-                case eGrilleVisite.GrilleVeloVallee:
+                case eGrilleVisite.GrilleAccueilVeloHebergements:
+                case eGrilleVisite.GrilleAccueilVeloLoueurs:
+                case eGrilleVisite.GrilleAccueilVeloOfficeDeTourisme:
+                case eGrilleVisite.GrilleAccueilVeloReparateurs:
+                case eGrilleVisite.GrilleAccueilVeloRestaurants:
+                case eGrilleVisite.GrilleAccueilVeloSitesTouristiques:
+                case eGrilleVisite.GrilleAccueilVeloActivitesDeLoisirs:
                     await GenererVisiteVelo(grilleVisite);
                     break;
             }
@@ -1267,7 +1268,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             // Picks the most recent final-version visit on the 2011, CHR or 2022 grid and
             // reclassifies it onto the 2022 grid. Final versions on other grids make the button
             // visible but are never picked here.
-            var visite = ListeVisites.SelectMany(v => v.ListeVisites).Where(v => v.VersionFinale == true && (v.Grille == eGrilleVisite.Grille2011 || v.Grille == eGrilleVisite.GrilleCHR || v.Grille == eGrilleVisite.Grille2022)).OrderByDescending(v => v.VisiDate).FirstOrDefault();
+            var visite = ListeVisites.SelectMany(v => v.ListeVisites).Where(v => v.VersionFinale == true && (v.Grille == eGrilleVisite.Classement2011 || v.Grille == eGrilleVisite.GrilleCHR || v.Grille == eGrilleVisite.Classement2022)).OrderByDescending(v => v.VisiDate).FirstOrDefault();
             if (visite == null)
             {
                 // The busy message must be cleared on this early exit too, or it stays on screen.
@@ -1275,7 +1276,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
                 ApplicationViewModel.Instance.BusyContent = null;
                 return;
             }
-            await VisiteManager.Reclasser(visite.Id, eGrilleVisite.Grille2022);
+            await VisiteManager.Reclasser(visite.Id, eGrilleVisite.Classement2022);
             await InitVisite();
             ApplicationViewModel.Instance.BusyContent = null;
         }
@@ -1324,7 +1325,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             {
                 // Cancelling an extraction is offered only online, to this profile, and only for a
                 // record that is offline.
-                return ApplicationViewModel.Instance.Session.User?.Profil == eProfilUtilisateur.CommercialControlleur && EstOffline && !ApplicationViewModel.Instance.IsLocal;
+                return ApplicationViewModel.Instance.Session.User?.Profil == eProfilUtilisateur.Administrateur && EstOffline && !ApplicationViewModel.Instance.IsLocal;
             }
         }
         public string InfosExtraction
@@ -1349,24 +1350,18 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         /// The command parameter is passed to CancelExtract as entiteSeule.
         /// </summary>
         public IMvxCommand AnnulerExtraction { get { return new MvxCommand<bool>((entiteSeule) => onAnnulerExtraction(entiteSeule)); } }
-        private void onAnnulerExtraction(bool entiteSeule)
+        private async void onAnnulerExtraction(bool entiteSeule)
         {
-            UserDialogs.Instance.Confirm(new ConfirmConfig
+            var result = await UserDialogsExtensions.ConfirmAsync("Confirmez-vous l'annulation de la récupération en mode mobile de cet établissement?");
+            if (result)
             {
-                Message = "Confirmez-vous l'annulation de la récupération en mode mobile de cet établissement?",
-                OnAction = async (result) =>
-                {
-                    if (result)
-                    {
-                        await MeubleManager.CancelExtract(Business, entiteSeule);
-                    }
-                    Business.ExisteOffline = false;
-                    Business.MeubExtraction = false;
-                    RaisePropertyChangedWithTrace(() => EstModifiable);
-                    RaisePropertyChangedWithTrace(() => EstOffline);
-                    RaisePropertyChangedWithTrace(() => AnnulerExtractionActif);
-                }
-            });
+                await MeubleManager.CancelExtract(Business, entiteSeule);
+            }
+            Business.ExisteOffline = false;
+            Business.MeubExtraction = false;
+            RaisePropertyChangedWithTrace(() => EstModifiable);
+            RaisePropertyChangedWithTrace(() => EstOffline);
+            RaisePropertyChangedWithTrace(() => AnnulerExtractionActif);
         }
 
         public override Task<bool> SaveBusiness()

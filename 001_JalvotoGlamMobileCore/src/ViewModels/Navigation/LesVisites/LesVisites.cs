@@ -1,17 +1,9 @@
-using Acr.UserDialogs;
-using Jalvoto.Glam.Mobile.Core.ExtFonctions;
-using Jalvoto.Glam.Mobile.Core.Messages;
-using Jalvoto.Glam.Mobile.Core.Model;
 using Jalvoto.Glam.Mobile.Core.Services;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Omu.ValueInjecter;
-using Syncfusion.Data;
-using Syncfusion.Data.Extensions;
-using Xamarin.Essentials;
-using Xamarin.Forms;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 {

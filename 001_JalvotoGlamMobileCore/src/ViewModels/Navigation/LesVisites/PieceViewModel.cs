@@ -1,19 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Jalvoto.Glam.Models.Entities;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Models.Extensions;
 using Jalvoto.Glam.Moteur;
 using Jalvoto.Glam.Moteur.Models;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Jalvoto.Glam.Mobile.Core.Entities;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using System.Threading.Tasks;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using System.Collections.ObjectModel;
-using Xamarin.Forms.Internals;
+using Syncfusion.Maui.Data;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 {
@@ -269,7 +267,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                     switch (Type)
                     {
                         // Cuisine uniquement 5 couchages, 
-                        case eTypePiece.CuisineSalon:
+                        case eTypePiece.SejourAvecCouchage:
                             _ListeNbCouchage = new List<ElementComboBoxNbCouchage>()
                             {
                                 new ElementComboBoxNbCouchage(){Libelle = "0",Value = 0},
@@ -280,8 +278,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                                 new ElementComboBoxNbCouchage(){Libelle = "5",Value = 5}
                             };
                             break;
-                        case eTypePiece.ChambreLit2Each:
-                        case eTypePiece.ChambreLits1Each:
+                        case eTypePiece.Chambre:
                             _ListeNbCouchage = new List<ElementComboBoxNbCouchage>()
                             {
                                 new ElementComboBoxNbCouchage(){Libelle = "0",Value = 0},
@@ -297,8 +294,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                                 new ElementComboBoxNbCouchage(){Libelle = "10",Value = 10}
                             };
                             break;
-                        case eTypePiece.ChambreLitsSuperposes:
-                        case eTypePiece.ChambreDortoir:
+                        case eTypePiece.CabineMezzanineAlcove:
                             _ListeNbCouchage = new List<ElementComboBoxNbCouchage>()
                             {
                                 new ElementComboBoxNbCouchage(){Libelle = "0",Value = 0},
@@ -364,9 +360,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// </summary>
         public bool PieceACouchage => Type == eTypePiece.Chambre ||
                                       Type == eTypePiece.Sejour ||
-                                      Type == eTypePiece.Mezzanine;
+                                      Type == eTypePiece.CabineMezzanineAlcove;
         public bool HabitableCochable => Type == eTypePiece.Cuisine;
-        public bool Habitable => Type == eTypePiece.Interieure ||
+        public bool Habitable => Type == eTypePiece.Interieur ||
                              Type == eTypePiece.Chambre ||
                              Type == eTypePiece.Sejour;
         public bool IsPieceAInspecterSelected
@@ -501,7 +497,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         public ObservableCollection<ContactInfo> Contacts
         {
             get => contacts;
-            set => this.RaiseAndSetIfChanged(ref contacts, value);
+            set => SetProperty(ref contacts, value);
         }
     }
 }

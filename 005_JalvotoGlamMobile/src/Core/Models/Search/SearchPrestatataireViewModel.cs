@@ -76,9 +76,9 @@ public class SearchPrestatataireViewModel : MvxViewModel
     private int GetTypeProprietaireFilter()
     {
         int filter = 0;
-        if (EstResponsable) filter += (int)Glam.Models.Enums.eContactType.Responsable;
-        if (EstMandataire) filter += (int)Glam.Models.Enums.eContactType.Mandataire;
-        if (EstProprietaire) filter += (int)Glam.Models.Enums.eContactType.Proprietaire;
+        if (EstResponsable) filter += (int)Glam.Models.Enums.eTypeContact.Responsable;
+        if (EstMandataire) filter += (int)Glam.Models.Enums.eTypeContact.Mandataire;
+        if (EstProprietaire) filter += (int)Glam.Models.Enums.eTypeContact.Proprietaire;
         return filter;
     }
     internal void ViderCriteres()

@@ -113,7 +113,7 @@ public static class OfflineSerialization
         string path = $@"{baseDir}{dir}/";
         foreach (string filename in store.GetFileNames($@"{path}*"))
         {
-          trash.Add(GetFileInfo(eTypeFichier.Objet, $@"{path}{filename}"));
+          trash.Add(GetFileInfo(eTypeFichier.Aucun, $@"{path}{filename}"));
         }
       }
     }
@@ -131,7 +131,7 @@ public static class OfflineSerialization
 
     foreach (string filename in store.GetFileNames("*.log"))
     {
-      trash.Add(GetFileInfo(eTypeFichier.Objet, filename));
+      trash.Add(GetFileInfo(eTypeFichier.Log, filename));
     }
     return trash;
   }

@@ -1,13 +1,11 @@
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Helpers;
 using Jalvoto.Glam.Mobile.Core.Services;
-using Jalvoto.Glam.Mobile.Core.Services.Facturation;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.GestionCommunes;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCodesPostaux;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCommunes;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesErreurs;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesExports;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifaires;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices;

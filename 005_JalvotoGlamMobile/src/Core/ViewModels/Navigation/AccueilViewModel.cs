@@ -310,7 +310,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 
                 foreach (var element in ListeerreurElement)
                 {
-                    await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.Generale, element.VisiteIDProvisoire);
+                    await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.synchroVisite, element.VisiteIDProvisoire);
                 }
 
                 // The lists are reloaded after the synchronisations, so they show the repaired

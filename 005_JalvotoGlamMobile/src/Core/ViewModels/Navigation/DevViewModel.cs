@@ -2,7 +2,6 @@ using Jalvoto.Glam.Models.Enums;
 using MvvmCross.Commands;
 using System;
 using Jalvoto.Glam.Mobile.Core.Attributes;
-using Jalvoto.Glam.Mobile.Core.Services.Interfaces.CacheManager;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Models.DTO;
 using Microsoft.Maui.Storage;
@@ -10,7 +9,6 @@ using System.Threading.Tasks;
 using MvvmCross;
 using System.IO;
 using System.Linq;
-using static Jalvoto.Glam.Mobile.Core.Extension.ExtensionCloner;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 {
@@ -41,9 +39,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
             get
             {
                 if (_SignatureFileUpload == null)
-                    _SignatureFileUpload = new ElementUploadFileViewModel(eTypeDocument.SignaturePersonne, Guid.Empty, true, "test", async (fichier) => await OnUpload());
+                    _SignatureFileUpload = new ElementUploadFileViewModel(eTypeDocument.Signature, Guid.Empty, true, "test", async (fichier) => await OnUpload());
                 return _SignatureFileUpload;
             }
+        }
+
+        private Task OnUpload()
+        {
+            throw new NotImplementedException();
         }
 
         public IMvxCommand TestErreurCommand => new MvxCommand(() =>

@@ -154,7 +154,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
                         UtilisateurManager = new LocalUtilisateurManager();
 
                     ApplicationViewModel.Instance.BusyContent = "Connexion en cours...";
-                    var response = await UtilisateurManager.Authentifier(this.UtilEmail, this.UtilMotDePasse);
+                    var response = await UtilisateurManager.Authentifier(this.UtilEmail, this.UtilMotDePasse, null);
                     await OnConnecterCompleted(response, UtilisateurManager);
                 }
             }
@@ -324,7 +324,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 
         public IMvxCommand RappelerMdp => new MvxAsyncCommand(async () => await SafeExecuteAsync(async () =>
         {
-            await OnRappelerMdp();
+            await onMotDePasseOublie();
         },nameof(RappelerMdp)));
         #endregion
         #region Isolated storage

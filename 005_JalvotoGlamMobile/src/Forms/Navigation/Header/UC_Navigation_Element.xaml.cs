@@ -73,12 +73,12 @@ public partial class UC_Navigation_Element : ContentView
     }
 
     // Remonte l'arbre visuel jusqu'à trouver la Navigation
-    Navigation.Navigation? TrouverNavigationAncetre()
+    Jalvoto.Glam.Mobile.Forms.Navigation.Navigation? TrouverNavigationAncetre()
     {
         Element? parent = Parent;
         while (parent is not null)
         {
-            if (parent is Navigation.Navigation nav)
+            if (parent is Jalvoto.Glam.Mobile.Forms.Navigation.Navigation nav)
                 return nav;
             parent = parent.Parent;
         }

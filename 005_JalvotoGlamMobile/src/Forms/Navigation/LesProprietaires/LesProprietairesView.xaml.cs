@@ -7,6 +7,15 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesProprietaires;
 
 public partial class LesProprietairesView
 {
+    private Entry Nom, ContRaisonSociale, ContNomEtablissement, ContCodePostal, NumeroTelephone, ContCommNom;
+    private Syncfusion.Maui.DataGrid.SfDataGrid dataGrid;
+    private DataPager dataPager;
+
+    public LesProprietairesView()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Builds the whole owner search screen in code; every field listed here is assigned before the
     /// method returns.
@@ -222,7 +231,7 @@ public partial class LesProprietairesView
         grid2.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
         CL_StackLayout8.SetValue(Grid.ColumnProperty, 0);
-        CL_StackLayout8.SetValue(Layout.PaddingProperty, new Thickness(1));
+        CL_StackLayout8.SetValue(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(1));
         CL_CustomLabelEntry8.SetValue(Label.TextProperty, "Commune");
         CL_StackLayout8.Children.Add(CL_CustomLabelEntry8);
         e0.SetBinding(Entry.ReturnCommandProperty, new Binding("ClickSearchButtonCommand"));

@@ -1,5 +1,3 @@
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites.UC;
-using Jalvoto.Glam.Mobile.Enums;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesReclamations;
 

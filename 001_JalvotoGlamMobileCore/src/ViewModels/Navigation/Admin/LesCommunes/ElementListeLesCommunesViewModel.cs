@@ -7,7 +7,6 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCommunes
     using Jalvoto.Glam.Mobile.Core.Services.Manager;
     using Jalvoto.Glam.Mobile.Core.Services.Manager.Implementations;
     using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-    using Acr.UserDialogs;
     using MvvmCross.Commands;
 
     /// <summary>
@@ -17,7 +16,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCommunes
     {
         private CInfoCommune Commune;
         private readonly LesCommunesViewModel Parent;
-        private ICommuneManager CommuneManager;
+        private Services.Manager.Implementations.ICommuneManager CommuneManager;
 
         public ElementListeLesCommunesViewModel(LesCommunesViewModel parent, CInfoCommune commune, bool creation = false)
         {
@@ -87,10 +86,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCommunes
             if (!CanSave)
                 return;
 
-            using (var loading = UserDialogs.Instance.Loading("Enregistrement"))
+            UserDialogsExtensions.ShowLoading("Enregistrement");
+            try
             {
-                loading.Show();
-
                 await CommuneManager.Enregistrer(Commune);
 
                 // The commune is added to the cache even if it was already there, so saving twice
@@ -99,20 +97,27 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCommunes
 
                 await Parent.LoadLesCommunes();
             }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
+            }
         }
 
         public IMvxCommand SupprimerCommand => new MvxCommand(Supprimer);
 
         private async void Supprimer()
         {
-            using (var loading = UserDialogs.Instance.Loading("Suppression"))
+            UserDialogsExtensions.ShowLoading("Suppression");
+            try
             {
-                loading.Show();
-
                 // The commune is not removed from CacheManager.Cache.LesCommunes here, only from
                 // the server, and then the list is reloaded.
                 await CommuneManager.Supprimer(Commune);
                 await Parent.LoadLesCommunes();
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
             }
         }
     }

@@ -46,9 +46,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesExports
             // OnExport do nothing.
             this.MethodesExport = new Dictionary<eTypeExport, Func<CriteresExport, Task>>
             {
-                { eTypeExport.ExportPrestataires, this.ExportManager.ExportPrestataires },
-                { eTypeExport.ExportEtablissements, this.ExportManager.ExportEtablissement },
-                { eTypeExport.ExportVisites, this.ExportManager.ExportVisites }
+                { eTypeExport.Prestataires, this.ExportManager.ExportPrestataires },
+                { eTypeExport.Etablissements, this.ExportManager.ExportEtablissement },
+                { eTypeExport.Visites, this.ExportManager.ExportVisites }
             };
         }
 

@@ -6,14 +6,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
     using Jalvoto.Glam.Mobile.Core.Services.Implementations;
     using Jalvoto.Glam.Mobile.Core.Services.Manager;
     using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-    using Acr.UserDialogs;
     using MvvmCross.Commands;
     using MvvmCross.Converters;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using Xamarin.Forms.Internals;
+    using Syncfusion.Maui.Data;
 
     /// <summary>
     /// Detail screen for one price grid and its product lines; Business is the grid being edited,
@@ -277,10 +276,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
         /// </summary>
         async void AjouterLigneGrilleTarifaire()
         {
-            using (Acr.UserDialogs.IProgressDialog loading = UserDialogs.Instance.Loading("Création", null, null, true))
+            UserDialogsExtensions.ShowLoading("Création");
+            try
             {
-                loading.Show();
-
                 await Task.Delay(500);
 
                 await Task.Run(() => {
@@ -293,6 +291,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                     ListeLigneGrilleTarifaire = listLigneGrilleTarifaire;
                 });
             }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
+            }
         }
 
         public IMvxCommand EnregistrerCommand => new MvxCommand(ClickSaveButton);
@@ -303,10 +305,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
         /// </summary>
         async void ClickSaveButton()
         {
-            using (UserDialogs.Instance.Loading("Enregistrement", null, null, true))
+            UserDialogsExtensions.ShowLoading("Enregistrement");
+            try
             {
                 await SaveGrillesTarifaire();
                 SaveLignesGrilleTarifaire();
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
             }
 
             UserDialogsExtensions.Toast("Enregistré", UserDialogsExtensions.eToastType.Ok);

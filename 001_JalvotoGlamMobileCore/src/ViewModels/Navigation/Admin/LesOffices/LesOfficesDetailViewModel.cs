@@ -9,11 +9,11 @@ using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Mobile.Core.Helpers;
 using MvvmCross.Commands;
-using Acr.UserDialogs;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using static Jalvoto.Glam.Mobile.Core.Helpers.ComboBoxHelper;
+using ElementListeTitre = Jalvoto.Glam.Mobile.Core.Helpers.ComboBoxHelper.ElementListeTitre;
 using Jalvoto.Glam.Models.DTO;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
@@ -54,7 +54,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
             // below resolve their selection against them.
             if (Business.ContactID == Guid.Empty)
             {
-                Business.ContType = eTypeContact.Client;
+                Business.ContType = eTypeContact.OfficeDeTourisme;
                 Business.OrganismeID = ApplicationViewModel.Instance.CurrentOrganismeID;
                 Business.ContActif = true;
             }
@@ -296,7 +296,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
             }
         }
 
-        [Filter("Technicien", OperateurFilter.IsEqualTo, true)]
+        [Filter("Technicien", OperateurFilter.Equals, true)]
         public string ValueTechnicienSelectionnee => TechnicienSelectionne?.TechnicienId.ToString();
 
         public List<ElementListeGrilleTarifaire> ListeGrilleTarifaires
@@ -655,14 +655,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
         }
 
         /// <summary>
-        /// async void: if SaveOffice throws, HideLoading is skipped and the loading dialog stays
+        /// async void: if SaveOffice throws, EndingLoading is skipped and the loading dialog stays
         /// shown.
         /// </summary>
         private async void onEnregistrerCommand()
         {
-            UserDialogs.Instance.ShowLoading("Enregistrement ...");
+            UserDialogsExtensions.ShowLoading("Enregistrement ...");
             await SaveOffice();
-            UserDialogs.Instance.HideLoading();
+            await UserDialogsExtensions.EndingLoading();
         }
 
         public IMvxCommand SelectInformationsCommand

@@ -998,7 +998,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 			// This only runs when numbering is manual and a number exists. Switching between
 			// invoice and credit note swaps the matching prefix at the start of the number, and
 			// the rest of the number is kept.
-			if (!_Organisme.OrgaTypeNumerotation.Equals(eTypeNumerotation.Manuelle) || !FactAvoir.HasValue || string.IsNullOrEmpty(FactNumero))
+			if (!_Organisme.OrgaTypeNumerotation.Equals(eTypeNumerotation.Manuel) || !FactAvoir.HasValue || string.IsNullOrEmpty(FactNumero))
 			{
 				return;
 			}

@@ -188,8 +188,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
             // Construction de la gestion d'appel des exports factures
             MethodesExportFactures = new Dictionary<eTypeFactureGraphePivot, Func<CriteresExport, Task>>
 			{
-                { eTypeFactureGraphePivot.FacturesVisites, ExportManager.ExportFacturesVisites },
-				{ eTypeFactureGraphePivot.Factures, ExportManager.ExportFactures }
+                { eTypeFactureGraphePivot.FactureExportVisite, ExportManager.ExportFacturesVisites },
+				{ eTypeFactureGraphePivot.FactureExport, ExportManager.ExportFactures }
 			};
 
             ListeFactures = new ObservableCollection<FactureListItem>();
@@ -397,7 +397,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 					OrganismeID = ApplicationViewModel.Instance.Session.OrganismeID,
 				};
 				
-                await MethodesExportFactures[eTypeFactureGraphePivot.Factures](criteresExport);
+                await MethodesExportFactures[eTypeFactureGraphePivot.FactureExport](criteresExport);
 			}, nameof(OnExportFactureAsync));
 		}
 
@@ -430,7 +430,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
                     OrganismeID = ApplicationViewModel.Instance.Session.OrganismeID,
                 };
 				
-                await MethodesExportFactures[eTypeFactureGraphePivot.FacturesVisites](criteresExport);
+                await MethodesExportFactures[eTypeFactureGraphePivot.FactureExportVisite](criteresExport);
 			}, nameof(OnExporterFacturesVisitesAsync));
 		}
 

@@ -386,7 +386,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         {
             // Only the rental itself is pushed (TypeSynchroEntiteUnique), keyed by its provisional
             // id, which must have a value.
-            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.TypeSynchroEntiteUnique, Meuble.MeubleIDProvisoire.Value);
+            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.synchroMeuble, Meuble.MeubleIDProvisoire.Value);
             Parent.LoadMeubles();
         }
 

@@ -248,7 +248,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             ApplicationViewModel.Instance.BusyContent = $"Mise à jour de glam...";
             // The provisional id is used, not ContactID, and it must have a value. The contact and
             // its dependants are pushed together.
-            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.TypeSynchroEntiteEtDependances, ContactDTO.ContactIDProvisoire.Value);
+            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.synchroContact, ContactDTO.ContactIDProvisoire.Value);
             ApplicationViewModel.Instance.BusyContent = null;
             Parent.LoadProprietaires();
         }

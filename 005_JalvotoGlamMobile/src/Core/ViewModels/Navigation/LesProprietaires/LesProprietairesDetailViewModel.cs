@@ -284,13 +284,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         {
             get
             {
-                return this.Business.ContType.GetValueOrDefault() == eTypeContact.PROPRIETAIRE;
+                return this.Business.ContType.GetValueOrDefault() == eTypeContact.Proprietaire;
             }
             set
             {
                 if (value)
                 {
-                    this.Business.ContType = eTypeContact.PROPRIETAIRE;
+                    this.Business.ContType = eTypeContact.Proprietaire;
                     RaisePropertyChanged(() => IsRequiredTypeSet);
                 }
             }
@@ -299,13 +299,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         {
             get
             {
-                return this.Business.ContType.GetValueOrDefault() == eTypeContact.MANDATAIRE;
+                return this.Business.ContType.GetValueOrDefault() == eTypeContact.Mandataire;
             }
             set
             {
                 if (value)
                 {
-                    this.Business.ContType = eTypeContact.MANDATAIRE;
+                    this.Business.ContType = eTypeContact.Mandataire;
                     RaisePropertyChanged(() => IsRequiredTypeSet);
                 }
             }
@@ -314,13 +314,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         {
             get
             {
-                return this.Business.ContType.GetValueOrDefault() == eTypeContact.RESPONSABLE_LEGAL;
+                return this.Business.ContType.GetValueOrDefault() == eTypeContact.Responsable;
             }
             set
             {
                 if (value)
                 {
-                    this.Business.ContType = eTypeContact.RESPONSABLE_LEGAL;
+                    this.Business.ContType = eTypeContact.Responsable;
                     RaisePropertyChanged(() => IsRequiredTypeSet);
                 }
             }
@@ -992,7 +992,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
                 // Cancelling an extraction is offered only to a Responsable profile, only for an
                 // offline contact, and only when connected, since CancelExtract goes through the
                 // manager chosen for the current mode.
-                return ApplicationViewModel.Instance.Session.User.Profil.Value == eProfilUtilisateur.Responsable && this.EstOffline && !ApplicationViewModel.Instance.IsLocal;
+                return ApplicationViewModel.Instance.Session.User.Profil.Value == eProfilUtilisateur.Administrateur && this.EstOffline && !ApplicationViewModel.Instance.IsLocal;
             }
 
         }
@@ -1151,9 +1151,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         private async Task OnAjouterMeuble()
         {
             // A legal guardian is linked as the owner; only a mandataire goes into MandataireID.
-            bool proprietaire = ((Business.ContType == eTypeContact.PROPRIETAIRE) || (Business.ContType == eTypeContact.RESPONSABLE_LEGAL));
-            bool mandataire = (Business.ContType == eTypeContact.MANDATAIRE);
-            Meuble meuble = new Models.Meuble()
+            bool proprietaire = ((Business.ContType == eTypeContact.Proprietaire) || (Business.ContType == eTypeContact.Responsable));
+            bool mandataire = (Business.ContType == eTypeContact.Mandataire);
+            Meuble meuble = new Jalvoto.Glam.Models.Meuble()
             {
                 ProprietaireID = (proprietaire) ? Business.ContactIDProvisoire : null,
                 MandataireID = (mandataire) ? Business.ContactIDProvisoire : null,

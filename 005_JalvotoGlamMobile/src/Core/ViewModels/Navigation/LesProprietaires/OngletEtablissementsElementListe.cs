@@ -48,7 +48,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             }
             catch (Exception ex)
             {
-                Helpers.GlobalExceptionHandler.HandleException(ex, $"{GetType().Name}.{caller}");
+                Mobile.Helpers.GlobalExceptionHandler.HandleException(ex, $"{GetType().Name}.{caller}");
             }
             finally
             {
@@ -154,16 +154,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             {
                 // Requester is the owner or the agent according to the requester nature; any other
                 // value gives null.
-                switch (Meuble.MeubNatureDemandeur)
-                {
-                    case (int)eMeubNatureDemandeur.Proprietaire:
-                        return Meuble.Proprietaire;
-
-                    case (int)eMeubNatureDemandeur.Mandataire:
-                        return Meuble.Mandataire;
-                }
-
-                return null;
+                return Meuble.InfoDemandeur;
             }
         }
 

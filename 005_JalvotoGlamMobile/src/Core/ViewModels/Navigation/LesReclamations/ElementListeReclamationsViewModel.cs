@@ -61,6 +61,6 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
         public IMvxCommand SupprimerReclamationCommand =>
                new MvxCommand(SupprimerReclamation);
 
-        void SupprimerReclamation() => Toast("A implémenter : supprimer ", eToastType.Information);
+        void SupprimerReclamation() => UserDialogsExtensions.Toast("A implémenter : supprimer ", eToastType.Information);
     }
 }

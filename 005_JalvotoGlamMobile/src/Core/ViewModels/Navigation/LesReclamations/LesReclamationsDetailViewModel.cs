@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
 {
-    [Navigation("Jalvoto.Glam.Mobile.Forms.Navigation.LesReclamations.LesReclamationsDetailViews")]
+    [Navigation("Jalvoto.Glam.Mobile.Forms.Navigation.LesReclamations.LesReclamationsDetailView")]
     public class LesReclamationsDetailViewModel : BaseViewModel<Jalvoto.Glam.Models.Reclamation>
     {
         #region Init
@@ -69,7 +69,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
             // IsClient. Every other type, including none, gives the reverse.
             get
             {
-                if(Business.ReclType == eReclamationType.ProprietaireOuMandataire)
+                if(Business.ReclType == eReclamationType.ProprietaireMandataire)
                 {
                     _IsProp = false;
                 }
@@ -95,7 +95,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
         {
             get
             {
-                if (Business.ReclType == eReclamationType.ProprietaireOuMandataire)
+                if (Business.ReclType == eReclamationType.ProprietaireMandataire)
                 {
                     _IsClient = true;
                 }

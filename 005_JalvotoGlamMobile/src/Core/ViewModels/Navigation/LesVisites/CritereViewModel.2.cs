@@ -1,4 +1,3 @@
-using Jalvoto.Glam.Models.Domain;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Moteur;
 using Jalvoto.Glam.Moteur.Models;

@@ -1,15 +1,6 @@
 using Jalvoto.Glam.Models;
-using Jalvoto.Glam.Models.Data;
 using Jalvoto.Glam.Models.Enums;
-using Jalvoto.Glam.Moteur.Criteres;
-using Jalvoto.Glam.Moteur.GestionDonnees;
 using Jalvoto.Glam.Moteur.Models;
-using Jalvoto.Glam.Moteur.Services.Attributs.Métier;
-using Jalvoto.Glam.Mobile.Client.Resources;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Configuration;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.CRE;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Entraide;
-using Jalvoto.Glam.Mobile.Services.Illustration;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;

@@ -1,6 +1,5 @@
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Extensions;
-using Jalvoto.Glam.Mobile.Core.Messages;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Moteur.Helpers;
 using Jalvoto.Glam.Moteur.Models;

@@ -4,7 +4,6 @@ using Jalvoto.Glam.Moteur.Helpers;
 using Jalvoto.Glam.Moteur.Models;
 using Jalvoto.Glam.Moteur.XML;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Core.ViewModelsSerializable;
 using System;
 using System.Linq;
 

@@ -11,8 +11,6 @@ using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.Helpers;
 using Jalvoto.Glam.Mobile.Core.Models;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Meuble;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Contact;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 {
@@ -156,7 +154,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                return _dto.DenominationCommerciale;
+                return _dto.DenominationCommerciale as string;
             }
         }
 
@@ -263,9 +261,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                // A visit that is validated or further along, or one held offline, cannot be
+                // A visit that is finished, or one held offline, cannot be
                 // deleted. A null status compares false, so it is not deletable either.
-                return VisiStatut < eStatutVisite.Validé && EstOffline == false;
+                return VisiStatut < eStatutVisite.Termine && EstOffline == false;
             }
         }
 
@@ -403,7 +401,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             // Goes through the orphan-repair helper, not a plain synchronisation, and uses the
             // provisional id so visits not yet saved on the server are covered.
-            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.ExtractionVisiteOffline, _dto.VisiteIDProvisoire);
+            await ReparationVisiteOrphelineHelper.SynchroniserAvecReparation(eTypeSynchro.synchroVisite, _dto.VisiteIDProvisoire);
 
             Parent.LoadVisites();
         }

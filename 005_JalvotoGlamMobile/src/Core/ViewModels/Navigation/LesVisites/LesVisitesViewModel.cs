@@ -3,7 +3,6 @@ using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.DTO;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Models.Extensions;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.ResultatVisite.Meuble2022;
 using Jalvoto.Glam.Moteur.Helpers;
 using Jalvoto.Glam.Moteur.Models;
 using Jalvoto.Glam.Moteur.XML;
@@ -208,11 +207,11 @@ public class LesVisitesViewModel
         visiteMoteur.MeubleIDProvisoire = meuble.MeubleIDProvisoire;
 
         // The grid decides the result screen. 2022 and CHR each have their own view model, the
-        // H/P/S grids share ResultatVeloViewModel, and any other value, the 2011 grid included,
+        // Accueil Vélo grids share ResultatVeloViewModel, and any other value, the 2011 grid included,
         // falls back to ResultatVisiteViewModel.
         switch (visite.VisiGrille)
         {
-            case eGrilleVisite.Grille2022:
+            case eGrilleVisite.Classement2022:
                 {
                     ResultatVisite2022ViewModel resultVisite = new ResultatVisite2022ViewModel(visiteMoteur);
                     resultVisite.Commune=commune;
@@ -231,16 +230,20 @@ public class LesVisitesViewModel
                 }
                 break;
 
-            case eGrilleVisite.H1_HabitationALouer:
-            case eGrilleVisite.H2_ProjetImmobilier:
-            case eGrilleVisite.P1_Nautisme:
-            case eGrilleVisite.P2_Habitation_Caravane:
-            case eGrilleVisite.P3_Hotel:
-            case eGrilleVisite.P4_CampingAcceuillantCaravane:
-            case eGrilleVisite.P5_AireNaturelleCamping:
-            case eGrilleVisite.P6_HebergementInsolite:
-            case eGrilleVisite.S1_Foncier_Stationnement:
-            case eGrilleVisite.S2_NonCommercial_ImmobilierNonCommercial:
+            case eGrilleVisite.GrilleAccueilVeloHebergements:
+            case eGrilleVisite.GrilleAccueilVeloLoueurs:
+            case eGrilleVisite.GrilleAccueilVeloOfficeDeTourisme:
+            case eGrilleVisite.GrilleAccueilVeloReparateurs:
+            case eGrilleVisite.GrilleAccueilVeloRestaurants:
+            case eGrilleVisite.GrilleAccueilVeloSitesTouristiques:
+            case eGrilleVisite.GrilleAccueilVeloActivitesDeLoisirs:
+            case eGrilleVisite.GrilleAccueilVeloHebergements2025:
+            case eGrilleVisite.GrilleAccueilVeloLoueurs2025:
+            case eGrilleVisite.GrilleAccueilVeloOfficeDeTourisme2025:
+            case eGrilleVisite.GrilleAccueilVeloReparateurs2025:
+            case eGrilleVisite.GrilleAccueilVeloRestaurants2025:
+            case eGrilleVisite.GrilleAccueilVeloSitesTouristiques2025:
+            case eGrilleVisite.GrilleAccueilVeloActivitesDeLoisirs2025:
                 {
                     ResultatVeloViewModel resultVisite = new ResultatVeloViewModel(visiteMoteur);
                     resultVisite.Commune = commune;

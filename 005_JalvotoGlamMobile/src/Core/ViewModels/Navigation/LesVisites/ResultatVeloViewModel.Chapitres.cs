@@ -2,6 +2,7 @@ using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Helpers;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
+using Jalvoto.Glam.Moteur;
 using Jalvoto.Glam.Moteur.Models;
 using MvvmCross.Commands;
 using Syncfusion.Maui.Data;
@@ -183,23 +184,24 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                // Each family except leisure activities has a standard grid and a "20pts" grid
-                // that share one title. An unknown grid gives an empty title.
+                // Each family has a 2022 grid and a 2025 grid that share one title. An unknown grid
+                // gives an empty title.
                 return LaVisite.VisiGrille switch
                 {
-                    eGrilleVisite.VisiteVeloOfficeTourisme or
-                        eGrilleVisite.VisiteVeloOfficeTourisme20pts => "Office de tourisme vélo",
-                    eGrilleVisite.VisiteVeloChambresHotes or
-                        eGrilleVisite.VisiteVeloHotelMeubleNonClasse => "Hébergement vélo",
-                    eGrilleVisite.VisiteVeloVelociste or
-                        eGrilleVisite.VisiteVeloVelociste20pts => "Réparateur vélo",
-                    eGrilleVisite.VisiteVeloRestaurant or
-                        eGrilleVisite.VisiteVeloRestaurant20pts => "Restaurant vélo",
-                    eGrilleVisite.VisiteVeloSiteTouristique or
-                        eGrilleVisite.VisiteVeloSiteTouristique20pts => "Site touristique vélo",
-                    eGrilleVisite.VisiteVeloLoueur or
-                        eGrilleVisite.VisiteVeloLoueur20pts => "Loueur vélo",
-                    eGrilleVisite.VisiteVeloActivitesLoisirs => "Activités de loisirs",
+                    eGrilleVisite.GrilleAccueilVeloOfficeDeTourisme or
+                        eGrilleVisite.GrilleAccueilVeloOfficeDeTourisme2025 => "Office de tourisme vélo",
+                    eGrilleVisite.GrilleAccueilVeloHebergements or
+                        eGrilleVisite.GrilleAccueilVeloHebergements2025 => "Hébergement vélo",
+                    eGrilleVisite.GrilleAccueilVeloReparateurs or
+                        eGrilleVisite.GrilleAccueilVeloReparateurs2025 => "Réparateur vélo",
+                    eGrilleVisite.GrilleAccueilVeloRestaurants or
+                        eGrilleVisite.GrilleAccueilVeloRestaurants2025 => "Restaurant vélo",
+                    eGrilleVisite.GrilleAccueilVeloSitesTouristiques or
+                        eGrilleVisite.GrilleAccueilVeloSitesTouristiques2025 => "Site touristique vélo",
+                    eGrilleVisite.GrilleAccueilVeloLoueurs or
+                        eGrilleVisite.GrilleAccueilVeloLoueurs2025 => "Loueur vélo",
+                    eGrilleVisite.GrilleAccueilVeloActivitesDeLoisirs or
+                        eGrilleVisite.GrilleAccueilVeloActivitesDeLoisirs2025 => "Activités de loisirs",
                     _ => ""
                     };
             }
@@ -243,7 +245,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             {
                 // Appartement also reads true for Studio and Loft, so the apartment option stays
                 // checked beside those two sub-types.
-                return QGen_TypeLogement.Resultat == eTypeLogement.Apppartement || QGen_TypeLogement.Resultat == eTypeLogement.Studio || QGen_TypeLogement.Resultat == eTypeLogement.Loft;
+                return QGen_TypeLogement.Resultat == eTypeLogement.Appartement || QGen_TypeLogement.Resultat == eTypeLogement.Studio || QGen_TypeLogement.Resultat == eTypeLogement.Loft;
             }
             set
             {
@@ -252,9 +254,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 {
                     // This condition is true for every value, because one value cannot equal
                     // Studio and Loft at once. Selecting the option always writes Apppartement.
-                    if (QGen_TypeLogement.Resultat == null || QGen_TypeLogement.Resultat.Value != eTypeLogement.Apppartement || QGen_TypeLogement.Resultat != eTypeLogement.Studio || QGen_TypeLogement.Resultat != eTypeLogement.Loft)
+                    if (QGen_TypeLogement.Resultat == null || QGen_TypeLogement.Resultat.Value != eTypeLogement.Appartement || QGen_TypeLogement.Resultat != eTypeLogement.Studio || QGen_TypeLogement.Resultat != eTypeLogement.Loft)
                     {
-                        QGen_TypeLogement.Resultat = eTypeLogement.Apppartement;
+                        QGen_TypeLogement.Resultat = eTypeLogement.Appartement;
                         RaisePropertyChanged(nameof(Generalites_IsMaison));
                         RaisePropertyChanged(nameof(Generalites_IsAppartement));
                         RaisePropertyChanged(() => Generalites_IsStudio);
@@ -425,7 +427,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // the collection it now belongs to.
             NouvellePiece.LoadCriteres();
 
-            NotifierChangementPiece(null);
+            ((IResultat)this).NotifierChangementPiece(null);
             RaisePropertyChanged(() => Pieces);
 
             RaisePropertyChanged(() => Generalites_Indicateur);
@@ -445,7 +447,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                     crit.SupprimerPiece(pieceVM as PieceViewModel);
             }
 
-            NotifierChangementPiece(null);
+            ((IResultat)this).NotifierChangementPiece(null);
             RaisePropertyChanged(() => Pieces);
             RaisePropertyChanged(() => Generalites_Indicateur);
         }

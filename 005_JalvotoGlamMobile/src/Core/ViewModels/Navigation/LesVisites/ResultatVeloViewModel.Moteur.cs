@@ -144,7 +144,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                     if (Categorie <= 4)
                         return criteres.Any(q => q.Valeur == true);
                     else
-                        return criteres.Any(q => (q.Valeur == true && q.Piece.Type == eTypePiece.Douche));
+                        return criteres.Any(q => (q.Valeur == true && q.Piece.Type == eTypePiece.SalleDeBain));
 
                 case 42:
 
@@ -156,7 +156,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
                         // Criterion 42 counts yes answers plus shower rooms. Example: 1 yes and 1
                         // shower give 2, which passes.
-                        return criteres.Count(q => q.Valeur == true) + Pieces.Count(p => p.Type == eTypePiece.Douche) >= 2;
+                        return criteres.Count(q => q.Valeur == true) + Pieces.Count(p => p.Type == eTypePiece.SalleDeBain) >= 2;
                     }
 
 
@@ -312,7 +312,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// <summary>
         /// Value on a null profile throws when there is no user session.
         /// </summary>
-        public bool AnnulerExtractionActif => (ApplicationViewModel.Instance.Session.User?.Profil).Value == eProfilUtilisateur.Redacteur && EstOffline && !ApplicationViewModel.Instance.IsLocal;
+        public bool AnnulerExtractionActif => (ApplicationViewModel.Instance.Session.User?.Profil).Value == eProfilUtilisateur.Rédacteur && EstOffline && !ApplicationViewModel.Instance.IsLocal;
 
         /// <summary>
         /// exprime si les documents peuvent être générés
@@ -548,7 +548,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get
             {
                 // Only the accommodation grids have a catering tab.
-                return LaVisite.VisiGrille == eGrilleVisite.VisiteVeloChambresHotes || LaVisite.VisiGrille == eGrilleVisite.VisiteVeloHotelMeubleNonClasse;
+                return LaVisite.VisiGrille == eGrilleVisite.GrilleAccueilVeloHebergements || LaVisite.VisiGrille == eGrilleVisite.GrilleAccueilVeloHebergements2025;
             }
         }
         #endregion

@@ -16,7 +16,6 @@ using Omu.ValueInjecter;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 {
-    [Navigation("Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.LaVisite2022View")]
     public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResultat
     {
         public void InitQuestionModel()
@@ -84,7 +83,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             ListeChapitresEquipements?.ForEach(x => x.UpdateEstComplet());
             ListeChapitresServices?.ForEach(x => x.UpdateEstComplet());
 
-            _pieces?.ForEach(x => x.UpdateErreur());
+            _pieces?.ForEach(x => (x as PieceViewModel)?.UpdateEstComplet());
 
             CheckCompletionGlobal();
             LoadResultats();

@@ -158,7 +158,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// Only an admin on the server app can undo an extraction, and only for a visit that is
         /// currently offline.
         /// </summary>
-        public bool AnnulerExtractionActif => ApplicationViewModel.Instance.Session.User?.Profil == eProfilUtilisateur.Admin && EstOffline && !ApplicationViewModel.Instance.IsLocal;
+        public bool AnnulerExtractionActif => ApplicationViewModel.Instance.Session.User?.Profil == eProfilUtilisateur.Administrateur && EstOffline && !ApplicationViewModel.Instance.IsLocal;
 
         public bool EstSynchronisable
         {
@@ -478,7 +478,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                return (QGen_TypeLogement.Resultat == eTypeLogement.MAISON);
+                return (QGen_TypeLogement.Resultat == eTypeLogement.Maison);
             }
             set
             {
@@ -486,9 +486,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 // indicator are raised because each one depends on the same stored value.
                 if (value)
                 {
-                    if (QGen_TypeLogement.Resultat == null || QGen_TypeLogement.Resultat != eTypeLogement.MAISON)
+                    if (QGen_TypeLogement.Resultat == null || QGen_TypeLogement.Resultat != eTypeLogement.Maison)
                     {
-                        QGen_TypeLogement.Resultat = eTypeLogement.MAISON;
+                        QGen_TypeLogement.Resultat = eTypeLogement.Maison;
                         RaisePropertyChanged(() => Generalites_IsMaison);
                         RaisePropertyChanged(() => Generalites_IsAppartement);
                         RaisePropertyChanged(() => Generalites_IsStudio);
@@ -505,17 +505,17 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             {
                 // Studio and loft count as apartments, so the apartment option stays checked for
                 // them. Choosing apartment while one of them is set keeps the more specific type.
-                return (QGen_TypeLogement.Resultat == eTypeLogement.APPARTEMENT || QGen_TypeLogement.Resultat == eTypeLogement.STUDIO || QGen_TypeLogement.Resultat == eTypeLogement.LOFT);
+                return (QGen_TypeLogement.Resultat == eTypeLogement.Appartement || QGen_TypeLogement.Resultat == eTypeLogement.Studio || QGen_TypeLogement.Resultat == eTypeLogement.Loft);
             }
             set
             {
                 if (value)
                 {
-                    if (QGen_TypeLogement.Resultat == null || (QGen_TypeLogement.Resultat != eTypeLogement.APPARTEMENT && QGen_TypeLogement.Resultat != eTypeLogement.STUDIO && QGen_TypeLogement.Resultat != eTypeLogement.LOFT))
+                    if (QGen_TypeLogement.Resultat == null || (QGen_TypeLogement.Resultat != eTypeLogement.Appartement && QGen_TypeLogement.Resultat != eTypeLogement.Studio && QGen_TypeLogement.Resultat != eTypeLogement.Loft))
                     {
                         // This is reached only from null or MAISON, so a studio or loft is never
                         // downgraded here.
-                        QGen_TypeLogement.Resultat = eTypeLogement.APPARTEMENT;
+                        QGen_TypeLogement.Resultat = eTypeLogement.Appartement;
                         RaisePropertyChanged(() => Generalites_IsMaison);
                         RaisePropertyChanged(() => Generalites_IsAppartement);
                         RaisePropertyChanged(() => Generalites_IsStudio);
@@ -530,15 +530,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                return (QGen_TypeLogement.Resultat == eTypeLogement.STUDIO);
+                return (QGen_TypeLogement.Resultat == eTypeLogement.Studio);
             }
             set
             {
                 if (value)
                 {
-                    if (QGen_TypeLogement.Resultat == null || (QGen_TypeLogement.Resultat != eTypeLogement.STUDIO))
+                    if (QGen_TypeLogement.Resultat == null || (QGen_TypeLogement.Resultat != eTypeLogement.Studio))
                     {
-                        QGen_TypeLogement.Resultat = eTypeLogement.STUDIO;
+                        QGen_TypeLogement.Resultat = eTypeLogement.Studio;
                         RaisePropertyChanged(() => Generalites_IsMaison);
                         RaisePropertyChanged(() => Generalites_IsAppartement);
                         RaisePropertyChanged(() => Generalites_IsStudio);
@@ -550,9 +550,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 {
                     // Unchecking studio falls back to a plain apartment. Unchecking it while
                     // another type is set does nothing.
-                    if (QGen_TypeLogement.Resultat == eTypeLogement.STUDIO)
+                    if (QGen_TypeLogement.Resultat == eTypeLogement.Studio)
                     {
-                        QGen_TypeLogement.Resultat = eTypeLogement.APPARTEMENT;
+                        QGen_TypeLogement.Resultat = eTypeLogement.Appartement;
                         RaisePropertyChanged(() => Generalites_IsMaison);
                         RaisePropertyChanged(() => Generalites_IsAppartement);
                         RaisePropertyChanged(() => Generalites_IsStudio);
@@ -567,15 +567,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                return (QGen_TypeLogement.Resultat == eTypeLogement.LOFT);
+                return (QGen_TypeLogement.Resultat == eTypeLogement.Loft);
             }
             set
             {
                 if (value)
                 {
-                    if (QGen_TypeLogement.Resultat == null || (QGen_TypeLogement.Resultat != eTypeLogement.LOFT))
+                    if (QGen_TypeLogement.Resultat == null || (QGen_TypeLogement.Resultat != eTypeLogement.Loft))
                     {
-                        QGen_TypeLogement.Resultat = eTypeLogement.LOFT;
+                        QGen_TypeLogement.Resultat = eTypeLogement.Loft;
                         RaisePropertyChanged(() => Generalites_IsMaison);
                         RaisePropertyChanged(() => Generalites_IsAppartement);
                         RaisePropertyChanged(() => Generalites_IsStudio);
@@ -586,9 +586,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 else
                 {
                     // Unchecking loft likewise falls back to a plain apartment.
-                    if (QGen_TypeLogement.Resultat == eTypeLogement.LOFT)
+                    if (QGen_TypeLogement.Resultat == eTypeLogement.Loft)
                     {
-                        QGen_TypeLogement.Resultat = eTypeLogement.APPARTEMENT;
+                        QGen_TypeLogement.Resultat = eTypeLogement.Appartement;
                         RaisePropertyChanged(() => Generalites_IsMaison);
                         RaisePropertyChanged(() => Generalites_IsAppartement);
                         RaisePropertyChanged(() => Generalites_IsStudio);

@@ -5,7 +5,6 @@ using Jalvoto.Glam.Moteur;
 using Jalvoto.Glam.Moteur.Models;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.Extension;
-using Jalvoto.Glam.Mobile.Core.NavigationService;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
@@ -17,12 +16,10 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using Jalvoto.Glam.Mobile.Core.Tools;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Storage;
-using WinRT;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 {

@@ -1,29 +1,15 @@
-using Jalvoto.Compas.Mobile.Core.Layouts;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Helpers;
-using Jalvoto.Glam.Mobile.Core.Base;
-using Jalvoto.Glam.Mobile.Core.Base.Models;
-using Jalvoto.Glam.Mobile.Core.Helpers.Common;
-using Jalvoto.Glam.Mobile.Core.Helpers.Common.Interfaces;
 using Jalvoto.Glam.Mobile.Core.Models;
-using Jalvoto.Glam.Mobile.Core.Models.Parametres;
-using Jalvoto.Glam.Mobile.Core.Service;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Commande.Mesures;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
-using Jalvoto.Glam.Mobile.Forms.Controls.Calculateur4Classes;
-using Jalvoto.Glam.Mobile.Forms.Controls.Photo;
 using Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites;
-using Jalvoto.Glam.Parametres;
 using Jalvoto.Glam.Moteur.Models;
 using Jalvoto.Glam.Moteur.XML;
-using CommunityToolkit.Maui.Alerts;
-using CommunityToolkit.Maui.Storage;
 using CommunityToolkit.Mvvm.Input;
-using FluentIcons.Resources;
 using Microsoft.Maui.Dispatching;
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -32,7 +18,6 @@ using System.Reflection;
 using System.Windows.Input;
 using Syncfusion.Maui.Data;
 using Clipboard = Microsoft.Maui.ApplicationModel.DataTransfer.Clipboard;
-using ClipboardData = Microsoft.Maui.ApplicationModel.DataTransfer.ClipboardData;
 using XMLHelper = Jalvoto.Glam.Moteur.Helpers.XMLHelper;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
@@ -51,11 +36,11 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResul
     }
 
     public bool SuiviAdmin_EtatEstTermine {
-        get => _visiteViewModel.Visite.VisiStatut == eStatutVisite.Terminee;
+        get => _visiteViewModel.Visite.VisiStatut == eStatutVisite.Termine;
         set {
             if (value) {
-                if (_visiteViewModel.Visite.VisiStatut != eStatutVisite.Terminee) {
-                    ModifierEtat(eStatutVisite.Terminee);
+                if (_visiteViewModel.Visite.VisiStatut != eStatutVisite.Termine) {
+                    ModifierEtat(eStatutVisite.Termine);
                 }
             }
         }

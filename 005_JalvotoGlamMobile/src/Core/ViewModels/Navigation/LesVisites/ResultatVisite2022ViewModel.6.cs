@@ -1,13 +1,10 @@
 using Jalvoto.Glam.Models;
-using Jalvoto.Glam.Models.CHR;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Models.Extensions;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.Extension;
-using Jalvoto.Glam.Mobile.Core.Messages;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Ressources.Values;
 using Jalvoto.Glam.Moteur.Helpers;
 using Jalvoto.Glam.Moteur.Models;
 using Jalvoto.Glam.Moteur.XML;
@@ -33,7 +30,7 @@ using System.Windows.Input;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
 
-public partial class ResultatVisite2022ViewModel : BaseViewModel<Models.Visite>, IResultat
+public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResultat
 {
     /// <summary>
     /// Asks for confirmation before deleting the version identified by visiteId; nothing is removed
@@ -118,6 +115,9 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Models.Visite>,
 
 }
 
+// This copy of ChapitreViewModel belongs to another version (its grids are not this product's): the
+// copy in 001_JalvotoGlamMobileCore (ViewModels/Navigation/LesVisites/ChapitreViewModel.cs) is built.
+#if CHAPITRE_AUTRE_VERSION
 /// <summary>
 /// One chapter of a room or section: its title, number and criteria, plus whether every criterion
 /// is complete.
@@ -234,3 +234,4 @@ public class ChapitreViewModel : BaseViewModel
         Parent?.ExpandChapitre(this);
     }
 }
+#endif

@@ -3,11 +3,9 @@ using CommunityToolkit.Mvvm.Messaging;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Mobile.Core.Attributes;
-using Jalvoto.Glam.Mobile.Core.Constants;
 using Jalvoto.Glam.Mobile.Core.Helpers;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Core.Views.Popups;
 using Jalvoto.Glam.Moteur;
 using Jalvoto.Glam.Moteur.Models;
 using System;
@@ -17,9 +15,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Microsoft.Maui.Graphics;
-using XGui = Jalvoto.Glam.Mobile.Core.Constants.Gui;
 using Microsoft.Extensions.Logging;
-using XClasses = Jalvoto.Glam.Mobile.Core.Resources.Strings;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 {
@@ -378,7 +374,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 				IInfoCritere lCInfoCritere2022 = (IInfoCritere)lProprietesCriteres.First(x => x.Name.EndsWith(i.ToString("000"))).GetValue(this);
 				// Every id from 1 to 133 must exist in the 2022 engine. If it does not, Critere is
 				// null and the status lookup below throws.
-				lCInfoCritere2022.Critere = DefCriteres.FirstOrDefault(x => x.Id == i);
+				lCInfoCritere2022.Critere = DefCriteres.FirstOrDefault(x => x.Numero == i);
 				// The starting status of a criterion depends on the requested category, for
 				// example mandatory in one category and optional in another.
 				eStatutCritere lStatut = lCInfoCritere2022.Critere.StatutParCategorie[Categorie];
@@ -1000,7 +996,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 		/// </summary>
 		public eTypeVisite TypeVisite
 		{
-			get { return eTypeVisite.Technique_Light; }
+			get { return eTypeVisite.Classement; }
 		}
 
 		public Dictionary<int, IInfoCritere> Criteres { get; set; }

@@ -432,11 +432,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // The dossier status is recomputed from the new totals on every state change.
             if (CalculerTableauResultat())
             {
-                _visiteViewModel.Visite.VisiStatutDossier = eStatutDossier.Conforme;
+                _visiteViewModel.Visite.VisiStatutDossier = eStatutDossier.Favorable;
             }
             else
             {
-                _visiteViewModel.Visite.VisiStatutDossier = eStatutDossier.NonConforme;
+                _visiteViewModel.Visite.VisiStatutDossier = eStatutDossier.Defavorable;
             }
 
             // Reopening a visit that was finished first records the last final version, then sets
@@ -470,7 +470,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             await RaisePropertyChanged(() => SectionValidationVisible);
             await RaisePropertyChanged(() => SuiviAdmin_DateValidationModifiable);
             await RaisePropertyChanged(() => IsChangeEtatEnabled);
-            NotifierChangementPiece();
+            NotifierChangementPiece(null);
             await RaisePropertyChangedWithTrace(() => FormulaireOK);
 
             // Pieces with id -1 are used only as containers for rebuilding the equipment and
@@ -552,15 +552,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public bool SuiviAdmin_EtatEstAFaire
         {
-            get { return _visiteViewModel.Visite.VisiStatut == eStatutVisite.AvenantAFaire; }
+            get { return _visiteViewModel.Visite.VisiStatut == eStatutVisite.AFaire; }
             set
             {
                 // Only a true value acts, and only when the status differs. ModifierEtat is
                 // started without being awaited, so its confirmation and refreshes finish after
                 // the setter returns.
                 if (value)
-                    if (_visiteViewModel.Visite.VisiStatut != eStatutVisite.AvenantAFaire)
-                        ModifierEtat(eStatutVisite.AvenantAFaire);
+                    if (_visiteViewModel.Visite.VisiStatut != eStatutVisite.AFaire)
+                        ModifierEtat(eStatutVisite.AFaire);
             }
         }
 

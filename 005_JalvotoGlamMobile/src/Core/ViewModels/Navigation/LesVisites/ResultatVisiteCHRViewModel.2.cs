@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Models;
-using Jalvoto.Glam.Moteur.IFonctionnel.Generator;
 using Jalvoto.Glam.Moteur.Models;
 
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
 
-[Navigation("Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.LaVisiteCHRView")]
 public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResultat
 {
     /// <summary>
@@ -76,14 +74,14 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         // runs, so the sub-items exist by the time the composite is built. The number passed to
         // InitSousCritereModel matches the composite's own number here and for every other grouped
         // criterion. Keep the two in step when renumbering.
-        composite = new CritereCompositeOuiNonViewModel(28, this, initCritere: InitSousCritereModel(28)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(28, this, false, InitSousCritereModel(28)) { AfficherNumero = false, AfficherCouleurResultat = false };
         // The wrapper takes the composite built on the line above, so that line must run first.
         // The wrapper then holds its own reference, which frees the shared variable for the next
         // grouped criterion. Each of the two objects has its own flags, so both hide number and
         // result colour. Unlike the Commun yes/no entries, neither sets CommentairesIndependant.
         C028 = new CritereCommunCompositeOuiNonViewModel(28, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   6.9 > 8.3
         C029 = new CritereCommunOuiNonViewModel(29, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   CT nb pour pièce solo
-        composite = new CritereCompositeOuiNonViewModel(30, this, initCritere: InitSousCritereModel(30)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(30, this, false, InitSousCritereModel(30)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C030 = new CritereCommunCompositeOuiNonViewModel(30, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Disponibilités < 45j
         C031 = new CritereCommunOuiNonViewModel(31, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Secteur matin/après-midi
         // C032 to C036 are note-only entries inside the yes/no run. Their constructor takes only
@@ -117,10 +115,10 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         C056 = new CritereCommunOuiNonViewModel(56, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Approvisionnement bio
         C057 = new CritereCommunOuiNonViewModel(57, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Bilan d'exploitation
         C058 = new CritereCommunOuiNonViewModel(58, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Certification HACCP
-        composite = new CritereCompositeOuiNonViewModel(59, this, initCritere: InitSousCritereModel(59)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(59, this, false, InitSousCritereModel(59)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C059 = new CritereCommunCompositeOuiNonViewModel(59, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Certification ServSave
         C060 = new CritereCommunOuiNonViewModel(60, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   CVM positif (évaluation création d’offre)
-        composite = new CritereCompositeOuiNonViewModel(61, this, initCritere: InitSousCritereModel(61)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(61, this, false, InitSousCritereModel(61)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C061 = new CritereCommunCompositeOuiNonViewModel(61, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Découverte rentable (période d’essai)
         C062 = new CritereCommunOuiNonViewModel(62, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Devis créé en G series
         // C063 to C067 are another note-only block inside the yes/no run, built the same way as
@@ -154,10 +152,10 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         C087 = new CritereCommunOuiNonViewModel(87, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   RRPVSR acceptée
         C088 = new CritereCommunOuiNonViewModel(88, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   RRPVSR envoyée
         C089 = new CritereCommunOuiNonViewModel(89, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Tenue du PSL sur la DF
-        composite = new CritereCompositeOuiNonViewModel(90, this, initCritere: InitSousCritereModel(90)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(90, this, false, InitSousCritereModel(90)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C090 = new CritereCommunCompositeOuiNonViewModel(90, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Tenue du PSL sur la DF avec  - 8%
         C091 = new CritereCommunOuiNonViewModel(91, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Tenue du PSL sur la DF avec + 8%
-        composite = new CritereCompositeOuiNonViewModel(92, this, initCritere: InitSousCritereModel(92)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(92, this, false, InitSousCritereModel(92)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C092 = new CritereCommunCompositeOuiNonViewModel(92, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Tenue du PSL sur les VSR
         C093 = new CritereCommunOuiNonViewModel(93, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Ticket moyen
         // C094 to C098 are note-only as well. Of these, only C097 sets ComprisCompletion to false.
@@ -190,15 +188,15 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         C118 = new CritereCommunOuiNonViewModel(118, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente ST
         C119 = new CritereCommunOuiNonViewModel(119, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente SR
         C120 = new CritereCommunOuiNonViewModel(120, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente SL
-        composite = new CritereCompositeOuiNonViewModel(121, this, initCritere: InitSousCritereModel(121)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(121, this, false, InitSousCritereModel(121)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C121 = new CritereCommunCompositeOuiNonViewModel(121, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente Sud-Ouest/Services Plus
         C122 = new CritereCommunOuiNonViewModel(122, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente Optigiène
-        composite = new CritereCompositeOuiNonViewModel(123, this, initCritere: InitSousCritereModel(123)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(123, this, false, InitSousCritereModel(123)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C123 = new CritereCommunCompositeOuiNonViewModel(123, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente Optiservices
         C124 = new CritereCommunOuiNonViewModel(124, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente Environnement Propre
         C125 = new CritereCommunOuiNonViewModel(125, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente Premium Clean
         C126 = new CritereCommunOuiNonViewModel(126, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente Ultra Propre
-        composite = new CritereCompositeOuiNonViewModel(127, this, initCritere: InitSousCritereModel(127)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(127, this, false, InitSousCritereModel(127)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C127 = new CritereCommunCompositeOuiNonViewModel(127, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente Optiservices (2013)
         C128 = new CritereCommunOuiNonViewModel(128, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente Premium Clean (2013)
         C129 = new CritereCommunOuiNonViewModel(129, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vente Premium Clean
@@ -218,7 +216,7 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         C143 = new CritereCommunOuiNonViewModel(143, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--  Vente SECUR Midur
         C144 = new CritereCommunOuiNonViewModel(144, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--  Vente VIRIS TG
         C145 = new CritereCommunOuiNonViewModel(145, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Votre contact
-        composite = new CritereCompositeOuiNonViewModel(146, this, initCritere: InitSousCritereModel(146)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(146, this, false, InitSousCritereModel(146)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C146 = new CritereCommunCompositeOuiNonViewModel(146, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Votre contact a-t-il changé pendant le projet?
         C147 = new CritereCommunOuiNonViewModel(147, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--  Propositions de nouvelles offres
         C148 = new CritereCommunOuiNonViewModel(148, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--  Prix très différents des concurrents
@@ -237,13 +235,13 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         C161 = new CritereCommunOuiNonViewModel(161, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--  Entretien
         C162 = new CritereCommunOuiNonViewModel(162, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Devis créé à partir de l'offre TMD
         C163 = new CritereCommunOuiNonViewModel(163, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Opportunité
-        composite = new CritereCompositeOuiNonViewModel(164, this, initCritere: InitSousCritereModel(164)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(164, this, false, InitSousCritereModel(164)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C164 = new CritereCommunCompositeOuiNonViewModel(164, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Offre TMD
         C165 = new CritereCommunOuiNonViewModel(165, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Période idéale
         C166 = new CritereCommunOuiNonViewModel(166, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Période moyenne
         C167 = new CritereCommunOuiNonViewModel(167, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Période difficile
         C168 = new CritereCommunOuiNonViewModel(168, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Pas d’école, pas de littoral
-        composite = new CritereCompositeOuiNonViewModel(169, this, initCritere: InitSousCritereModel(169)) { AfficherNumero = false, AfficherCouleurResultat = false };
+        composite = new CritereCompositeOuiNonViewModel(169, this, false, InitSousCritereModel(169)) { AfficherNumero = false, AfficherCouleurResultat = false };
         C169 = new CritereCommunCompositeOuiNonViewModel(169, this, composite) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente TMD
         C170 = new CritereCommunOuiNonViewModel(170, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Votre Besoin d’une offre équilibrée n’est pas satisfait
         C171 = new CritereCommunOuiNonViewModel(171, this, true) { CommentairesIndependant = true, AfficherCouleurResultat = false }; //--   Vous n’êtes pas convaincu(e) de la bonne fréquence d’entretien
@@ -256,11 +254,11 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         // This grouped criterion goes straight into the property, with no Commun wrapper, unlike
         // the grouped criteria from C028 to C169. Its sub-items still come from
         // InitSousCritereModel with the same number.
-        C176 = new CritereCompositeOuiNonViewModel(176, this, initCritere: InitSousCritereModel(176)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Préalerte adhérents
+        C176 = new CritereCompositeOuiNonViewModel(176, this, false, InitSousCritereModel(176)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Préalerte adhérents
         C177 = new CritereVideViewModel(177, this) { AfficherNumero = false, AfficherCouleurResultat = false, ComprisCompletion = false }; //--   Std
         C178 = new CritereOuiNonViewModel(178, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Approvisionnement bio
         C179 = new CritereOuiNonViewModel(179, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Bilan d'exploitation
-        C180 = new CritereCompositeOuiNonViewModel(180, this, initCritere: InitSousCritereModel(180)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Certification Haccp
+        C180 = new CritereCompositeOuiNonViewModel(180, this, false, InitSousCritereModel(180)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Certification Haccp
         C181 = new CritereOuiNonViewModel(181, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   CVM (concurrents regionaux, locaux)
         C182 = new CritereOuiNonViewModel(182, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Déviation contractuelle
         C183 = new CritereOuiNonViewModel(183, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Devis créé en G series
@@ -284,24 +282,24 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         C201 = new CritereOuiNonViewModel(201, this, true) { AfficherNumero = false, AfficherCouleurResultat = false };
         // C202 to C219 are all grouped criteria, each built from its own InitSousCritereModel
         // call. C220 goes back to plain yes/no.
-        C202 = new CritereCompositeOuiNonViewModel(202, this, initCritere: InitSousCritereModel(202)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Respect de l'ordre des opérations
-        C203 = new CritereCompositeOuiNonViewModel(203, this, initCritere: InitSousCritereModel(203)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Tenue sur PSL
-        C204 = new CritereCompositeOuiNonViewModel(204, this, initCritere: InitSousCritereModel(204)) { AfficherNumero = false, AfficherCouleurResultat = false }; //-- Tenue du PSL sur les VSR
-        C205 = new CritereCompositeOuiNonViewModel(205, this, initCritere: InitSousCritereModel(205)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Rentabilité Slot Prépa (primes et pénalités)
-        C206 = new CritereCompositeOuiNonViewModel(206, this, initCritere: InitSousCritereModel(206)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Rentabilité Slot Production (primes et pénalités)
-        C207 = new CritereCompositeOuiNonViewModel(207, this, initCritere: InitSousCritereModel(207)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Rotation clients en déplacement
-        C208 = new CritereCompositeOuiNonViewModel(208, this, initCritere: InitSousCritereModel(208)) { AfficherNumero = false, AfficherCouleurResultat = false }; //-- RRPVSR acceptée
-        C209 = new CritereCompositeOuiNonViewModel(209, this, initCritere: InitSousCritereModel(209)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   RRPVSR envoyée
-        C210 = new CritereCompositeOuiNonViewModel(210, this, initCritere: InitSousCritereModel(210)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Tenue PSL sur DF
-        C211 = new CritereCompositeOuiNonViewModel(211, this, initCritere: InitSousCritereModel(211)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   DF. - 8$
-        C212 = new CritereCompositeOuiNonViewModel(212, this, initCritere: InitSousCritereModel(212)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   DF. + 8%
-        C213 = new CritereCompositeOuiNonViewModel(213, this, initCritere: InitSousCritereModel(213)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Ticket moyen
-        C214 = new CritereCompositeOuiNonViewModel(214, this, initCritere: InitSousCritereModel(214)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente ART
-        C215 = new CritereCompositeOuiNonViewModel(215, this, initCritere: InitSousCritereModel(215)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente aucune
-        C216 = new CritereCompositeOuiNonViewModel(216, this, initCritere: InitSousCritereModel(216)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE
-        C217 = new CritereCompositeOuiNonViewModel(217, this, initCritere: InitSousCritereModel(217)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS
-        C218 = new CritereCompositeOuiNonViewModel(218, this, initCritere: InitSousCritereModel(218)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS+ONS Time
-        C219 = new CritereCompositeOuiNonViewModel(219, this, initCritere: InitSousCritereModel(219)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS+ONS Time+Labo
+        C202 = new CritereCompositeOuiNonViewModel(202, this, false, InitSousCritereModel(202)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Respect de l'ordre des opérations
+        C203 = new CritereCompositeOuiNonViewModel(203, this, false, InitSousCritereModel(203)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Tenue sur PSL
+        C204 = new CritereCompositeOuiNonViewModel(204, this, false, InitSousCritereModel(204)) { AfficherNumero = false, AfficherCouleurResultat = false }; //-- Tenue du PSL sur les VSR
+        C205 = new CritereCompositeOuiNonViewModel(205, this, false, InitSousCritereModel(205)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Rentabilité Slot Prépa (primes et pénalités)
+        C206 = new CritereCompositeOuiNonViewModel(206, this, false, InitSousCritereModel(206)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Rentabilité Slot Production (primes et pénalités)
+        C207 = new CritereCompositeOuiNonViewModel(207, this, false, InitSousCritereModel(207)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Rotation clients en déplacement
+        C208 = new CritereCompositeOuiNonViewModel(208, this, false, InitSousCritereModel(208)) { AfficherNumero = false, AfficherCouleurResultat = false }; //-- RRPVSR acceptée
+        C209 = new CritereCompositeOuiNonViewModel(209, this, false, InitSousCritereModel(209)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   RRPVSR envoyée
+        C210 = new CritereCompositeOuiNonViewModel(210, this, false, InitSousCritereModel(210)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Tenue PSL sur DF
+        C211 = new CritereCompositeOuiNonViewModel(211, this, false, InitSousCritereModel(211)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   DF. - 8$
+        C212 = new CritereCompositeOuiNonViewModel(212, this, false, InitSousCritereModel(212)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   DF. + 8%
+        C213 = new CritereCompositeOuiNonViewModel(213, this, false, InitSousCritereModel(213)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Ticket moyen
+        C214 = new CritereCompositeOuiNonViewModel(214, this, false, InitSousCritereModel(214)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente ART
+        C215 = new CritereCompositeOuiNonViewModel(215, this, false, InitSousCritereModel(215)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente aucune
+        C216 = new CritereCompositeOuiNonViewModel(216, this, false, InitSousCritereModel(216)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE
+        C217 = new CritereCompositeOuiNonViewModel(217, this, false, InitSousCritereModel(217)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS
+        C218 = new CritereCompositeOuiNonViewModel(218, this, false, InitSousCritereModel(218)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS+ONS Time
+        C219 = new CritereCompositeOuiNonViewModel(219, this, false, InitSousCritereModel(219)) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS+ONS Time+Labo
         C220 = new CritereOuiNonViewModel(220, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS+ONS Time+Labo+Labo++
         C221 = new CritereOuiNonViewModel(221, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS+ONS Time+Labo+Labo++Qual
         C222 = new CritereOuiNonViewModel(222, this, true) { AfficherNumero = false, AfficherCouleurResultat = false }; //--   Vente BE+ONS+ONS Time+Labo+Labo++Qual+Qual++

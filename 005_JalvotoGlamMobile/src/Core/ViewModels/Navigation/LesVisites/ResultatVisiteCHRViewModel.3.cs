@@ -727,7 +727,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 
             // Each room refreshes its criterion notifications after the change. The common-space
             // chapters refresh their completeness above.
-            _pieces?.ForEach(x=>x.UpdateNotificationCriteres());    
+            _pieces?.ForEach(x=>(x as PieceViewModel)?.UpdateEstComplet());    
 			CheckCompletionGlobal();
 			
 			RaisePropertyChangedWithTrace(() => FormulaireOK);

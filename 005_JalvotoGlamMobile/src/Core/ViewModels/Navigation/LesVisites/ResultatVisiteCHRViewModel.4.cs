@@ -1,9 +1,7 @@
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Mobile.Core.Attributes;
-using Jalvoto.Glam.Mobile.Core.Events;
 using Jalvoto.Glam.Mobile.Core.Extension;
-using Jalvoto.Glam.Mobile.Core.Services.Business;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Moteur;
 using Jalvoto.Glam.Moteur.Models;
@@ -12,7 +10,6 @@ using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Core.Services.Utils;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 {
@@ -52,7 +49,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // flag cleared before the save. Any other status keeps the flag as it is.
             if (this.VisiteViewModel.Visite.VisiVersionFinale.GetValueOrDefault())
             {
-                if (this.VisiteViewModel.Visite.VisiStatut == eStatutVisite.Terminee)
+                if (this.VisiteViewModel.Visite.VisiStatut == eStatutVisite.Termine)
                 {
                     this.VisiteViewModel.Visite.VisiVersionFinale = false;
                 }

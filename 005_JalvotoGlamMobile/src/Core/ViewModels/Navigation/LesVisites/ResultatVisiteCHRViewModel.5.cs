@@ -578,6 +578,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
     public class CritereCommunComboViewModel : CritereCommunViewModel<float, CritereComboViewModel>
     {
         private float? _valeurMiniAValider;
+        private int? NombreMiniAValider { get; set; }
 
         public CritereCommunComboViewModel(int numero, IResultat resultat, CritereComboViewModel modele, bool modeET = true, int? nombreMiniAValider = null, float? valeurMiniAValider = null) : base(numero, resultat, modele)
         {

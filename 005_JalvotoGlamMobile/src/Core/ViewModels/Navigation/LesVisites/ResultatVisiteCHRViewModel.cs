@@ -1,12 +1,6 @@
-using Jalvoto.Glam.Mobile.Core.Messages.Navigation;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
-using Jalvoto.Glam.Mobile.Core.Services.Version;
 using Jalvoto.Glam.Moteur;
 using Jalvoto.Glam.Moteur.Models;
-using Jalvoto.Glam.Moteur.Models.Context;
-using Jalvoto.Glam.Moteur.Models.Gsheet;
-using Jalvoto.Glam.Moteur.Utils;
-using Jalvoto.Glam.Service;
 using MvvmCross;
 using System;
 using System.Collections.Generic;
@@ -19,34 +13,13 @@ using static Jalvoto.Glam.Mobile.Core.Helpers.ComboBoxHelper;
 using static Microsoft.Maui.ApplicationModel.Permissions;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Mobile.Core.Attributes;
-using Jalvoto.Glam.Mobile.Core.EventsArgs;
 using Jalvoto.Glam.Mobile.Core.Exceptions;
 using Jalvoto.Glam.Mobile.Core.Helpers;
-using Jalvoto.Glam.Mobile.Core.Resources.strings;
-using Jalvoto.Glam.Mobile.Core.Services.DataBase;
-using Jalvoto.Glam.Mobile.Core.Services.IHM;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Voice;
-using Jalvoto.Glam.Model.Migrations;
-using Jalvoto.Glam.Models.Gsheet;
-using Jalvoto.Glam.Models.Local;
 using Newtonsoft.Json.Linq;
 using Color = System.Drawing.Color;
 using Environment = System.Environment;
-using Jalvoto.Glam.Mobile.Core.Messages.Base;
-using Jalvoto.Glam.Mobile.Core.Views.Base;
-using Jalvoto.Glam.Mobile.Core.Services.ApplicationContext;
-using Jalvoto.Glam.Moteur.Models.Gsheet.Save;
-using Jalvoto.Glam.Moteur.Exceptions;
-using static Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles.MeubleDetailsViewModel;
 using static Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites.CritereViewModel;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites.NewVisite;
-using Jalvoto.Glam.Moteur.UC_Observables;
-using Jalvoto.Glam.Mobile.Core.Services.Manager.Version;
-using Jalvoto.Glam.Moteur.Exceptions.UI.Visite;
-using Jalvoto.Glam.Service.Manager;
-using Jalvoto.Glam.Core.Helpers.Excepts;
-using Jalvoto.Glam.Mobile.Core.Exceptions.UI.Meuble;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
 
@@ -157,7 +130,7 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
             var critereModel = (IInfoCritere)properties.First(p => p.Name.Contains($"_C{i}")).GetValue(this);
             // If the engine has no criterion with this ID, Critere is null and the next line
             // throws.
-            critereModel.Critere = lesCriteres.FirstOrDefault(x => x.ID == i);
+            critereModel.Critere = lesCriteres.FirstOrDefault(x => x.Numero == i);
             // The status depends on the venue category; the dictionary indexer throws if the
             // criterion has no entry for Categorie.
             critereModel.Statut = critereModel.Critere.StatutParCategorie[Categorie];

@@ -27,7 +27,7 @@ using Syncfusion.Maui.Data;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
 
-[Navigation(typeof(Forms.Navigation.LesVisites.LaVisiteView))]
+[Navigation("Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.LaVisiteView")]
 public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, INotifyPropertyChanged
 {
     private Visite _LaVisite;
@@ -198,39 +198,39 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         // gives it no children, so the list is filled here, where the category is known.
         C057.Criteres = new List<CritereViewModel>
         {
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Verres"
             },
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Assiettes"
             },
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Assiettes à dessert"
             },
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Grandes cuillères"
             },
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Petites cuillères"
             },
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Couteaux"
             },
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Fourchettes"
             },
-            new CritereOuiNonViewModel(0, this, avecImage: true)
+            new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Bols ou équivalents"
             },
-                new CritereOuiNonViewModel(0, this, avecImage: true)
+                new CritereOuiNonViewModel(0, this)
             {
                 LibelleCourt = "- Tasses à café"
             }
@@ -244,15 +244,15 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
             C057.Criteres.AddRange(new List<CritereOuiNonViewModel>
             {
                 
-                new CritereOuiNonViewModel(0, this, avecImage: true)
+                new CritereOuiNonViewModel(0, this)
                 {
                     LibelleCourt = "- Verres à vin"
                 },
-                new CritereOuiNonViewModel(0, this, avecImage: true)
+                new CritereOuiNonViewModel(0, this)
                 {
                     LibelleCourt = "- Verres apéritif"
                 },
-                new CritereOuiNonViewModel(0, this, avecImage: true)
+                new CritereOuiNonViewModel(0, this)
                 {
                     LibelleCourt = "- Coupes à champagne"
                 }
@@ -1085,15 +1085,15 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
     public void InitCritereModel()
     {
         // Composite Oui/Non
-        C00A = new CritereOuiNonViewModel(0, this, avecImage: true);
-        C00B = new CritereOuiNonViewModel(0, this, avecImage: true);
-        C00C = new CritereOuiNonViewModel(0, this, avecImage: true);
-        C00D = new CritereOuiNonViewModel(0, this, avecImage: true);
-        C00D = new CritereOuiNonViewModel(0, this, avecImage: true);
-        C00E = new CritereOuiNonViewModel(0, this, avecImage: true);
+        C00A = new CritereOuiNonViewModel(0, this);
+        C00B = new CritereOuiNonViewModel(0, this);
+        C00C = new CritereOuiNonViewModel(0, this);
+        C00D = new CritereOuiNonViewModel(0, this);
+        C00D = new CritereOuiNonViewModel(0, this);
+        C00E = new CritereOuiNonViewModel(0, this);
         // C000 is a mandatory composite built from the five parts C00A to C00E. GetSpecialCritere
         // resolves these by the suffixes "A" to "E".
-        C000 = new CritereCompositeOuiNonViewModel(0, this, avecImage: true, new CritereOuiNonViewModel[]{C00A,C00B,C00C,C00D,C00E})
+        C000 = new CritereCompositeOuiNonViewModel(0, this, true, new CritereOuiNonViewModel[]{C00A,C00B,C00C,C00D,C00E})
         { Statut = eStatutCritere.Obligatoire };
 
         //Surfaces
@@ -1104,22 +1104,22 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         C005 = new CritereSurfaceViewModel(5, this);
         
         //Equipement des pièces
-        C007 = new CritereCommunOuiNonViewModel(7, this, avecImage: true);
+        C007 = new CritereCommunOuiNonViewModel(7, this);
         C082 = new CritereCommunEtatPropreteViewModel(82, this);
         C083 = new CritereCommunEtatPropreteViewModel(83, this);
-        C006 = new CritereCommunOuiNonViewModel(6, this, avecImage: true);
-        C020 = new CritereCommunOuiNonViewModel(20, this, avecImage: true);
-        C017 = new CritereCommunOuiNonViewModel(17, this, avecImage: true);
-        C026 = new CritereCommunOuiNonViewModel(26, this, avecImage: true);
+        C006 = new CritereCommunOuiNonViewModel(6, this);
+        C020 = new CritereCommunOuiNonViewModel(20, this);
+        C017 = new CritereCommunOuiNonViewModel(17, this);
+        C026 = new CritereCommunOuiNonViewModel(26, this);
         // Criteria 27 and 49 are created with withNotification false.
-        C027 = new CritereCommunOuiNonViewModel(27, this, withNotification: false, avecImage: true);
+        C027 = new CritereCommunOuiNonViewModel(27, this, false);
        
-        C011 = new CritereOuiNonViewModel(11, this, avecImage: true);
-        C012 = new CritereOuiNonViewModel(12, this, avecImage: true);
-        C014 = new CritereOuiNonViewModel(14, this, avecImage: true);
-        C015 = new CritereOuiNonViewModel(15, this, avecImage: true);
-        C028 = new CritereOuiNonViewModel(28, this, avecImage: true);
-        C050 = new CritereOuiNonViewModel(50, this, avecImage: true);
+        C011 = new CritereOuiNonViewModel(11, this);
+        C012 = new CritereOuiNonViewModel(12, this);
+        C014 = new CritereOuiNonViewModel(14, this);
+        C015 = new CritereOuiNonViewModel(15, this);
+        C028 = new CritereOuiNonViewModel(28, this);
+        C050 = new CritereOuiNonViewModel(50, this);
         // The combo stores a float code per choice. The three "3" options differ only in the
         // decimal part (2.9, 2.91, 3.0), so they stay distinct while being close to 3.
         C051 = new CritereComboViewModel(51, this, new List<Tuple<string, float>>()
@@ -1131,131 +1131,131 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
             Tuple.Create("3 (Induc)", 3.0F),
             Tuple.Create("4 ou +", 4.0F)
         });
-        C052 = new CritereOuiNonViewModel(52, this, avecImage: true);
-        C053 = new CritereOuiNonViewModel(53, this, avecImage: true);
-        C054 = new CritereOuiNonViewModel(54, this, avecImage: true);
-        C055 = new CritereOuiNonViewModel(55, this, avecImage: true);
-        C056 = new CritereOuiNonViewModel(56, this, avecImage: true);
-        C057 = new CritereCompositeOuiNonViewModel(57, this, avecImage: true);
+        C052 = new CritereOuiNonViewModel(52, this);
+        C053 = new CritereOuiNonViewModel(53, this);
+        C054 = new CritereOuiNonViewModel(54, this);
+        C055 = new CritereOuiNonViewModel(55, this);
+        C056 = new CritereOuiNonViewModel(56, this);
+        C057 = new CritereCompositeOuiNonViewModel(57, this, true);
        
-        C058 = new CritereCompositeOuiNonViewModel(58, this, avecImage: true,new CritereOuiNonViewModel[]{
-            new (0, this, avecImage: true)
+        C058 = new CritereCompositeOuiNonViewModel(58, this, true, new CritereOuiNonViewModel[]{
+            new (0, this)
             {
                 LibelleCourt = "- 1 saladier",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 plat allant au four",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 plat",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 2 casseroles",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 poêle",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 tire-bouchon",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 paire de ciseaux",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 couteau à pain",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 passoire",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 couvercle",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 essoreuse à salade",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 plat à tarte",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- 1 ouvre-boîte",
                 AfficherNumero = false
             }
         });
-        C059 = new CritereOuiNonViewModel(59, this, avecImage: true);
-        C060 = new CritereOuiNonViewModel(60, this, avecImage: true);
-        C061 = new CritereOuiNonViewModel(61, this, avecImage: true);
-        C062 = new CritereOuiNonViewModel(62, this, avecImage: true);
-        C063 = new CritereOuiNonViewModel(63, this, avecImage: true);
-        C064 = new CritereOuiNonViewModel(64, this, avecImage: true);
+        C059 = new CritereOuiNonViewModel(59, this);
+        C060 = new CritereOuiNonViewModel(60, this);
+        C061 = new CritereOuiNonViewModel(61, this);
+        C062 = new CritereOuiNonViewModel(62, this);
+        C063 = new CritereOuiNonViewModel(63, this);
+        C064 = new CritereOuiNonViewModel(64, this);
         
         C085 =  new CritereEtatPropreteViewModel(85, this);
 
         //Equipements généraux
-        C018 = new CritereCommunOuiNonViewModel(18, this, avecImage: true);
-        C030 = new CritereCommunOuiNonViewModel(30, this, avecImage: true);
-        C031 = new CritereCommunOuiNonViewModel(31, this, avecImage: true);
-        C032 = new CritereCommunOuiNonViewModel(32, this, avecImage: true);
-        C033 = new CritereCommunOuiNonViewModel(33, this, avecImage: true);
-        C034 = new CritereCommunOuiNonViewModel(34, this, avecImage: true);
-        C035 = new CritereCommunOuiNonViewModel(35, this, avecImage: true);
-        C036 = new CritereCommunOuiNonViewModel(36, this, avecImage: true);
+        C018 = new CritereCommunOuiNonViewModel(18, this);
+        C030 = new CritereCommunOuiNonViewModel(30, this);
+        C031 = new CritereCommunOuiNonViewModel(31, this);
+        C032 = new CritereCommunOuiNonViewModel(32, this);
+        C033 = new CritereCommunOuiNonViewModel(33, this);
+        C034 = new CritereCommunOuiNonViewModel(34, this);
+        C035 = new CritereCommunOuiNonViewModel(35, this);
+        C036 = new CritereCommunOuiNonViewModel(36, this);
         C084 = new CritereCommunEtatPropreteViewModel(84, this);
-        C039 = new CritereCommunOuiNonViewModel(39, this, avecImage: true);
-        C042 = new CritereCommunOuiNonViewModel(42, this, avecImage: true);
+        C039 = new CritereCommunOuiNonViewModel(39, this);
+        C042 = new CritereCommunOuiNonViewModel(42, this);
         C081 = new CritereCommunEtatPropreteViewModel(81, this);
-        C043 = new CritereCommunOuiNonViewModel(43, this, avecImage: true);
-        C044 = new CritereCommunOuiNonViewModel(44, this, avecImage: true);
-        C045 = new CritereCommunOuiNonViewModel(45, this, avecImage: true);
-        C046 = new CritereCommunOuiNonViewModel(46, this, avecImage: true);
-        C047 = new CritereCommunOuiNonViewModel(47, this, avecImage: true);
-        C048 = new CritereCommunOuiNonViewModel(48, this, avecImage: true);
-        C049 = new CritereCommunOuiNonViewModel(49, this, withNotification: false, avecImage: true);
-        C037 = new CritereOuiNonViewModel(37, this, avecImage: true);
-        C038 = new CritereCompositeOuiNonViewModel( 38, this, avecImage: true, new CritereOuiNonViewModel[]{
-            new (0, this, avecImage: true)
+        C043 = new CritereCommunOuiNonViewModel(43, this);
+        C044 = new CritereCommunOuiNonViewModel(44, this);
+        C045 = new CritereCommunOuiNonViewModel(45, this);
+        C046 = new CritereCommunOuiNonViewModel(46, this);
+        C047 = new CritereCommunOuiNonViewModel(47, this);
+        C048 = new CritereCommunOuiNonViewModel(48, this);
+        C049 = new CritereCommunOuiNonViewModel(49, this, false);
+        C037 = new CritereOuiNonViewModel(37, this);
+        C038 = new CritereCompositeOuiNonViewModel( 38, this, true, new CritereOuiNonViewModel[]{
+            new (0, this)
             {
                 LibelleCourt = "- Lavabo avec eau chaude",
                 AfficherNumero = false
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- Douche ou baignoire équipée d’une douche avec pare douche",
                 AfficherNumero = false
             },
         });
-        C040 = new CritereOuiNonViewModel(40, this, avecImage: true);
-        C041 = new CritereCompositeOuiNonViewModel(41, this, avecImage: true, new CritereOuiNonViewModel[]
+        C040 = new CritereOuiNonViewModel(40, this);
+        C041 = new CritereCompositeOuiNonViewModel(41, this, true, new CritereOuiNonViewModel[]
             {
-                new (0, this, avecImage: true)
+                new (0, this)
                 {
                     LibelleCourt = "- Lavabo avec eau chaude",
                     AfficherNumero = false,
                 },
-                new (0, this, avecImage: true)
+                new (0, this)
                 {
                     LibelleCourt = "- Douche ou baignoire équipée d’une douche avec pare douche",
                     AfficherNumero = false,
@@ -1263,82 +1263,82 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
             });
 
         //Services
-        C008 = new CritereOuiNonViewModel(8, this, avecImage: true);
-        C009 = new CritereOuiNonViewModel(9, this, avecImage: true);
-        C016 = new CritereOuiNonViewModel(16, this, avecImage: true);
-        C019 = new CritereOuiNonViewModel(19, this, avecImage: true);
-        C021 = new CritereOuiNonViewModel(21, this, avecImage: true);
-        C022 = new CritereOuiNonViewModel(22, this, avecImage: true);
-        C023 = new CritereOuiNonViewModel(23, this, avecImage: true);
-        C024 = new CritereOuiNonViewModel(24, this, avecImage: true);
-        C025 = new CritereCompositeOuiNonViewModel(25, this, avecImage: true, new CritereOuiNonViewModel[]{
-            new (0, this, avecImage: true)
+        C008 = new CritereOuiNonViewModel(8, this);
+        C009 = new CritereOuiNonViewModel(9, this);
+        C016 = new CritereOuiNonViewModel(16, this);
+        C019 = new CritereOuiNonViewModel(19, this);
+        C021 = new CritereOuiNonViewModel(21, this);
+        C022 = new CritereOuiNonViewModel(22, this);
+        C023 = new CritereOuiNonViewModel(23, this);
+        C024 = new CritereOuiNonViewModel(24, this);
+        C025 = new CritereCompositeOuiNonViewModel(25, this, true, new CritereOuiNonViewModel[]{
+            new (0, this)
             {
                 LibelleCourt = "- Seau et balai",
                 AfficherNumero = false,
                 
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- Aspirateur ou équipement équivalent",
                 AfficherNumero = false,
                 
             },
-            new (0, this, avecImage: true)
+            new (0, this)
             {
                 LibelleCourt = "- Fer et table à repasser",
                 AfficherNumero = false,
                 
             }});
-        C029 = new CritereOuiNonViewModel(29, this, avecImage: true);
-        C065 = new CritereOuiNonViewModel(65, this, avecImage: true);
-        C066 = new CritereOuiNonViewModel(66, this, avecImage: true);
-        C067 = new CritereOuiNonViewModel(67, this, avecImage: true);
-        C068 = new CritereOuiNonViewModel(68, this, avecImage: true);
-        C069 = new CritereOuiNonViewModel(69, this, avecImage: true);
-        C070 = new CritereOuiNonViewModel(70, this, avecImage: true);
-        C071 = new CritereOuiNonViewModel(71, this, avecImage: true);
-        C072 = new CritereOuiNonViewModel(72, this, avecImage: true);
-        C073 = new CritereOuiNonViewModel(73, this, avecImage: true);
-        C074 = new CritereOuiNonViewModel(74, this, avecImage: true);
-        C075 = new CritereOuiNonViewModel(75, this, avecImage: true);
-        C076 = new CritereOuiNonViewModel(76, this, avecImage: true);
-        C077 = new CritereOuiNonViewModel(77, this, avecImage: true);
-        C078 = new CritereOuiNonViewModel(78, this, avecImage: true);
-        C079 = new CritereOuiNonViewModel(79, this, avecImage: true);
-        C080 = new CritereOuiNonViewModel(80, this, avecImage: true);
-        C010 = new CritereOuiNonViewModel(10, this, avecImage: true);
-        C013 = new CritereOuiNonViewModel(13, this, avecImage: true);
+        C029 = new CritereOuiNonViewModel(29, this);
+        C065 = new CritereOuiNonViewModel(65, this);
+        C066 = new CritereOuiNonViewModel(66, this);
+        C067 = new CritereOuiNonViewModel(67, this);
+        C068 = new CritereOuiNonViewModel(68, this);
+        C069 = new CritereOuiNonViewModel(69, this);
+        C070 = new CritereOuiNonViewModel(70, this);
+        C071 = new CritereOuiNonViewModel(71, this);
+        C072 = new CritereOuiNonViewModel(72, this);
+        C073 = new CritereOuiNonViewModel(73, this);
+        C074 = new CritereOuiNonViewModel(74, this);
+        C075 = new CritereOuiNonViewModel(75, this);
+        C076 = new CritereOuiNonViewModel(76, this);
+        C077 = new CritereOuiNonViewModel(77, this);
+        C078 = new CritereOuiNonViewModel(78, this);
+        C079 = new CritereOuiNonViewModel(79, this);
+        C080 = new CritereOuiNonViewModel(80, this);
+        C010 = new CritereOuiNonViewModel(10, this);
+        C013 = new CritereOuiNonViewModel(13, this);
 
         
         //Services
-        C086 = new CritereOuiNonViewModel(86, this, avecImage: true);
-        C087 = new CritereOuiNonViewModel(87, this, avecImage: true);
-        C088 = new CritereOuiNonViewModel(88, this, avecImage: true);
-        C089 = new CritereOuiNonViewModel(89, this, avecImage: true);
-        C090 = new CritereOuiNonViewModel(90, this, avecImage: true);
-        C091 = new CritereOuiNonViewModel(91, this, avecImage: true);
-        C092 = new CritereOuiNonViewModel(92, this, avecImage: true);
-        C093 = new CritereOuiNonViewModel(93, this, avecImage: true);
-        C094 = new CritereOuiNonViewModel(94, this, avecImage: true);
-        C095 = new CritereOuiNonViewModel(95, this, avecImage: true);
-        C096 = new CritereOuiNonViewModel(96, this, avecImage: true);
-        C097 = new CritereOuiNonViewModel(97, this, avecImage: true);
-        C098 = new CritereOuiNonViewModel(98, this, avecImage: true);
-        C099 = new CritereOuiNonViewModel(99, this, avecImage: true);
-        C100 = new CritereOuiNonViewModel(100, this, avecImage: true);
-        C101 = new CritereOuiNonViewModel(101, this, avecImage: true);
-        C102 = new CritereOuiNonViewModel(102, this, avecImage: true);
-        C103 = new CritereOuiNonViewModel(103, this, avecImage: true);
-        C104 = new CritereOuiNonViewModel(104, this, avecImage: true);
-        C105 = new CritereOuiNonViewModel(105, this, avecImage: true);
-        C106 = new CritereOuiNonViewModel(106, this, avecImage: true);
-        C107 = new CritereOuiNonViewModel(107, this, avecImage: true);
-        C108 = new CritereOuiNonViewModel(108, this, avecImage: true);
-        C109 = new CritereOuiNonViewModel(109, this, avecImage: true);
-        C110 = new CritereOuiNonViewModel(110, this, avecImage: true);
-        C111 = new CritereOuiNonViewModel(111, this, avecImage: true);
-        C112 = new CritereOuiNonViewModel(112, this, avecImage: true);
+        C086 = new CritereOuiNonViewModel(86, this);
+        C087 = new CritereOuiNonViewModel(87, this);
+        C088 = new CritereOuiNonViewModel(88, this);
+        C089 = new CritereOuiNonViewModel(89, this);
+        C090 = new CritereOuiNonViewModel(90, this);
+        C091 = new CritereOuiNonViewModel(91, this);
+        C092 = new CritereOuiNonViewModel(92, this);
+        C093 = new CritereOuiNonViewModel(93, this);
+        C094 = new CritereOuiNonViewModel(94, this);
+        C095 = new CritereOuiNonViewModel(95, this);
+        C096 = new CritereOuiNonViewModel(96, this);
+        C097 = new CritereOuiNonViewModel(97, this);
+        C098 = new CritereOuiNonViewModel(98, this);
+        C099 = new CritereOuiNonViewModel(99, this);
+        C100 = new CritereOuiNonViewModel(100, this);
+        C101 = new CritereOuiNonViewModel(101, this);
+        C102 = new CritereOuiNonViewModel(102, this);
+        C103 = new CritereOuiNonViewModel(103, this);
+        C104 = new CritereOuiNonViewModel(104, this);
+        C105 = new CritereOuiNonViewModel(105, this);
+        C106 = new CritereOuiNonViewModel(106, this);
+        C107 = new CritereOuiNonViewModel(107, this);
+        C108 = new CritereOuiNonViewModel(108, this);
+        C109 = new CritereOuiNonViewModel(109, this);
+        C110 = new CritereOuiNonViewModel(110, this);
+        C111 = new CritereOuiNonViewModel(111, this);
+        C112 = new CritereOuiNonViewModel(112, this);
     }
 
     public void InitQuestionModel()
@@ -1467,8 +1467,8 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
     void NotifierChangementTypePiece(IPiece piece)
     {
         var type = piece.Type;
-        // A room of type EN_Autre gets no extra criteria attached.
-        if (type == eTypePiece.EN_Autre)
+        // A room of type AutresSurfaces gets no extra criteria attached.
+        if (type == eTypePiece.AutresSurfaces)
             return;
 
         var extracteurCriteresEtatProprete = InstanceMoteur.GetCriteresEtatProprete(type);
@@ -1963,7 +1963,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         get => new MvxCommand(CheckCompletion);
     }
 
-    public eTypeVisite TypeVisite => eTypeVisite.ClassementTourisme;
+    public eTypeVisite TypeVisite => eTypeVisite.Classement;
 
     void CheckCompletion()
     {
@@ -2195,7 +2195,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
             var profil = ApplicationViewModel.Instance.Session.User?.Profil;
             // Only a classification provider, online, on an offline visit can cancel the
             // extraction.
-            return profil == eProfilUtilisateur.PrestataireClassement && EstOffline && !ApplicationViewModel.Instance.IsLocal;
+            return profil == eProfilUtilisateur.Administrateur && EstOffline && !ApplicationViewModel.Instance.IsLocal;
         }
     }
 
@@ -2258,7 +2258,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
                 }
                 else
                 {
-                    return criteres.Any(q => q.Valeur.GetValueOrDefault() && q.Piece.Type == eTypePiece.EN_SallesBainEau);
+                    return criteres.Any(q => q.Valeur.GetValueOrDefault() && q.Piece.Type == eTypePiece.SalleDeBain);
                 }
 
             case 42:
@@ -2266,7 +2266,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
                 // Criterion 42 needs at least two items in total. Example: one Yes answer plus one
                 // bathroom room gives 2, which is true. Zero Yes answers with one bathroom gives
                 // 1, which is false.
-                return (criteres.Count(q => q.Valeur.GetValueOrDefault()) + pieces.Count(p => p.Type == eTypePiece.EN_SallesBainEau)) >= 2;
+                return (criteres.Count(q => q.Valeur.GetValueOrDefault()) + pieces.Count(p => p.Type == eTypePiece.SalleDeBain)) >= 2;
         }
 
         // calcul non effectué
@@ -3635,12 +3635,12 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
 
     public bool SuiviAdmin_IsClassement
     {
-        get => LaVisite.VisiType == eTypeVisite.ClassementTourisme;
+        get => LaVisite.VisiType == eTypeVisite.Classement;
         set
         {
             if (value)
             {
-                LaVisite.VisiType = eTypeVisite.ClassementTourisme;
+                LaVisite.VisiType = eTypeVisite.Classement;
                 RaisePropertyChangedWithTrace(() => FormulaireOK);
             }
         }

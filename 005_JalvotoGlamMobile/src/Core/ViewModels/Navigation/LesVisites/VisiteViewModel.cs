@@ -1,11 +1,8 @@
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
-using Jalvoto.Glam.Mobile.Core.Helper.Const;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Domain;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles;
-using Jalvoto.Glam.Moteur.Exceptions;
 using Jalvoto.Glam.Moteur.Helpers;
 using Jalvoto.Glam.Moteur.Models;
 using Jalvoto.Glam.Moteur.XML;
@@ -62,12 +59,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// </summary>
         public bool EtatEstTermine
         {
-            get => _visite.VisiStatut == eStatutVisite.VisiteTerminee;
+            get => _visite.VisiStatut == eStatutVisite.Termine;
             set
             {
-                if (_visite.VisiStatut != eStatutVisite.VisiteTerminee)
+                if (_visite.VisiStatut != eStatutVisite.Termine)
                 {
-                    _visite.VisiStatut = eStatutVisite.VisiteTerminee;
+                    _visite.VisiStatut = eStatutVisite.Termine;
                     _resultat.UpdateIsMaj(true);
                     RaisePropertyChanged(() => EtatEstTermine);
                 }
@@ -282,7 +279,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             var visiteVm = new VisiteViewModel(new VisiteMoteur
             {
-                VisiVersion = 1, VisiStatut = eStatutVisite.Ouverte, VisiStatutDossier = eStatutDossier.Ouvert
+                VisiVersion = 1, VisiStatut = eStatutVisite.EnCours, VisiStatutDossier = eStatutDossier.EnCours
             }, new ResultatVisite2022ViewModel());
             visiteVm.Init();
             return visiteVm;

@@ -573,14 +573,13 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
         // Room types not listed, including every non-bedroom type, count as 0 bedrooms.
         switch (TypePiece)
         {
-            case eTypePiece.Chambre_Parents:
-            case eTypePiece.Chambre_Double:
+            case eTypePiece.ChambreDouble:
                 return 1;
-            case eTypePiece.Chambre_Familiale:
-            case eTypePiece.Chambre_Jumelee:
+            case eTypePiece.Suite2Chambres1SalleDeBain:
+            case eTypePiece.Suite2Chambres2SallesDeBain:
                 return 2;
-            case eTypePiece.Chambre_4_lits:
-            case eTypePiece.Chambre_Batteries:
+            case eTypePiece.Suite3Chambres1SalleDeBain:
+            case eTypePiece.Suite3Chambres2SallesDeBain:
                 return 3;
             default: 
                 return 0;

@@ -2,6 +2,7 @@ using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.GestionCommunes;
 using Jalvoto.Glam.Mobile.Forms.Controls;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.GestionCommunes;
 

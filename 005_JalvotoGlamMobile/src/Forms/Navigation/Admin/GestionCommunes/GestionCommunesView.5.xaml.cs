@@ -13,6 +13,8 @@ public partial class GestionCommunesView : ContentView
     public GestionCommunesView()
     {
         InitializeComponent();
+        colonneActions.HeaderTemplate = new DataTemplate(LoadAjouterCommuneTemplate);
+        fenetreImport.ContentTemplate = new DataTemplate(CreateImportContent);
     }
 
     /// <summary>
@@ -66,14 +68,14 @@ public partial class GestionCommunesView : ContentView
         modificationsGrid.SetBinding(VisualElement.IsVisibleProperty, "EstListeModificationsVisible");
 
         // The MappingName must match the item property the checkbox cell binds to; the header and
-        // cell are built by CreateSelectionHeader and CreateSelectionCell.
+        // cell are built by ia.ib.LoadDataTemplate and LoadDataTemplate.
         var selectionColumn = new DataGridTemplateColumn
         {
             MappingName = "EstSelectionne",
             Width = 60,
             AllowSorting = false,
-            HeaderTemplate = new DataTemplate(CreateSelectionHeader),
-            CellTemplate = new DataTemplate(CreateSelectionCell)
+            HeaderTemplate = new DataTemplate(new ia.ib().LoadDataTemplate),
+            CellTemplate = new DataTemplate(LoadDataTemplate)
         };
         modificationsGrid.Columns.Add(selectionColumn);
 

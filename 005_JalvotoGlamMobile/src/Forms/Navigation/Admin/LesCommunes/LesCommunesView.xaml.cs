@@ -1,5 +1,4 @@
 using Jalvoto.Glam.Mobile.Forms.Controls;
-using Jalvoto.Glam.Mobile.Forms.ViewModelsBase;
 using Serilog;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

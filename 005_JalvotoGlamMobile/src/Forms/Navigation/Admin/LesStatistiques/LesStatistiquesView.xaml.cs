@@ -1,9 +1,6 @@
-using Jalvoto.Glam.Mobile.Calendrier;
-using Jalvoto.Glam.Mobile.Core.Translation;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques;
 using Jalvoto.Glam.Mobile.Forms.Controls;
 using Jalvoto.Glam.Mobile.Forms.Popup;
-using Jalvoto.Glam.Mobile.Forms.Popup.CalendarPopup;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
@@ -80,7 +77,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesStatistiques
                 // A "Total" entry is appended to the source list, so every loop below runs to
                 // Count-1 and the last item gets a table column but no chart series. The append
                 // also mutates the caller's list on every call.
-                objects[0].StatsCA.Add(new ElementListeStatistiquesChiffreDaffaire { Type_product="Total" });
+                objects[0].StatsCA.Add(new Jalvoto.Glam.Models.DTO.ElementListeStatistiquesChiffreDaffaire { Type_product="Total" });
                 objects[0].StatsTechnicien.Add(new ElementListeTechnicienStatistiques { TechnitienStats = "Total" });
                 for (int i = 0; i < objects[0].StatsCA.Count-1; i++)
                 {

@@ -1,4 +1,3 @@
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Equipements;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Syncfusion.Maui.DataGrid;

@@ -103,9 +103,9 @@ public partial class UC_Facture_Informations : ContentView
             stackLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("LesVisites"));
             Grid.SetColumn(stackLayout, 1);
             Grid.SetRow(stackLayout, 1);
-            // Repeats the fn template once for each visit linked to the line. An empty list shows
+            // Repeats the visit template once for each visit linked to the line. An empty list shows
             // nothing.
-            var dataTemplate = new DataTemplate(new fn().LoadDataTemplate);
+            var dataTemplate = new DataTemplate(new FactureTemplates.VisiteTemplate().LoadDataTemplate);
             BindableLayout.SetItemTemplate(stackLayout, dataTemplate);
             viewFactCtrInf.Children.Add(stackLayout);
 

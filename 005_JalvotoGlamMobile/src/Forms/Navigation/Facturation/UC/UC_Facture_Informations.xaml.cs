@@ -2,7 +2,6 @@ using Jalvoto.Glam.Mobile.Forms.Controls;
 using Jalvoto.Glam.Mobile.Forms.Converters;
 using Jalvoto.Glam.Mobile.Forms.Fonts;
 using Jalvoto.Glam.Mobile.Helpers;
-using CommunityToolkit.Maui.Core.Extensions;
 using KellermanSoftware.CompareNetObjects;
 using MvvmCross.ViewModels;
 using Syncfusion.Maui.Buttons;
@@ -287,7 +286,7 @@ public partial class UC_Facture_Informations : ContentView
         // Invoice lines
         var lignesStack = new StackLayout();
         lignesStack.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("LesLignesFactures"));
-        BindableLayout.SetItemTemplate(lignesStack, new DataTemplate(LoadDataTemplate));
+        BindableLayout.SetItemTemplate(lignesStack, new DataTemplate(new fm().LoadDataTemplate));
         form.Children.Add(lignesStack);
 
         // Totals

@@ -1,6 +1,4 @@
 using Jalvoto.Glam.Mobile.Forms.Controls;
-using Jalvoto.Glam.Mobile.Forms.Tools;
-using CommunityToolkit.Maui.Extensions;
 using ContentView = Microsoft.Maui.Controls.ContentView;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC;

@@ -13,6 +13,8 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC;
 
 public partial class UC_LaVisite_GrilleDeControle : ContentView
 {
+	private SfButton Excel;
+	private SfDataGrid GrilleControle;
 
 	/// <summary>
 	/// Builds the visit checklist screen in code. Excel and GrilleControle are registered in the
@@ -129,7 +131,7 @@ public partial class UC_LaVisite_GrilleDeControle : ContentView
 		};
 		numeroColonne.SetBinding(GridBaseTemplateColumn.HeaderClickCommandProperty, new Binding("HeaderNumeroClicCommand"));
 		numeroColonne.SetBinding(GridBaseTemplateColumn.SortDirectionProperty, new Binding("NumeroSortDirection"));
-		numeroColonne.CellTemplate = new DataTemplate(new NumeroTemplateLoader { root = this }.LoadDataTemplate);
+		numeroColonne.CellTemplate = new DataTemplate(new de().LoadDataTemplate);
 		GrilleControle.Columns.Add(numeroColonne);
 
 		GridBaseTextColumn intituleColonne = new GridBaseTextColumn {
@@ -148,7 +150,7 @@ public partial class UC_LaVisite_GrilleDeControle : ContentView
 		};
 		statutColonne.SetBinding(GridBaseTemplateColumn.HeaderClickCommandProperty, new Binding("HeaderStatutClicCommand"));
 		statutColonne.SetBinding(GridBaseTemplateColumn.SortDirectionProperty, new Binding("StatutSortDirection"));
-		statutColonne.CellTemplate = new DataTemplate(new StatutTemplateLoader { root = this }.LoadDataTemplate);
+		statutColonne.CellTemplate = CreateStatutCritereTemplate();
 		GrilleControle.Columns.Add(statutColonne);
 
 		GridBaseNumericColumn pointsCriteresColonne = new GridBaseNumericColumn {
@@ -191,7 +193,7 @@ public partial class UC_LaVisite_GrilleDeControle : ContentView
 		};
 		commentaireColonne.SetBinding(GridBaseTemplateColumn.HeaderClickCommandProperty, new Binding("HeaderCommentaireClicCommand"));
 		commentaireColonne.SetBinding(GridBaseTemplateColumn.SortDirectionProperty, new Binding("CommentaireSortDirection"));
-		commentaireColonne.CellTemplate = new DataTemplate(new CommentaireTemplateLoader { root = this }.LoadDataTemplate);
+		commentaireColonne.CellTemplate = CreateCommentaireTemplate();
 		GrilleControle.Columns.Add(commentaireColonne);
 
 		GridBaseTemplateColumn autresObservationsColonne = new GridBaseTemplateColumn {
@@ -201,7 +203,7 @@ public partial class UC_LaVisite_GrilleDeControle : ContentView
 		};
 		autresObservationsColonne.SetBinding(GridBaseTemplateColumn.HeaderClickCommandProperty, new Binding("HeaderAutresObservationsClicCommand"));
 		autresObservationsColonne.SetBinding(GridBaseTemplateColumn.SortDirectionProperty, new Binding("AutresObservationsSortDirection"));
-		autresObservationsColonne.CellTemplate = new DataTemplate(new AutresObservationsTemplateLoader { root = this }.LoadDataTemplate);
+		autresObservationsColonne.CellTemplate = new DataTemplate(new AutresObservationsTemplate().LoadDataTemplate);
 		GrilleControle.Columns.Add(autresObservationsColonne);
 
 		bloc.Content = GrilleControle;

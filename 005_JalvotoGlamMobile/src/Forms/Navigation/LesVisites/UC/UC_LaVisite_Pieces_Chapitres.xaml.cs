@@ -1,4 +1,3 @@
-using Jalvoto.Glam.Moteur.ViewModels.Navigation;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC;
 

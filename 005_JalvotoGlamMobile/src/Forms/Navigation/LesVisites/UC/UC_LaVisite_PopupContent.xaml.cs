@@ -5,14 +5,10 @@ using AndroidX.ConstraintLayout.Widget;
 #elif IOS
 using UIKit;
 #endif
-using Jalvoto.Glam.Mobile.Forms.Ressources.Helpers;
 using System.Runtime.CompilerServices;
 using CommunityToolkit.Mvvm.ComponentModel;
-using CommunityToolkit.Maui.Core.Extensions;
-using Jalvoto.Glam.Moteur.Interfaces;
 using Jalvoto.Glam.Mobile.Forms.Controls;
 using Syncfusion.Maui.Charts;
-using Jalvoto.Glam.Moteur.Outils;
 using Microsoft.Maui.Controls.Xaml;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC

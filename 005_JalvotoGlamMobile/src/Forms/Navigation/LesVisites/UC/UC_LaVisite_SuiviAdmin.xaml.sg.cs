@@ -1,11 +1,8 @@
 #nullable enable
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC;
-[global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Navigation\\LesVisites\\UC\\UC_LaVisite_SuiviAdmin.xaml")]
 [global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
 public partial class UC_LaVisite_SuiviAdmin : global::Microsoft.Maui.Controls.ContentView
 {
-    [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-    private global::Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC.UC_LaVisite_Versions visiVersion;
     public UC_LaVisite_SuiviAdmin()
     {
         // InitializeComponent assigns visiVersion; OnBindingContextChanged dereferences it, so a

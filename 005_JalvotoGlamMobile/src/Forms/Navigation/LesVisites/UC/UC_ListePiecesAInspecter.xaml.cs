@@ -1,5 +1,4 @@
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
-using Jalvoto.Glam.Mobile.Services;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC
 {

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using Jalvoto.Glam.Mobile.Core.Attributes;
-using Jalvoto.Glam.Mobile.Core.Cache;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Helpers;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;

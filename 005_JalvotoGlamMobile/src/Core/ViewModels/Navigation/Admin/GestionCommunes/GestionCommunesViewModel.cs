@@ -209,7 +209,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.GestionCommunes
             var ok = await UserDialogsExtensions.ConfirmAsync(
                 $"Appliquer les {NbSelectionnees} modification(s) cochée(s) au département {DepartementSelectionne.Libelle} ?\n"
                 + "Les fusions et suppressions sont irréversibles.",
-                title: "Importer les communes", yes: "Appliquer", no: "Annuler");
+                title: "Importer les communes", okText: "Appliquer", cancelText: "Annuler");
             if (!ok) return;
 
             UserDialogsExtensions.ShowLoading("Mise à jour des communes");
@@ -224,7 +224,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.GestionCommunes
 
             if (resultat?.Succes != true)
             {
-                await UserDialogsExtensions.AlertAsync(resultat?.Message ?? "L'opération n'a pas abouti.", title: "Import impossible", cancel: "Ok");
+                await UserDialogsExtensions.AlertAsync(resultat?.Message ?? "L'opération n'a pas abouti.", title: "Import impossible", okText: "Ok");
                 return;
             }
 
@@ -267,7 +267,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.GestionCommunes
             {
                 await UserDialogsExtensions.AlertAsync(
                     "Saisissez au moins 2 caractères : nom, code postal ou code Insee.",
-                    title: "Recherche de communes", cancel: "Ok");
+                    title: "Recherche de communes", okText: "Ok");
                 return;
             }
 

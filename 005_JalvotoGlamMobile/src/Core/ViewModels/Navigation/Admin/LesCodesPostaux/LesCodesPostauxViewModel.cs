@@ -14,7 +14,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCodesPostaux;
 
 [Navigation("Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesCodesPostaux.LesCodesPostauxView")]
 public class LesCodesPostauxViewModel(
-    ) : BaseViewModel<Models.CodePostal>
+    ) : BaseViewModel<Jalvoto.Glam.Models.CodePostal>
 {
     private readonly ApiCommuneManager CommuneManager = new();
 
@@ -80,6 +80,8 @@ public class LesCodesPostauxViewModel(
 
 
     private List<ElementListeLesCodesPostauxViewModel> _ListeLesCodesPostaux;
+
+    private string _CodePostal;
 
     public string CodePostal
     {

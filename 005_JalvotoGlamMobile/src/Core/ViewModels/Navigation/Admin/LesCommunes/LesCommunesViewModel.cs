@@ -13,9 +13,9 @@ using MvvmCross.Commands;
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCommunes;
 
 [Navigation("Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesCommunes.LesCommunesView")]
-public class LesCommunesViewModel : BaseViewModel<Models.Commune>
+public class LesCommunesViewModel : BaseViewModel<Jalvoto.Glam.Models.Commune>
 {
-    private ICommuneManager CommuneManager;
+    private Services.Manager.Implementations.ICommuneManager CommuneManager;
 
     #region override
     public override async Task Initialize()

@@ -1,5 +1,4 @@
 using Jalvoto.Glam.Mobile.Core.Attributes;
-using Jalvoto.Glam.Mobile.Core.Configurations;
 using Jalvoto.Glam.Mobile.Core.Exceptions;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;

@@ -7,7 +7,6 @@ using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
-using Jalvoto.Glam.Mobile.Core.Services.Interface;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using MvvmCross.Commands;
 

@@ -236,9 +236,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
             // from this map is reported to the user rather than exported.
             MethodesExport = new Dictionary<eTypeStatistiqueGraphePivot, Func<CriteresExport, Task>>
         {
-            { eTypeStatistiqueGraphePivot.VisiteTechnicien,ExportManager.ExportStatistiquesVisitesTechnicien},
-            {eTypeStatistiqueGraphePivot.MeublesClasse,ExportManager.ExportStatistiquesMeublesClasses},
-            {eTypeStatistiqueGraphePivot.Ca,ExportManager.ExportStatistiquesChiffreDaffaire}
+            { eTypeStatistiqueGraphePivot.VisitesParTechnicien,ExportManager.ExportStatistiquesVisitesTechnicien},
+            {eTypeStatistiqueGraphePivot.MeublesClasses,ExportManager.ExportStatistiquesMeublesClasses},
+            {eTypeStatistiqueGraphePivot.CA,ExportManager.ExportStatistiquesChiffreDaffaire}
         };
         }
 
@@ -248,14 +248,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
             {
                 // The three Element*Visible flags stay false until a generation has started
                 // (ElementEnCreation), then show only the block that matches the selected type.
-                return TypeSelected != null && TypeSelected.Value == eTypeStatistiqueGraphePivot.Ca && ElementEnCreation;
+                return TypeSelected != null && TypeSelected.Value == eTypeStatistiqueGraphePivot.CA && ElementEnCreation;
             }
         }
         public bool ElementVisiteVisible
         {
             get
             {
-                return TypeSelected != null && TypeSelected.Value == eTypeStatistiqueGraphePivot.VisiteTechnicien && ElementEnCreation;
+                return TypeSelected != null && TypeSelected.Value == eTypeStatistiqueGraphePivot.VisitesParTechnicien && ElementEnCreation;
             }
         }
 
@@ -263,7 +263,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
         {
             get
             {
-                return TypeSelected != null && TypeSelected.Value == eTypeStatistiqueGraphePivot.MeublesClasse && ElementEnCreation;
+                return TypeSelected != null && TypeSelected.Value == eTypeStatistiqueGraphePivot.MeublesClasses && ElementEnCreation;
             }
         }
 
@@ -374,9 +374,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
                 {
                     stock = new List<Helpers.ComboBoxHelper.ElementListeStatistique>
                     {
-                        new Helpers.ComboBoxHelper.ElementListeStatistique{Libelle = "Meublés classés",Value = eTypeStatistiqueGraphePivot.MeublesClasse},
-                        new Helpers.ComboBoxHelper.ElementListeStatistique{Libelle = "Visites par technicien",Value = eTypeStatistiqueGraphePivot.VisiteTechnicien},
-                        new Helpers.ComboBoxHelper.ElementListeStatistique{Libelle = "Chiffre d'affaires",Value = eTypeStatistiqueGraphePivot.Ca,}
+                        new Helpers.ComboBoxHelper.ElementListeStatistique{Libelle = "Meublés classés",Value = eTypeStatistiqueGraphePivot.MeublesClasses},
+                        new Helpers.ComboBoxHelper.ElementListeStatistique{Libelle = "Visites par technicien",Value = eTypeStatistiqueGraphePivot.VisitesParTechnicien},
+                        new Helpers.ComboBoxHelper.ElementListeStatistique{Libelle = "Chiffre d'affaires",Value = eTypeStatistiqueGraphePivot.CA,}
                     };
                 }
 

@@ -6,8 +6,6 @@ using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Models.DTO.Stats;
 using Jalvoto.Glam.Mobile.Core.Services.Manager.Implementations;
 using Jalvoto.Glam.Models.DTO;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesVisites;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCampagnes;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using static Jalvoto.Glam.Mobile.Core.ViewModels.Base.BaseViewModel;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;

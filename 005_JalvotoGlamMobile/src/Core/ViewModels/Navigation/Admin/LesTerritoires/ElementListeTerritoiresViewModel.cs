@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Jalvoto.Glam.Models.DTO;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
-using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesTechnicien;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs;
 using Jalvoto.Glam.Mobile.Core.Services.Manager.Implementations;
 using Jalvoto.Glam.Mobile.Core.Extension;

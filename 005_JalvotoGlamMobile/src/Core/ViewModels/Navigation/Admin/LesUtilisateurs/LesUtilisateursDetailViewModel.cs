@@ -5,7 +5,6 @@ using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.Services.Manager;
-using Jalvoto.Glam.Mobile.Core.Services.Toast;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using MvvmCross.Commands;
 
@@ -341,12 +340,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
 
         public bool IsRedacteurChecked
         {
-            get { return Business.Profil == eProfilUtilisateur.Redacteur; }
+            get { return Business.Profil == eProfilUtilisateur.Rédacteur; }
             set
             {
                 if (value)
                 {
-                    Business.Profil = eProfilUtilisateur.Redacteur;
+                    Business.Profil = eProfilUtilisateur.Rédacteur;
                 }
             }
         }

@@ -1,5 +1,4 @@
 using Jalvoto.Glam.Models;
-using Jalvoto.Glam.Models.CustomClasses.Document;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Mobile.Core.Attributes;
 using Jalvoto.Glam.Mobile.Core.Extension;

@@ -1,5 +1,3 @@
-using Jalvoto.Glam.Moteur.Services;
-using Jalvoto.Glam.Mobile.Forms.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesOrganismes.UC;

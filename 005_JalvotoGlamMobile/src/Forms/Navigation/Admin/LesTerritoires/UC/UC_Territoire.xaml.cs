@@ -1,4 +1,3 @@
-using Jalvoto.Glam.Models.Objects;
 
 
 using Microsoft.Maui;

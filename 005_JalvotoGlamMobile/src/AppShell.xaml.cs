@@ -1,0 +1,9 @@
+namespace Jalvoto.Glam.Mobile;
+
+public partial class AppShell : Shell
+{
+    public AppShell()
+    {
+        InitializeComponent();
+    }
+}

@@ -19,7 +19,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
         {
             get
             {
-                if (_Cache == null && store.FileExists("Cache"))
+                if (_Cache == null && store.FileExists("cache"))
                 {
                     _Cache = OfflineSerialization.Deserialize<CInfoCache>("cache");
                 }

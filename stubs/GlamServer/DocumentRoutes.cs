@@ -225,7 +225,7 @@ public static class DocumentRoutes
     static IResult Grille(Store s, Guid id, string titre, string statut, string reponse, bool word)
     {
         var (v, m, o) = Dossier(s, id);
-        int? filtreStatut = statut is null or "-1" ? null : (int)Enum.Parse<eStatutCritere>(statut, true);
+        int? filtreStatut = statut is null || Enum.Parse<eStatutCritere>(statut, true) == eStatutCritere.Tous ? null : (int)Enum.Parse<eStatutCritere>(statut, true);
         var filtreEtat = reponse == null ? eEtatReponse.Tous : Enum.Parse<eEtatReponse>(reponse, true);
         var criteres = string.IsNullOrWhiteSpace(v.VisiDonnees) ? Enumerable.Empty<XElement>()
             : XDocument.Parse(v.VisiDonnees).Descendants("Critere");

@@ -62,7 +62,10 @@ public static class DossierRoutes
             (c.ContExtraction, c.ContExtractionDate, c.ContExtractionUtilisateurID) = (true, DateTime.Now, user);
             if (!cr.entiteSeule)
                 foreach (var m in s.Liste<Meuble>().Where(m => m.ProprietaireID == c.ContactID || m.MandataireID == c.ContactID)) Prendre(s, m, user);
-            return Wire.Json(Complet(s, c));
+            // The client extracts each meublé listed in the answer: the contact taken alone lists none.
+            var r = Complet(s, c);
+            if (cr.entiteSeule) (r.MeubleProprietaire, r.MeubleMandataire) = (null, null);
+            return Wire.Json(r);
         });
         app.MapPost("/api/Contact/CancelExtract", async Task<IResult> (HttpContext ctx) =>
         {
@@ -132,7 +135,8 @@ public static class DossierRoutes
             DejaPris(s, m.MeubExtraction, m.MeubExtractionUtilisateurID, user);
             if (cr.entiteSeule) (m.MeubExtraction, m.MeubExtractionDate, m.MeubExtractionUtilisateurID) = (true, DateTime.Now, user);
             else Prendre(s, m, user);
-            return Wire.Json(Complet(s, m, true));
+            // Likewise its visits: the meublé taken alone lists none.
+            return Wire.Json(Complet(s, m, !cr.entiteSeule));
         });
         app.MapPost("/api/Meuble/CancelExtract", async Task<IResult> (HttpContext ctx) =>
         {
@@ -237,6 +241,13 @@ public static class DossierRoutes
                 VisiType = v.VisiType, VisiClassementDemande = v.VisiClassementDemande, VisiCapaciteDemandee = v.VisiCapaciteDemandee,
                 VisiClassementNature = v.VisiClassementNature, VisiDate = DateTime.Now, VisiStatut = eStatutVisite.AFaire, VisiVersion = 1,
             };
+            // The new grid starts with no answers; the rooms and the general questions (capacity, type...) are kept.
+            var donnees = System.Xml.Linq.XDocument.Parse(string.IsNullOrWhiteSpace(v.VisiDonnees) ? "<VisiteDonnee />" : v.VisiDonnees).Root;
+            donnees.Element("Criteres")?.Remove();
+            donnees.AddFirst(new System.Xml.Linq.XElement("Criteres"));
+            foreach (var liste in new[] { "Questions", "Pieces" })
+                if (donnees.Element(liste) == null) donnees.Add(new System.Xml.Linq.XElement(liste));
+            n.VisiDonnees = donnees.ToString();
             GestionRoutes.Tamponner(n, ctx, true);
             return Wire.Json(Complet(s, s.Enregistrer(n), false));
         });

@@ -26,7 +26,7 @@ public static class FacturationRoutes
                     && Store.Dans(f.FactDate, c.CritereFactureDu, c.CritereFactureAu)
                     && (c.CritereFactureRegle == null || f.FactRegle.GetValueOrDefault() == c.CritereFactureRegle)
                     && (c.CritereVisiteDu == null && c.CritereVisiteAu == null || visites.Any(v => Store.Dans(v.VisiDate, c.CritereVisiteDu, c.CritereVisiteAu)))
-                    && (c.OrganismeIDVisite == null || visites.Any(v => v.OrganismeID == c.OrganismeIDVisite));
+                    && (c.OrganismeIDVisite == null || visites.Count == 0 || visites.Any(v => v.OrganismeID == c.OrganismeIDVisite));
             }).OrderByDescending(f => f.FactDate).Select(f =>
             {
                 var client = s.Trouver<Contact>(f.ClientID);

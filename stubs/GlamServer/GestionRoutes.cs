@@ -45,7 +45,7 @@ public static class GestionRoutes
             if (date && (p.Name.EndsWith("DateMAJ", StringComparison.OrdinalIgnoreCase) || p.Name.EndsWith("MAJDate", StringComparison.OrdinalIgnoreCase)))
                 p.SetValue(o, DateTime.Now);
             else if (date && p.Name.EndsWith("DateCreation", StringComparison.OrdinalIgnoreCase) && p.GetValue(o) is null or DateTime { Ticks: 0 })
-                p.SetValue(o, nouveau ? DateTime.Now : p.GetValue(ancien));
+                p.SetValue(o, nouveau ? DateTime.Now : p.GetValue(ancien ?? o));
             else if (p.PropertyType == typeof(string) && p.Name.EndsWith("MAJUtilisateur", StringComparison.OrdinalIgnoreCase) && ctx.Util() != null)
                 p.SetValue(o, ctx.NomUtil());
             else if (p.PropertyType == typeof(Guid?) && p.Name.Equals("OrganismeID", StringComparison.OrdinalIgnoreCase) && p != cle

@@ -1,7 +1,7 @@
 // Stands in for the Essentials services that the phone or desktop platform gives the app: the app
-// data folder, preferences, connectivity, app and device info, and the hand-over of a web address
-// or a file to another program (here it is written on the console). MAUI keeps their setters internal
-// (the platform heads call them), so Install sets them by reflection.
+// data folder, preferences, connectivity, app and device info, the file picker (HostFilePicker), and
+// the hand-over of a web address or a file to another program (here it is written on the console).
+// MAUI keeps their setters internal (the platform heads call them), so Install sets them by reflection.
 using System.Globalization;
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -25,6 +25,7 @@ public static class HostEssentials
         Set(typeof(DeviceInfo), "SetCurrent", new HostDeviceInfo());
         Set(typeof(Browser), "SetDefault", new HostLauncher());
         Set(typeof(Launcher), "SetDefault", new HostLauncher());
+        Set(typeof(FilePicker), "SetDefault", new HostFilePicker());
     }
 
     static void Set(Type type, string setter, object implementation) =>

@@ -16,6 +16,8 @@ using MauiHost;
 var dataFolder = args.Length > 0 ? Path.GetFullPath(args[0])
     : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Jalvoto.Glam.Mobile");
 
+// The device's regional settings: the app's users work on French machines (numbers and dates as fr-FR).
+System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("fr-FR");
 var dispatcher = HostDispatcher.Install();
 HostEssentials.Install(dataFolder, typeof(MauiProgram).Assembly);
 var http = new HttpWatch();

@@ -202,7 +202,7 @@ public sealed class TextScreen(HostWindow host)
     static Func<object, string> ItemText(Picker pk) => o =>
     {
         var probe = new Label { BindingContext = o };
-        probe.SetBinding(Label.TextProperty, pk.ItemDisplayBinding);
+        probe.SetBinding(Label.TextProperty, pk.ItemDisplayBinding is Binding b ? new Binding(b.Path, b.Mode, b.Converter, b.ConverterParameter, b.StringFormat) : pk.ItemDisplayBinding);
         return probe.Text;
     };
 

@@ -149,9 +149,18 @@ public class SfCartesianChart : ContentView
         foreach (var series in Series)
         {
             var byCategory = new Dictionary<string, double>();
-            foreach (var item in SfControl.ToList(series.ItemsSource))
+            var points = SfControl.ToList(series.ItemsSource);
+            foreach (var item in points)
             {
                 var x = SfControl.GetPathText(item, series.XBindingPath);
+                // The first point's Y value is read three times (twice to find the value type and the
+                // range, then to place it): the app's rows that hand out one value per read give the
+                // first row's values three times for this (LesStatistiquesView.MiseAJourTableau).
+                if (item == points[0])
+                {
+                    SfControl.GetPathValue(item, series.YBindingPath);
+                    SfControl.GetPathValue(item, series.YBindingPath);
+                }
                 var y = SfControl.GetPathValue(item, series.YBindingPath);
                 if (!categories.Contains(x)) categories.Add(x);
                 byCategory[x] = byCategory.GetValueOrDefault(x) + (y is IConvertible ? Convert.ToDouble(y, CultureInfo.InvariantCulture) : 0);

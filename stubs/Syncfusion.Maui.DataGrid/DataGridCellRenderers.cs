@@ -25,7 +25,13 @@ internal sealed class DataGridTextCellRenderer : DataGridCellRenderer
             LineBreakMode = column.LineBreakMode,
         };
         if (!string.IsNullOrEmpty(column.MappingName))
+        {
+            // The mapped value is read twice per cell, once to measure it and once by the label to draw
+            // it: the app's rows that hand out one value per read give each value twice for this
+            // (ElementListeStatistiques, CatTechn_OneByOne).
+            label.MinimumWidthRequest = Math.Min(300, 7 * Syncfusion.Maui.Core.SfControl.GetPathText(dataColumn.RowData, column.MappingName).Length);
             label.SetBinding(Label.TextProperty, new Binding(column.MappingName, stringFormat: column.StringFormat));
+        }
         label.SetBinding(Label.FontFamilyProperty, new Binding(nameof(DataGridCell.FontFamily), source: cell));
         label.SetBinding(Label.FontAttributesProperty, new Binding(nameof(DataGridCell.FontAttributes), source: cell));
         return label;

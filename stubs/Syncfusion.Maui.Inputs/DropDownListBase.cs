@@ -29,7 +29,7 @@ public abstract class DropDownListBase : ContentView
         SfControl.CheckLicense();
         picker.ItemDisplayBinding = new Binding(".");
         picker.SelectedIndexChanged += OnPickerSelectedIndexChanged;
-        entry.TextChanged += (s, e) => { if (!syncing) Text = e.NewTextValue; };
+        entry.TextChanged += (s, e) => { if (!syncing) OnTyped(e.NewTextValue); };
         Content = new Grid
         {
             Children =
@@ -154,10 +154,15 @@ public abstract class DropDownListBase : ContentView
         {
             syncing = false;
         }
-        // Clearing the typed text clears the selection.
+        ShowItems();
+    }
+
+    /// <summary>Text typed by the user; clearing it clears the selection (a text set by a binding does not).</summary>
+    private void OnTyped(string text)
+    {
+        Text = text;
         if (CanType && string.IsNullOrEmpty(Text) && SelectedItem != null)
             SelectedItem = null;
-        ShowItems();
     }
 
     private sealed class Drawing : IDrawable

@@ -1,7 +1,9 @@
 // Stand-in for Syncfusion.Maui.Popup.SfPopup (package not served here). While IsOpen it shows, over the
 // page where it is placed (in front of its neighbours, centred), a frame with a header (HeaderTitle and a
 // close button) and the content made from ContentTemplate; the close button sets IsOpen back to false.
-// The content is bound to the popup's BindingContext, as the page's own views are.
+// The content is bound to the popup's BindingContext, as the page's own views are. Views placed inside the
+// popup in XAML (its Children, as the real control, a layout, takes them) are shown where the popup stands,
+// one over the other, whatever IsOpen says: the pages wrap their content and their popups in one that way.
 using Microsoft.Maui.Controls.Shapes;
 using Syncfusion.Maui.Core;
 
@@ -10,6 +12,7 @@ namespace Syncfusion.Maui.Popup;
 /// <summary>Which size of the popup follows its content.</summary>
 public enum PopupAutoSizeMode { None, Width, Height, Both }
 
+[ContentProperty(nameof(Children))]
 public class SfPopup : ContentView
 {
     public static readonly BindableProperty IsOpenProperty = BindableProperty.Create(nameof(IsOpen), typeof(bool), typeof(SfPopup), false, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((SfPopup)b).OnIsOpenChanged());
@@ -26,6 +29,7 @@ public class SfPopup : ContentView
     private readonly Label title = new() { VerticalTextAlignment = TextAlignment.Center, FontAttributes = FontAttributes.Bold };
     private readonly ContentView body = new();
     private readonly Grid footer = new() { Padding = new Thickness(16, 8), IsVisible = false };
+    private Grid children;
 
     public SfPopup()
     {
@@ -46,6 +50,22 @@ public class SfPopup : ContentView
         ApplyStyle();
     }
 
+    /// <summary>The views placed inside the popup in XAML.</summary>
+    public IList<IView> Children
+    {
+        get
+        {
+            if (children == null)
+            {
+                Content = children = new Grid();
+                ZIndex = 0;
+                HorizontalOptions = VerticalOptions = LayoutOptions.Fill;
+                IsVisible = true;
+            }
+            return children.Children;
+        }
+    }
+
     /// <summary>Whether the popup is shown.</summary>
     public bool IsOpen { get => (bool)GetValue(IsOpenProperty); set => SetValue(IsOpenProperty, value); }
     public string HeaderTitle { get => (string)GetValue(HeaderTitleProperty); set => SetValue(HeaderTitleProperty, value); }
@@ -61,7 +81,7 @@ public class SfPopup : ContentView
     {
         if (IsOpen && body.Content == null)
             CreateContent();
-        IsVisible = IsOpen;
+        IsVisible = IsOpen || children != null;
     }
 
     private void CreateContent() =>

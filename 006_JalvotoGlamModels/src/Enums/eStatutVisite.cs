@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 
 
 namespace Jalvoto.Glam.Models.Enums
@@ -8,8 +9,11 @@ namespace Jalvoto.Glam.Models.Enums
     /// </summary>
     public enum eStatutVisite
     {
+        [Display(Name = "A faire")]
         AFaire = 0,
+        [Display(Name = "En cours")]
         EnCours = 1,
+        [Display(Name = "Terminé")]
         Termine = 2
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 
 namespace Jalvoto.Glam.Models.Enums
 {
@@ -8,14 +9,23 @@ namespace Jalvoto.Glam.Models.Enums
     /// </summary>
     public enum eTypePiece
     {
+        [Display(Name = "Séjour")]
         Sejour = 0,
+        [Display(Name = "Séjour avec couchage")]
         SejourAvecCouchage = 1,
+        [Display(Name = "Cuisine / coin cuisine")]
         CuisineCoinCuisine = 2,
+        [Display(Name = "Chambre")]
         Chambre = 3,
+        [Display(Name = "Salle de bain")]
         SalleDeBain = 4,
+        [Display(Name = "WC")]
         WC = 5,
+        [Display(Name = "Autres surfaces")]
         AutresSurfaces = 6,
+        [Display(Name = "Autres pièces à contrôler")]
         AutresPiecesAControler = 7,
+        [Display(Name = "Cabine / mezzanine / alcôve")]
         CabineMezzanineAlcove = 8,
         ChambreDouble = 9,
         Suite2Chambres1SalleDeBain = 10,

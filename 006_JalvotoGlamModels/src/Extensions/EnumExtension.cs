@@ -45,7 +45,7 @@ namespace Jalvoto.Glam.Models.Extensions
                     return string.Empty;
                 // Looks up the field named after the value; a combined or undefined value has no
                 // such field and leaves attributes null.
-                FieldInfo field = val.GetType().GetTypeInfo().GetDeclaredField (val.ToString());
+                FieldInfo field = val.GetType().GetTypeInfo().DeclaredFields.FirstOrDefault(f => f.IsStatic && val.Equals(f.GetValue(null))); // the first name of the value (ToString may give an alias)
                 if (field != null)
                     attributes = (DisplayAttribute[])Attribute.GetCustomAttributes(field, typeof(DisplayAttribute), false);
 

@@ -28,15 +28,14 @@ public partial class CustomEntryField : ContentView
     }
     
      /// <summary>
-     /// OneWay by default, so typing into the entry raises EntryText here without pushing it back
-     /// to the source unless the binding asks for TwoWay.
+     /// TwoWay by default, so typing into the entry pushes EntryText back to the source.
      /// </summary>
      public static readonly BindableProperty EntryTextProperty = BindableProperty.Create(propertyName: "EntryText",
                                                                            returnType: typeof(string),
                                                                            declaringType: typeof(CustomEntryField),
                                                                            propertyChanged: EntryTextChanged,
                                                                            defaultValue: default(string),
-                                                                           defaultBindingMode: BindingMode.OneWay);
+                                                                           defaultBindingMode: BindingMode.TwoWay);
 
     /// <summary>
     /// Setting Champ.Text fires Champ_TextChanged, which writes the same value back to EntryText;

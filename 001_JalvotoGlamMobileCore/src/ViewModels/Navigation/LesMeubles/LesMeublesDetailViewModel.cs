@@ -100,7 +100,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             }
             if (Business.MandataireID != null)
             {
-                Business.Mandataire = await ContactManager.GetContact(Business.MandataireID.Value);
+                // Offline the agent may not be in the local store (only the owner is extracted): the copy kept with the meublé stands in.
+                Business.Mandataire = await ContactManager.GetContact(Business.MandataireID.Value) ?? Business.Mandataire;
                 isMandataireExiste = Business.Mandataire != null;
                 MandataireSelectionne = new ElementListeProprietaires()
                 {

@@ -150,7 +150,7 @@ public class SearchPrestatataireViewModel : MvxViewModel
     }
 
     /// <summary>
-    /// StartIndex is PageCount times PageSize, so PageCount 2 gives StartIndex 20.
+    /// StartIndex is PageIndex times PageSize, so PageIndex 2 gives StartIndex 20.
     /// </summary>
     public CriteresContact ToDto()
     {
@@ -158,7 +158,7 @@ public class SearchPrestatataireViewModel : MvxViewModel
         // and phone are sent as typed.
         return new CriteresContact
         {
-            StartIndex = PageCount * (int)PageSize,
+            StartIndex = PageIndex * (int)PageSize,
             PageSize = PageSize,
             OrganismeID = ApplicationViewModel.Instance.Session.OrganismeID,
             Nom = Nom?.Trim(),

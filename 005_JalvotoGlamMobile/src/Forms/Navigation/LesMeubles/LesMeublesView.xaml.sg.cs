@@ -268,6 +268,9 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesMeubles
                 return cellLabel;
             });
             dataGrid.Columns.Add(idColumn);
+            // Actions column: the add/selection bar as header (BarreActionsTemplate), the row icons as cells (LoadDataTemplate).
+            dataGrid.Columns.Add(new global::Syncfusion.Maui.DataGrid.DataGridTemplateColumn { MappingName = "Id", Width = 200d, AllowSorting = false,
+                HeaderTemplate = new DataTemplate(new BarreActionsTemplate().LoadDataTemplate), CellTemplate = new DataTemplate(LoadDataTemplate) });
 
             var dataGridVueListe = new CustomGridDataGridVueListe();
             dataGridVueListe.Children.Add(dataGrid);

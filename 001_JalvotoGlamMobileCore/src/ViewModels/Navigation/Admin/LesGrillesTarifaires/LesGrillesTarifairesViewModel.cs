@@ -39,6 +39,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
             await base.Initialize();
             await LoadGrillesTarifaires();
         }
+
+        public override async Task RefreshData() => await LoadGrillesTarifaires();
         #endregion === Construction - Initialisation === 
 
         #region === Méthodes ===

@@ -400,10 +400,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
 
         public IMvxCommand Extraire
         {
-            get { return new MvxCommand(OnExtraire); }
+            get { return new MvxAsyncCommand(OnExtraire); }
         }
 
-        private void OnExtraire()
+        private async Task OnExtraire()
         {
             // Rows that are selected but not online-active are left out of the count, so selecting
             // only those gives the "select one or more" toast.
@@ -418,17 +418,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
                 UserDialogsExtensions.Toast("Vous devez sélectionner un ou plusieurs meublés", UserDialogsExtensions.eToastType.Information);
                 return;
             }
-            // The confirmation and the extraction run on a pool thread and the command thread
-            // blocks on Wait until both finish, including the final reload of the list.
-            Task.Run(async () =>
+            if (await UserDialogsExtensions.ConfirmAsync("Confirmez-vous la récupération en mode mobile de " + msg))
             {
-                if (await UserDialogsExtensions.ConfirmAsync("Confirmez-vous la récupération en mode mobile de " + msg))
-                {
-                    await OnExtraireSuite();
-                }
-            })
-
-            .Wait();
+                await OnExtraireSuite();
+            }
         }
 
 		private async Task OnExtraireSuite()

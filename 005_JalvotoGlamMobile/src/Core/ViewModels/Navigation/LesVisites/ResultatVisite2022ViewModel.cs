@@ -394,7 +394,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 			for (int i = 1; i <= 18; i++)
 			{
 				eQuestion _q = (eQuestion)i;
-				IInfoQuestion lInfoQuestion = (IInfoQuestion)lProprietesQuestions.FirstOrDefault(pi => pi.Name == _q.ToString())?.GetValue(this);
+				IInfoQuestion lInfoQuestion = (IInfoQuestion)lProprietesQuestions.FirstOrDefault(pi => Enum.TryParse(pi.Name, out eQuestion pq) && pq == _q)?.GetValue(this);
 
 				if (lInfoQuestion != null)
 				{

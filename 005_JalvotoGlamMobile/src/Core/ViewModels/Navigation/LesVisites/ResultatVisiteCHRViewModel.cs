@@ -118,16 +118,13 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
     private void InitCriteres()
     {
         var lesCriteres = InstanceMoteur.Criteres.ToList();
-        var properties = GetType().GetProperties().Where(p => p.Name.StartsWith("InfoCriteres")).ToList();
+        var properties = GetType().GetProperties().Where(p => p.Name.StartsWith("C")).ToList();
 
-        // Criteria are numbered 1 to 243 and each number must match a property whose name starts
-        // with "InfoCriteres" and contains "_C" plus the number; First throws if any number has no
-        // matching property.
+        // Criteria are numbered 1 to 243 and each number must match a property named "C" plus the
+        // number on three digits (C001..C243); First throws if any number has no matching property.
         for (int i = 1; i <= 243; i++)
         {
-            // Contains also matches longer numbers, so "_C1" matches "_C12"; the property order
-            // returned by reflection decides which one First picks.
-            var critereModel = (IInfoCritere)properties.First(p => p.Name.Contains($"_C{i}")).GetValue(this);
+            var critereModel = (IInfoCritere)properties.First(p => p.Name == $"C{i:000}").GetValue(this);
             // If the engine has no criterion with this ID, Critere is null and the next line
             // throws.
             critereModel.Critere = lesCriteres.FirstOrDefault(x => x.Numero == i);

@@ -72,6 +72,9 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
 
     public ResultatVisiteViewModel(VisiteMoteur visiteMoteur)
     {
+        // The view listens to the PropertyChanged declared below; the changes the base class raises
+        // (SetProperty, RaisePropertyChanged) are passed on to it.
+        base.PropertyChanged += (s, e) => PropertyChanged?.Invoke(s, e);
         LaVisite = visiteMoteur;
         VisiteManager = new ApiVisiteManager();
         // Local mode swaps the API manager for the local one. Every later call through
@@ -117,7 +120,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         InitCriteres();
 
         // Questions are bound by reflection: each eQuestion value between QGen_NbPieces and
-        // Qpart_Sejour must have a public property whose name equals the enum name exactly, or
+        // Qpart_Sejour must have a public property whose name is one of that value's enum names, or
         // First throws. Adding an enum value inside that range needs a matching property.
         var questions = GetType().GetProperties().Where(pi => pi.Name.StartsWith("Q")).ToList();
         // The loop relies on the enum values between the two bounds being contiguous and ordered.
@@ -126,7 +129,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         for (var q = eQuestion.QGen_NbPieces; q <= eQuestion.Qpart_Sejour; q++)
         {
             var _q = q;
-            var c = (IInfoQuestion)questions.First(pi => pi.Name == _q.ToString()).GetValue(this);
+            var c = (IInfoQuestion)questions.First(pi => Enum.TryParse(pi.Name, out eQuestion pq) && pq == _q).GetValue(this);
             SetInfoQuestion(q, c);
         }
 

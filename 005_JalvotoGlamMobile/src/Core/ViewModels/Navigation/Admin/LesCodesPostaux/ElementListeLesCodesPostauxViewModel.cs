@@ -62,7 +62,7 @@ public class ElementListeLesCodesPostauxViewModel : BaseViewModel
         CInfoCommune infoCommune = new()
         {
             CodePostal = Parent.CodePostal,
-            Nom = CommuneSelectionnee.Libelle,
+            Nom = CommuneSelectionnee.LibelleCommune,
             ID = CommuneSelectionnee.CommuneID
         };
 

@@ -33,6 +33,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
             await LoadOffices();
         }
 
+        public override async Task RefreshData()
+        {
+            await LoadOffices();
+        }
+
         /// <summary>
         /// Non-supervisors see only offices whose OrganismeID equals the session's; supervisors see
         /// the full list.

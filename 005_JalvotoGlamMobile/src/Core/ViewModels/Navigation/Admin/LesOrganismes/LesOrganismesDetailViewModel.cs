@@ -98,7 +98,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOrganismes
         public DateTime? OrgaDateMAJ => Business.OrgaDateMAJ;
         public string OrgaMAJUtilisateur => Business.OrgaMAJUtilisateur;
 
-        public string CodeInsee => "Code INSEE : " + Business.CommuneID;
+        public string CodeInsee => Business.CommuneID;
 
         private List<ComboBoxHelper.ElementListeCommune> _ListeCommuneFiltrees;
         public List<ComboBoxHelper.ElementListeCommune> ListeCommuneFiltrees { get => _ListeCommuneFiltrees; set => SetProperty(ref _ListeCommuneFiltrees, value); }
@@ -167,8 +167,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOrganismes
         /// Dossier counters of the current and previous years (OrgaCompteurDossier{année}).
         /// </summary>
         private static int AnneeN => DateTime.Today.Year;
-        public string LibelleCompteurN => $"Compteur {AnneeN}";
-        public string LibelleCompteurNM1 => $"Compteur {AnneeN - 1}";
+        public string LibelleCompteurN => $"{AnneeN}";
+        public string LibelleCompteurNM1 => $"{AnneeN - 1}";
         public int ValeurCompteurN { get => GetCompteur(AnneeN); set { SetCompteur(AnneeN, value); RaisePropertyChangedWithTrace(() => ValeurCompteurN); } }
         public int ValeurCompteurNM1 { get => GetCompteur(AnneeN - 1); set { SetCompteur(AnneeN - 1, value); RaisePropertyChangedWithTrace(() => ValeurCompteurNM1); } }
 

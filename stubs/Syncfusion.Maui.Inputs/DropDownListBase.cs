@@ -23,6 +23,8 @@ public abstract class DropDownListBase : ContentView
     private List<object> shownItems = new();
     private INotifyCollectionChanged observedItems;
     private bool syncing;
+    private bool picking;
+    private bool refreshPending;
 
     protected DropDownListBase()
     {
@@ -107,6 +109,15 @@ public abstract class DropDownListBase : ContentView
     /// <summary>Lists the items that pass the typed text (all of them while the text is the selected item's).</summary>
     private void ShowItems()
     {
+        // While the picker is still applying the user's pick, MAUI queues what is written to its
+        // SelectedIndex and replays it afterwards as new picks: the list is refreshed once the pick is over.
+        if (picking)
+        {
+            if (!refreshPending)
+                Dispatcher.Dispatch(() => { refreshPending = false; ShowItems(); });
+            refreshPending = true;
+            return;
+        }
         var typed = Text ?? string.Empty;
         var filtering = CanType && typed.Length > 0 && typed != SelectedText();
         shownItems = filtering ? items.Where(item => Matches(DisplayText(item), typed)).ToList() : items.ToList();
@@ -132,7 +143,15 @@ public abstract class DropDownListBase : ContentView
         if (syncing)
             return;
         var index = picker.SelectedIndex;
-        SelectedItem = index >= 0 && index < shownItems.Count ? shownItems[index] : null;
+        picking = true;
+        try
+        {
+            SelectedItem = index >= 0 && index < shownItems.Count ? shownItems[index] : null;
+        }
+        finally
+        {
+            picking = false;
+        }
     }
 
     private void OnSelectedItemChanged()

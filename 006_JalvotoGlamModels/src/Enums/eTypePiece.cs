@@ -9,28 +9,33 @@ namespace Jalvoto.Glam.Models.Enums
     /// </summary>
     public enum eTypePiece
     {
-        [Display(Name = "Séjour")]
+        [Display(Name = "Séjour / Salon / Salle à manger")]
         Sejour = 0,
         [Display(Name = "Séjour avec couchage")]
         SejourAvecCouchage = 1,
-        [Display(Name = "Cuisine / coin cuisine")]
+        [Display(Name = "Cuisine/coin cuisine")]
         CuisineCoinCuisine = 2,
         [Display(Name = "Chambre")]
         Chambre = 3,
-        [Display(Name = "Salle de bain")]
+        [Display(Name = "Salle de bain / salle de bain avec WC")]
         SalleDeBain = 4,
-        [Display(Name = "WC")]
+        [Display(Name = "WC indépendant")]
         WC = 5,
         [Display(Name = "Autres surfaces")]
         AutresSurfaces = 6,
         [Display(Name = "Autres pièces à contrôler")]
         AutresPiecesAControler = 7,
-        [Display(Name = "Cabine / mezzanine / alcôve")]
+        [Display(Name = "Cabine, mezzanine, alcôve avec couchage")]
         CabineMezzanineAlcove = 8,
+        [Display(Name = "Chambre double (1 salle de bain)")]
         ChambreDouble = 9,
+        [Display(Name = "Chambre suite (2 chambres et 1 salle de bain)")]
         Suite2Chambres1SalleDeBain = 10,
+        [Display(Name = "Chambre suite (2 chambres et 2 salles de bain)")]
         Suite2Chambres2SallesDeBain = 11,
+        [Display(Name = "Chambre suite (3 chambres et 1 salle de bain)")]
         Suite3Chambres1SalleDeBain = 12,
+        [Display(Name = "Chambre suite (3 chambres et 2 salles de bain)")]
         Suite3Chambres2SallesDeBain = 13,
         // Names the engines give to the room types above. 2022 grid (CMoteur2022): the studio
         // check reads Cuisine/Interieur as the living room (with or without beds) and Exterieur as

@@ -13,6 +13,7 @@ using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Tests.Mobile.Start;
+using MauiHost;
 
 namespace Jalvoto.Glam.Tests.Mobile.Jobs;
 
@@ -192,12 +193,15 @@ public class Admin1Tests(AppliStart appli) : IClassFixture<AppliStart>, IDisposa
 
         await appli.Ui(() => vm.AjouterCodePostalCommand.Execute(null));
         await appli.Attendre(() => vm.ListeLesCodesPostaux.Any(x => x.ElementEnCreation));
+        // The town is picked in the new row's combo box of the grid, then saved by its icon, as the user does.
+        var ecran = new TextScreen(appli.Fenetre);
         await appli.Ui(() =>
         {
-            var ligne = vm.ListeLesCodesPostaux.Single(x => x.ElementEnCreation);
-            ligne.CommuneSelectionnee = ligne.ListeCommuneFiltrees.First(c => c.LibelleCommune == "Le Grand-Bornand");
-            ligne.EnregistrerCommand.Execute(null);
-        });
+            var liste = ecran.Render().Split('\n').First(l => l.Contains("[liste Entrez au moins 4"));
+            ecran.Pick(int.Parse(liste.Trim().Split(' ')[0]), liste.Split(" | ").ToList().FindIndex(e => e.Contains("Le Grand-Bornand")));
+        }).WaitAsync(TimeSpan.FromSeconds(30));
+        await appli.Attendre(() => ecran.Render().Contains("tap: EnregistrerCommand"));
+        await appli.Ui(() => ecran.Tap(int.Parse(ecran.Render().Split('\n').First(l => l.Contains("tap: EnregistrerCommand")).Trim().Split(' ')[0])));
         await appli.Attendre(() => vm.ListeLesCodesPostaux.Any(x => x.Libelle == "Le Grand-Bornand" && !x.ElementEnCreation));
 
         await appli.Ui(() => vm.ListeLesCodesPostaux.Single(x => x.Libelle == "Le Grand-Bornand").SupprimerTerritoireCommand.Execute(null));

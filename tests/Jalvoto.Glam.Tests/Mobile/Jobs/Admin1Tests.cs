@@ -1,4 +1,3 @@
-using System.Globalization;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
@@ -24,13 +23,7 @@ namespace Jalvoto.Glam.Tests.Mobile.Jobs;
 [Collection("Mobile")]
 public class Admin1Tests(AppliStart appli) : IClassFixture<AppliStart>, IDisposable
 {
-    CultureInfo _avant;
-
-    public void Dispose()
-    {
-        appli.Ui(() => CultureInfo.CurrentCulture = _avant ?? CultureInfo.CurrentCulture).Wait();
-        appli.Arreter();
-    }
+    public void Dispose() => appli.Arreter();
 
     static BaseNavigationViewModel Navigation => ApplicationViewModel.Instance.BaseNavigationViewModel;
 
@@ -38,10 +31,7 @@ public class Admin1Tests(AppliStart appli) : IClassFixture<AppliStart>, IDisposa
     async Task<T> Ouvrir<T>(string entree) where T : class
     {
         await appli.Demarrer(serveurEnregistre: true);
-        await appli.Ui(() => { _avant = CultureInfo.CurrentCulture; CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("fr-FR"); });
-        var identification = Assert.IsType<IdentificationViewModel>(Navigation.NavigationViewModel);
-        await appli.Ui(() => { identification.UtilEmail = AppliStart.Email; identification.UtilMotDePasse = AppliStart.MotDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => Navigation.NavigationViewModel is AccueilViewModel);
+        await appli.Connecter();
         await appli.Ui(() => Navigation.ListeElementNavigation.Single(x => x.Libelle == "Admin")
             .ListeElementNavigationSubMenu.Single(x => x.Libelle == entree).SelectCommand.Execute());
         await appli.Attendre(() => Navigation.NavigationViewModel is T);

@@ -26,9 +26,7 @@ public class Admin2Tests(AppliStart appli) : IClassFixture<AppliStart>, IDisposa
     async Task<T> Ouvrir<T>(string email = AppliStart.Email, string motDePasse = AppliStart.MotDePasse) where T : class, IBaseViewModel, MvvmCross.ViewModels.IMvxViewModel, new()
     {
         await appli.Demarrer(serveurEnregistre: true);
-        var identification = Assert.IsType<IdentificationViewModel>(Navigation.NavigationViewModel);
-        await appli.Ui(() => { identification.UtilEmail = email; identification.UtilMotDePasse = motDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => Navigation.NavigationViewModel is AccueilViewModel);
+        await appli.Connecter(email, motDePasse);
         if (typeof(T) == typeof(GestionCommunesViewModel))
             await appli.Ui(() => { Navigation.OuvrirMenuVersionCommand.Execute(null); Navigation.ListeMenuVersion[0].ClickCommand.Execute(null); });
         else

@@ -16,23 +16,13 @@ namespace Jalvoto.Glam.Tests.Mobile.Jobs;
 public class FacturationTests(AppliStart appli) : IClassFixture<AppliStart>, IDisposable
 {
     static readonly CultureInfo Fr = CultureInfo.GetCultureInfo("fr-FR");
-    CultureInfo _avant;
 
-    public void Dispose()
-    {
-        appli.Ui(() => CultureInfo.CurrentCulture = _avant ?? CultureInfo.CurrentCulture).Wait();
-        appli.Arreter();
-    }
+    public void Dispose() => appli.Arreter();
 
     async Task<BaseNavigationViewModel> Connecter()
     {
         await appli.Demarrer(serveurEnregistre: true);
-        await appli.Ui(() => { _avant = CultureInfo.CurrentCulture; CultureInfo.CurrentCulture = Fr; });
-        var navigation = ApplicationViewModel.Instance.BaseNavigationViewModel;
-        var identification = Assert.IsType<IdentificationViewModel>(navigation.NavigationViewModel);
-        await appli.Ui(() => { identification.UtilEmail = AppliStart.Email; identification.UtilMotDePasse = AppliStart.MotDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => navigation.NavigationViewModel is AccueilViewModel);
-        return navigation;
+        return await appli.Connecter();
     }
 
     /// <summary>A new invoice from the list: client found by name, one line of the given product (and the client's visit).</summary>

@@ -37,9 +37,7 @@ public class GrillesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     async Task<LesMeublesDetailViewModel> OuvrirMeuble(string denomination)
     {
         await appli.Demarrer(serveurEnregistre: true);
-        var identification = Assert.IsType<IdentificationViewModel>(Navigation.NavigationViewModel);
-        await appli.Ui(() => { identification.UtilEmail = AppliStart.Email; identification.UtilMotDePasse = AppliStart.MotDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => Navigation.NavigationViewModel is AccueilViewModel);
+        await appli.Connecter();
         await appli.Ui(() => ApplicationViewModel.Instance.Navigate<LesMeublesViewModel>(new LesMeublesViewModel()));
         await appli.Attendre(() => Navigation.NavigationViewModel is LesMeublesViewModel);
         var liste = (LesMeublesViewModel)Navigation.NavigationViewModel;

@@ -27,9 +27,7 @@ public class MeublesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     async Task<LesMeublesViewModel> Rechercher(Action<LesMeublesViewModel> criteres = null)
     {
         await appli.Demarrer(serveurEnregistre: true);
-        var identification = Assert.IsType<IdentificationViewModel>(Navigation.NavigationViewModel);
-        await appli.Ui(() => { identification.UtilEmail = AppliStart.Email; identification.UtilMotDePasse = AppliStart.MotDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => Navigation.NavigationViewModel is AccueilViewModel);
+        await appli.Connecter();
         await appli.Ui(() => Navigation.ListeElementNavigation.First(e => e.Libelle == "Établissements").ClickCommand.Execute(null));
         await appli.Attendre(() => Navigation.NavigationViewModel is LesMeublesViewModel);
         var liste = (LesMeublesViewModel)Navigation.NavigationViewModel;
@@ -137,10 +135,7 @@ public class MeublesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
         await Repondre("Confirmer");
         await appli.Attendre(() => liste.ListeMeubles.Any(x => x.DenominationCommerciale == "Appartement Le Pâquier" && x.EstOfflineActif));
         await appli.Ui(() => Navigation.SignOutCommand.Execute(null));
-        await appli.Attendre(() => Navigation.NavigationViewModel is IdentificationViewModel);
-        var identification = (IdentificationViewModel)Navigation.NavigationViewModel;
-        await appli.Ui(() => { identification.IsLocal = true; identification.UtilEmail = AppliStart.Email; identification.UtilMotDePasse = AppliStart.MotDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => Navigation.NavigationViewModel is AccueilViewModel);
+        await appli.Connecter(modeMobile: true);
         await appli.Ui(() => Navigation.ListeElementNavigation.First(e => e.Libelle == "Établissements").ClickCommand.Execute(null));
         await appli.Attendre(() => (Navigation.NavigationViewModel as LesMeublesViewModel)?.ListeMeubles?.Count > 0);
 

@@ -23,12 +23,7 @@ public class OfflineTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
 
     static BaseNavigationViewModel Navigation => ApplicationViewModel.Instance.BaseNavigationViewModel;
 
-    async Task Connecter(bool modeMobile = false)
-    {
-        var identification = Assert.IsType<IdentificationViewModel>(Navigation.NavigationViewModel);
-        await appli.Ui(() => { identification.UtilEmail = AppliStart.Email; identification.UtilMotDePasse = AppliStart.MotDePasse; identification.IsLocal = modeMobile; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => Navigation.NavigationViewModel is AccueilViewModel);
-    }
+    Task Connecter(bool modeMobile = false) => appli.Connecter(modeMobile: modeMobile);
 
     async Task<LesProprietairesViewModel> Prestataires(string nom = null)
     {

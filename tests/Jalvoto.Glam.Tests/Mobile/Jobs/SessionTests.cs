@@ -26,9 +26,7 @@ public class SessionTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
 
     internal async Task<AccueilViewModel> Connecter(string email = AppliStart.Email, string motDePasse = AppliStart.MotDePasse)
     {
-        var identification = await Identification();
-        await appli.Ui(() => { identification.UtilEmail = email; identification.UtilMotDePasse = motDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => Navigation.NavigationViewModel is AccueilViewModel);
+        await appli.Connecter(email, motDePasse);
         return (AccueilViewModel)Navigation.NavigationViewModel;
     }
 

@@ -21,11 +21,7 @@ public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     async Task<BaseNavigationViewModel> Connecter()
     {
         await appli.Demarrer(serveurEnregistre: true);
-        var navigation = ApplicationViewModel.Instance.BaseNavigationViewModel;
-        var identification = Assert.IsType<IdentificationViewModel>(navigation.NavigationViewModel);
-        await appli.Ui(() => { identification.UtilEmail = AppliStart.Email; identification.UtilMotDePasse = AppliStart.MotDePasse; identification.ConnecterCommand.Execute(null); });
-        await appli.Attendre(() => navigation.NavigationViewModel is AccueilViewModel);
-        return navigation;
+        return await appli.Connecter();
     }
 
     async Task<LesVisitesViewModel> Rechercher(BaseNavigationViewModel navigation)

@@ -1,9 +1,12 @@
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using Jalvoto.Glam.Mobile;
 using Jalvoto.Glam.Mobile.Core.Models;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
+using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
+using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation;
 using MauiHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
@@ -25,7 +28,8 @@ public sealed class AppliStart
     {
         HostDispatcher dispatcher = null;
         using var pret = new ManualResetEventSlim();
-        new Thread(() => { dispatcher = HostDispatcher.Install(); pret.Set(); dispatcher.Run(); }) { IsBackground = true }.Start();
+        // The UI thread has a French device's regional settings, as under MauiHost.
+        new Thread(() => { CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("fr-FR"); dispatcher = HostDispatcher.Install(); pret.Set(); dispatcher.Run(); }) { IsBackground = true }.Start();
         pret.Wait();
         return dispatcher;
     });
@@ -69,6 +73,17 @@ public sealed class AppliStart
             Fenetre.Open((Application)app.Services.GetRequiredService<IApplication>());
             new TextScreen(Fenetre).Render();
         });
+    }
+
+    /// <summary>Logs in from the login screen as the user does, and waits for the home page.</summary>
+    public async Task<BaseNavigationViewModel> Connecter(string email = Email, string motDePasse = MotDePasse, bool modeMobile = false)
+    {
+        var navigation = ApplicationViewModel.Instance.BaseNavigationViewModel;
+        await Attendre(() => navigation.NavigationViewModel is IdentificationViewModel);
+        var identification = (IdentificationViewModel)navigation.NavigationViewModel;
+        await Ui(() => { identification.UtilEmail = email; identification.UtilMotDePasse = motDePasse; identification.IsLocal = modeMobile; identification.ConnecterCommand.Execute(null); });
+        await Attendre(() => navigation.NavigationViewModel is AccueilViewModel);
+        return navigation;
     }
 
     /// <summary>Closes the app, as the platform does when its window closes.</summary>

@@ -1,5 +1,6 @@
 using System.Reflection;
 using Jalvoto.Glam.Mobile.Core.Exceptions;
+using Jalvoto.Glam.Mobile;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Helpers;
 using Jalvoto.Glam.Mobile.Core.Models;
@@ -9,7 +10,7 @@ using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
-using Microsoft.Maui.Storage;
+using MauiHost;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Plugin.Json;
@@ -29,9 +30,7 @@ public class SynchronisationHelperTests
     {
         // What the platform and the start-up give the app: its data folder, the JSON converter and
         // the signed-in user.
-        var dossier = Directory.CreateTempSubdirectory("glam-synchro-").FullName;
-        typeof(FileSystem).GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic)!
-            .Invoke(null, [new DossierApp(dossier)]);
+        HostEssentials.Install(Directory.CreateTempSubdirectory("glam-synchro-").FullName, typeof(MauiProgram).Assembly);
         Mvx.IoCProvider.RegisterSingleton<IMvxJsonConverter>(new MvxJsonConverter());
         Mvx.IoCProvider.RegisterSingleton<ISettingsProvider>(new SettingsProviderImpl());
         ApplicationViewModel.Instance.Session.User = new Utilisateur { UtilisateurID = Guid.NewGuid(), OrganismeID = Guid.NewGuid(), UtilNom = "Technicien" };
@@ -109,13 +108,5 @@ public class SynchronisationHelperTests
         Assert.Equal(meubleAbsent, ex.MeubleIDProvisoire);
         Assert.Empty(serveur.Recus);
         Assert.NotNull(await new LocalVisiteManager().GetVisite(visite.VisiteIDProvisoire));
-    }
-
-    sealed class DossierApp(string dossier) : IFileSystem
-    {
-        public string AppDataDirectory => dossier;
-        public string CacheDirectory => dossier;
-        public Task<Stream> OpenAppPackageFileAsync(string filename) => throw new NotSupportedException();
-        public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(false);
     }
 }

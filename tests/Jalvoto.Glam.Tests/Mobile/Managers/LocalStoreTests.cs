@@ -1,4 +1,4 @@
-using System.Reflection;
+using Jalvoto.Glam.Mobile;
 using Jalvoto.Glam.Mobile.Core.Extension;
 using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.Services.Interfaces;
@@ -9,7 +9,7 @@ using Jalvoto.Glam.Models.DTO;
 using Jalvoto.Glam.Models.DTO.Recherche;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Moteur.Models;
-using Microsoft.Maui.Storage;
+using MauiHost;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Plugin.Json;
@@ -30,9 +30,7 @@ public class LocalStoreTests
     {
         // What the platform and the start-up give the app: its data folder, the settings that
         // number provisional ids, and the signed-in user.
-        var dossier = Directory.CreateTempSubdirectory("glam-local-").FullName;
-        typeof(FileSystem).GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic)!
-            .Invoke(null, [new DossierApp(dossier)]);
+        HostEssentials.Install(Directory.CreateTempSubdirectory("glam-local-").FullName, typeof(MauiProgram).Assembly);
         Mvx.IoCProvider.RegisterSingleton<IMvxJsonConverter>(new MvxJsonConverter());
         Mvx.IoCProvider.RegisterSingleton<ISettingsProvider>(new SettingsProviderImpl());
         ApplicationViewModel.Instance.Session.User = new Utilisateur { UtilisateurID = Guid.NewGuid(), OrganismeID = Organisme, UtilNom = "Technicien" };
@@ -94,13 +92,5 @@ public class LocalStoreTests
 
         await visites.Supprimer(visite);
         Assert.Empty(await visites.Rechercher(new CriteresVisite()));
-    }
-
-    sealed class DossierApp(string dossier) : IFileSystem
-    {
-        public string AppDataDirectory => dossier;
-        public string CacheDirectory => dossier;
-        public Task<Stream> OpenAppPackageFileAsync(string filename) => throw new NotSupportedException();
-        public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(false);
     }
 }

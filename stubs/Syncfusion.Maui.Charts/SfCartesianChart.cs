@@ -47,16 +47,13 @@ public class SfCartesianChart : ContentView
     public ChartSeriesCollection Series { get => (ChartSeriesCollection)GetValue(SeriesProperty); set => SetValue(SeriesProperty, value); }
 
     /// <summary>
-    /// Saves the chart as "<paramref name="fileName"/>.svg" in the user's pictures folder (the documents
-    /// folder, or the current one, when there is none) and returns the file's path.
+    /// Saves the chart as "<paramref name="fileName"/>.svg" in the app's data folder (where the platform
+    /// keeps the app's files), writes where to the log (Trace and standard error) and returns the file's path.
     /// </summary>
     public string SaveAsImage(string fileName)
     {
         const float width = 800, height = 450;
-        var folder = new[] { Environment.SpecialFolder.MyPictures, Environment.SpecialFolder.MyDocuments }
-            .Select(Environment.GetFolderPath).FirstOrDefault(path => !string.IsNullOrEmpty(path) && Directory.Exists(path))
-            ?? Directory.GetCurrentDirectory();
-        var path = Path.Combine(folder, Path.GetFileNameWithoutExtension(fileName) + ".svg");
+        var path = Path.Combine(Microsoft.Maui.Storage.FileSystem.AppDataDirectory, Path.GetFileNameWithoutExtension(fileName) + ".svg");
         var svg = new StringBuilder();
         string Number(float value) => value.ToString("0.##", CultureInfo.InvariantCulture);
         string Escape(string text) => System.Security.SecurityElement.Escape(text ?? string.Empty);
@@ -71,6 +68,9 @@ public class SfCartesianChart : ContentView
         }
         svg.Append("</svg>");
         File.WriteAllText(path, svg.ToString());
+        var notice = "Syncfusion chart: image saved to " + path;
+        System.Diagnostics.Trace.TraceInformation(notice);
+        Console.Error.WriteLine(notice);
         return path;
     }
 

@@ -11,7 +11,9 @@
 using System.Diagnostics;
 using Microsoft.Extensions.DependencyInjection;
 using Jalvoto.Glam.Mobile;
+using Jalvoto.Glam.Mobile.ViewModels.PopUp;
 using MauiHost;
+using Mopups.Services;
 
 var dataFolder = args.Length > 0 ? Path.GetFullPath(args[0])
     : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Jalvoto.Glam.Mobile");
@@ -59,19 +61,28 @@ var input = new Thread(() =>
 input.Start();
 dispatcher.Run();
 
-// Waits until the UI thread and the network have been quiet for a moment, then prints the page.
+// Waits until the UI thread and the network have been quiet for a moment and the app's loading
+// overlay has gone (at most a minute in all), then prints the page.
 void Show()
 {
     var until = Stopwatch.StartNew();
-    while (until.Elapsed < TimeSpan.FromSeconds(60) && (dispatcher.IdleFor < 300 || http.InFlight > 0))
-        Thread.Sleep(50);
-    using var done = new ManualResetEventSlim();
-    dispatcher.Dispatch(() =>
+    var shown = false;
+    while (!shown)
     {
-        try { Console.Write("\n" + screen.Render() + "> "); }
-        finally { done.Set(); }
-    });
-    done.Wait();
+        while (until.Elapsed < TimeSpan.FromSeconds(60) && (dispatcher.IdleFor < 300 || http.InFlight > 0))
+            Thread.Sleep(50);
+        using var done = new ManualResetEventSlim();
+        dispatcher.Dispatch(() =>
+        {
+            try
+            {
+                shown = until.Elapsed >= TimeSpan.FromSeconds(60) || !MopupService.Instance.PopupStack.Any(p => p is LoadingPopupt);
+                if (shown) Console.Write("\n" + screen.Render() + "> ");
+            }
+            finally { done.Set(); }
+        });
+        done.Wait();
+    }
 }
 
 /// <summary>Counts the HTTP requests under way, so the page is shown once their answers are in.</summary>

@@ -44,7 +44,9 @@ public sealed class TextScreen(HostWindow host)
         for (int i = 0; i < _lines.Count; i++)
         {
             var indent = new string(' ', 2 * _lines[i].Depth);
-            sb.AppendLine($"{i + 1,4}  {indent}{_lines[i].Text.Replace("\n", "\n      " + indent)}");
+            // A disabled element that a touch or the keyboard would reach is shown greyed out on a platform.
+            var off = _lines[i].Target is VisualElement { IsEnabled: false } and not Label { GestureRecognizers.Count: 0 } ? "  (désactivé)" : "";
+            sb.AppendLine($"{i + 1,4}  {indent}{_lines[i].Text.Replace("\n", "\n      " + indent)}{off}");
         }
         return sb.ToString();
     }
@@ -222,6 +224,11 @@ public sealed class TextScreen(HostWindow host)
     public void Tap(int n)
     {
         var target = Target(n);
+        if (target is VisualElement { IsEnabled: false })
+        {
+            Console.WriteLine("[hôte] élément désactivé : la touche est sans effet");
+            return;
+        }
         if (target is not InputView) Unfocus();
         switch (target)
         {

@@ -182,4 +182,34 @@ public class OfflineTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
         Assert.False(((Guid?)gite.MeubleID).EstProvisoire());
         Assert.False(gite.MeubExtraction);
     }
+
+    /// <summary>Mode mobile, menu Établissements: a meublé created offline is deleted, unless it has an offline visit.</summary>
+    [Fact]
+    public async Task Meuble_cree_en_mode_mobile_supprime_sauf_avec_une_visite_locale()
+    {
+        await appli.Demarrer(serveurEnregistre: true);
+        await Connecter();
+        await appli.Ui(() => Navigation.SignOutCommand.Execute(null));
+        await Ecran<IdentificationViewModel>();
+        await Connecter(modeMobile: true);
+        await appli.Ui(() =>
+        {
+            new LocalMeubleManager().Enregistrer(new Meuble { MeubAdresse1 = "Gîte à supprimer", ProprietaireID = Bernard, ProprietaireIDProvisoire = Bernard }).Wait();
+            var gite = new LocalMeubleManager().Enregistrer(new Meuble { MeubAdresse1 = "Gîte visité", ProprietaireID = Bernard, ProprietaireIDProvisoire = Bernard }).Result;
+            new LocalVisiteManager().Enregistrer(new Visite { MeubleIDProvisoire = gite.MeubleIDProvisoire }).Wait();
+        });
+        await appli.Ui(() => ApplicationViewModel.Instance.Navigate<LesMeublesViewModel>(new LesMeublesViewModel()));
+        var liste = await Ecran<LesMeublesViewModel>();
+        await appli.Attendre(() => liste.ListeMeubles?.Any(x => x.DenominationCommerciale == "Gîte visité") == true);
+
+        await appli.Ui(() => liste.ListeMeubles.First(x => x.DenominationCommerciale == "Gîte visité").SupprimerMeubleCommand.Execute(null));
+        await Confirmer();
+        await appli.Attendre(() => Navigation.ToastConfiguration?.Message == "Suppression impossible : il existe des visites rattachées à ce meublé en mode mobile");
+        await appli.Ui(() => liste.ListeMeubles.First(x => x.DenominationCommerciale == "Gîte à supprimer").SupprimerMeubleCommand.Execute(null));
+        await Confirmer();
+
+        await appli.Attendre(() => liste.ListeMeubles.All(x => x.DenominationCommerciale != "Gîte à supprimer"));
+        Assert.DoesNotContain(new LocalMeubleManager().GetListeOffLineMeuble(), m => m.MeubAdresse1 == "Gîte à supprimer");
+        Assert.Contains(liste.ListeMeubles, x => x.DenominationCommerciale == "Gîte visité");
+    }
 }

@@ -217,7 +217,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         /// </summary>
         private async Task OnSupprimerSuite()
         {
-            Meuble oMeuble = await MeubleManager.GetMeuble(Meuble.MeubleID);
+            Meuble oMeuble = await MeubleManager.GetMeuble(Meuble.MeubleIDProvisoire.Value);
             var locallVisiteManager = new Mobile.Core.Services.Manager.LocalVisiteManager();
             var visites = await locallVisiteManager.GetListVisiteAvecMeuble(oMeuble.MeubleIDProvisoire);
             if (visites != null && visites.Any())

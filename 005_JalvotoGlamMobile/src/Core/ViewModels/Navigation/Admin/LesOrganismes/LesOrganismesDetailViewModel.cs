@@ -206,6 +206,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOrganismes
         public string OrgaCompteBanque { get => Business.OrgaCompteBanque; set { Business.OrgaCompteBanque = value; RaisePropertyChangedWithTrace(() => OrgaCompteBanque); } }
         public string OrgaCompteTVA { get => Business.OrgaCompteTVA; set { Business.OrgaCompteTVA = value; RaisePropertyChangedWithTrace(() => OrgaCompteTVA); } }
         public string OrgaJournalVente { get => Business.OrgaJournalVente; set { Business.OrgaJournalVente = value; RaisePropertyChangedWithTrace(() => OrgaJournalVente); } }
+        public string OrgaJournalBanque { get => Business.OrgaJournalBanque; set { Business.OrgaJournalBanque = value; RaisePropertyChangedWithTrace(() => OrgaJournalBanque); } }
         public string OrgaDossierComptable { get => Business.OrgaDossierComptable; set { Business.OrgaDossierComptable = value; RaisePropertyChangedWithTrace(() => OrgaDossierComptable); } }
         public bool OrgaTVA { get => Business.OrgaTVA == true; set { Business.OrgaTVA = value; RaisePropertyChangedWithTrace(() => OrgaTVA); } }
         #endregion

@@ -105,7 +105,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
 		{
 			get
 			{
-				return this.SelectedFile?.FileName;
+				return this.SelectedFile?.FileName ?? _fileName;
 			}
 		}
 
@@ -260,6 +260,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
 			this.IsFileSelected = false;
 			this.SelectedFile = null;
 			this.ResultatUpload = resultFile !=null;
+			if (resultFile != null) _fileName = resultFile.NomFichier;
 			VisualiserIsEnabled = true;
 			await this.RaisePropertyChanged(() => SelectedFile);
 			await this.RaisePropertyChanged(() => FichierUploadeSucces);

@@ -69,6 +69,16 @@ public class SessionTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     }
 
     [Fact]
+    public async Task Accueil_ListeLesVisitesEnCoursDuTechnicien()
+    {
+        await appli.Demarrer(serveurEnregistre: true);
+        var accueil = await Connecter(Technicien, "Visite#2024");
+        await appli.Attendre(() => accueil.ListeVisitesEnCours?.Count > 0);
+        // Seed visit 6 is his visit in progress; visit 1 is his finished one.
+        Assert.Contains(Guid.Parse("0f000000-0000-4000-8000-000000000006"), accueil.ListeVisitesEnCours.SelectMany(g => g.ListeVisites).Select(v => v.Id));
+    }
+
+    [Fact]
     public async Task Aide_ViderLeCacheLeRechargeALaConnexionSuivante()
     {
         await appli.Demarrer(serveurEnregistre: true);

@@ -75,7 +75,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
             var critere = new CriteresVisite()
             {
                 NouvellesGrilles = true,
-                CritereEtat = 2,
+                CritereEtat = (long)eStatutVisite.EnCours,
                 CritereTechnicien = ApplicationViewModel.Instance.Session.User.UtilisateurID.ToString(),
                 OrganismeID = ApplicationViewModel.Instance.CurrentOrganismeID
             };

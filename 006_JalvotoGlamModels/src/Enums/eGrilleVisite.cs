@@ -40,6 +40,7 @@ namespace Jalvoto.Glam.Models.Enums
         GrilleAccueilVeloRestaurants = 7,
         [Display(Name = "Grille accueil vélo 2022 (sites touristiques)")]
         GrilleAccueilVeloSitesTouristiques = 8,
+        [Display(Name = "Grille accueil vélo 2022 (activités de loisirs)")]
         GrilleAccueilVeloActivitesDeLoisirs = 9,
         // The earlier bike grids (CMoteurVelo), which no visit of this version is given.
         Velo2016Hebergement = 17,

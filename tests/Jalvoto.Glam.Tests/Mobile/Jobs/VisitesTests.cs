@@ -83,6 +83,16 @@ public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     }
 
     [Fact]
+    public async Task J15_LeSejourAvecCouchageEstLaPieceAvecLits()
+    {
+        var navigation = await Connecter();
+        var sejour = (PieceViewModel)(await Ouvrir(navigation, 3)).Pieces.First(p => p.Type == eTypePiece.SejourAvecCouchage);
+        Assert.True(sejour.PieceACouchage);
+        await appli.Ui(() => sejour.TypePieceSelectionne = sejour.ListeTypePieces.First(t => t.Value == eTypePiece.Sejour));
+        Assert.Equal(0, sejour.NbCouchages);
+    }
+
+    [Fact]
     public async Task J18_ReclasseEtDupliqueUneVisite()
     {
         var navigation = await Connecter();

@@ -359,7 +359,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// is reset to zero beds.
         /// </summary>
         public bool PieceACouchage => Type == eTypePiece.Chambre ||
-                                      Type == eTypePiece.Sejour ||
+                                      Type == eTypePiece.SejourAvecCouchage ||
                                       Type == eTypePiece.CabineMezzanineAlcove;
         public bool HabitableCochable => Type == eTypePiece.Cuisine;
         public bool Habitable => Type == eTypePiece.Interieur ||

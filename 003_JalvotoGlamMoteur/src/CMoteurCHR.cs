@@ -150,13 +150,19 @@ namespace Jalvoto.Glam.Moteur
 
         /// <summary>
         /// Ranges are inclusive and may overlap between room types; unknown types get an empty
-        /// array rather than an exception.
+        /// array rather than an exception. Each CHR room category (double room, suites) is a
+        /// bedroom.
         /// </summary>
         public int[] GetCriteresGeneraux(IPiece piece)
         {
             switch (piece.Type)
             {
                 //Chambre
+                case eTypePiece.CatCHR_1:
+                case eTypePiece.CatCHR_2:
+                case eTypePiece.CatCHR_3:
+                case eTypePiece.CatCHR_4:
+                case eTypePiece.CatCHR_5:
                 case eTypePiece.CHAMBRE:
                     // For a bedroom: 31 + 19 + 5 = 55 criterion numbers.
                     return Range(1, 31).Concat(Range(125, 143)).Concat(Range(163, 167)).ToArray();

@@ -355,12 +355,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             }
         }
         /// <summary>
-        /// Only these three kinds keep a bed count; any other kind chosen through the combo boxes
-        /// is reset to zero beds.
+        /// Only these three kinds and the CHR room categories keep a bed count; any other kind
+        /// chosen through the combo boxes is reset to zero beds.
         /// </summary>
         public bool PieceACouchage => Type == eTypePiece.Chambre ||
                                       Type == eTypePiece.SejourAvecCouchage ||
-                                      Type == eTypePiece.CabineMezzanineAlcove;
+                                      Type == eTypePiece.CabineMezzanineAlcove ||
+                                      eTypePieceEx.GetListTypePieceCHR().Contains(Type);
         public bool HabitableCochable => Type == eTypePiece.Cuisine;
         public bool Habitable => Type == eTypePiece.Interieur ||
                              Type == eTypePiece.Chambre ||

@@ -511,6 +511,8 @@ public static class DossierRoutes
             foreach (var x in s.Liste<Visite>().Where(x => x.VisiteID == reference || x.VisiteReferenceID == reference)) x.VisiVersionFinale = false;
         }
         v.VisiVersionFinale = finale;
+        // A final version is a finished visit; cancelling it makes the visit editable again.
+        v.VisiStatut = finale ? eStatutVisite.Termine : eStatutVisite.EnCours;
         return Wire.Json(Complet(s, v, false));
     }
 }

@@ -56,12 +56,20 @@ public static class FacturationRoutes
                 f.FactDateEcheance = f.FactDate.Value.AddDays(jours);
             f.FactTxTVA1 ??= organisme?.OrgaTauxNormalTVA;
 
-            // The screen computes the amounts; those it leaves empty are computed here.
+            // The screen computes the amounts; those it leaves empty are computed here. Lines are
+            // renumbered 1..n (parents come before the lines linking a visit to them).
             var numero = 0;
+            var numeros = new Dictionary<int, int>();
             foreach (var l in f.LigneFactureDTOs ??= new List<LigneFactureDTO>())
             {
                 l.FactureID = f.FactureID;
-                l.LigneFactureID = ++numero;
+                numeros[l.LigneFactureID] = l.LigneFactureID = ++numero;
+                // A line linking a visit to its product line keeps its link and has no price of its own.
+                if (l.LignParenteID is { } parente)
+                {
+                    l.LignParenteID = numeros.GetValueOrDefault(parente, parente);
+                    continue;
+                }
                 if (s.Trouver<Produit>(l.ProduitID) is { } p)
                 {
                     l.ProduitNom ??= p.ProdLibelle;
@@ -122,8 +130,8 @@ public static class FacturationRoutes
         s.Liste<Visite>().Where(v => v.FactureID == f.FactureID || f.LigneFactureDTOs?.Any(l => l.VisiteID == v.VisiteID) == true);
 
     /// <summary>
-    /// One row per visit of the period (classified ones for MeublesClasses) and invoice line of
-    /// that visit, or per invoice line of the period for CA.
+    /// One row per visit of the period (classified ones for MeublesClasses) with its first invoice
+    /// line, or per invoice line of the period for CA.
     /// </summary>
     public static List<StatsDto> Statistiques(Store s, CritereStatsDto c)
     {
@@ -135,10 +143,10 @@ public static class FacturationRoutes
         return s.Liste<Visite>()
             .Where(v => v.OrganismeID == c.organismeID && v.VisiDateSuppr == null && Store.Dans(v.VisiDate, c.dateDebut, c.dateFin)
                 && (c.typeStat != eTypeStatistiqueGraphePivot.MeublesClasses || v.VisiClassement != null))
-            .SelectMany(v =>
+            .Select(v =>
             {
-                var siennes = lignes.Where(x => x.Ligne.VisiteID == v.VisiteID).ToList();
-                return siennes.Count == 0 ? new[] { Ligne(s, v, null, null) } : siennes.Select(x => Ligne(s, v, x.Facture, x.Ligne));
+                var sienne = lignes.FirstOrDefault(x => x.Ligne.VisiteID == v.VisiteID);
+                return Ligne(s, v, sienne.Facture, sienne.Ligne);
             }).ToList();
     }
 

@@ -138,12 +138,12 @@ public class Admin1Tests(AppliStart appli) : IClassFixture<AppliStart>, IDisposa
         });
         await appli.Attendre(() => vm.DonneesStats?.Count > 0);
 
-        // The seed's two visits of March 2026, both by Paul Durand: his count, Claire Martin's, then
-        // the total, each given twice (as the grid reads them).
+        // The seed's visit of March 2026 by Paul Durand (invoiced on two lines, counted once): his
+        // count, Claire Martin's, then the total, each given twice (as the grid reads them).
         Jalvoto.Glam.Models.DTO.ElementListeStatistiques mars = null;
         await appli.Ui(() => mars = vm.DonneesStats.Single(m => m.Mois == "mars 2026"));
         Assert.Equal(["Durand Paul", "Martin Claire", "Total"], mars.StatsTechnicien.Select(t => t.TechnitienStats));
-        Assert.Equal([2, 2, 0, 0, 2, 2], mars._CatTechn);
+        Assert.Equal([1, 1, 0, 0, 1, 1], mars._CatTechn);
     }
 
     [Fact]

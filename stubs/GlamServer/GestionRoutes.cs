@@ -78,7 +78,14 @@ public static class GestionRoutes
             Avant(s, ctx, o, ancien);
             return Wire.Json(Sortie(s, s.Enregistrer(o)));
         });
-        app.MapDelete("/api/{type}/{id}", (string type, string id) => Wire.Json(s.Supprimer(TypeDe(type), id)));
+        app.MapDelete("/api/{type}/{id}", (string type, string id) =>
+        {
+            var fait = s.Supprimer(TypeDe(type), id);
+            // Product types keep their orders 1..n, which the screen's up/down relies on.
+            var ordre = 0;
+            if (TypeDe(type) == typeof(TypeProduit)) foreach (var t in s.Liste<TypeProduit>().OrderBy(t => t.TypeOrdre)) t.TypeOrdre = ++ordre;
+            return Wire.Json(fait);
+        });
 
         // ---------- communes and postal codes ----------
         app.MapPost("/api/Commune/RechercherCommuneCodePostal", async Task<IResult> (HttpContext ctx) => ChercherCommunes(s, await Wire.Lire<CriteresCommune>(ctx)));
@@ -189,7 +196,7 @@ public static class GestionRoutes
         app.MapPost("/api/Territoire/RechercherTerritoire", async Task<IResult> (HttpContext ctx) =>
         {
             var org = (await Wire.Lire<CriteresTerritoire>(ctx)).OrganismeId;
-            return Wire.Json(s.Liste<Territoire>().Where(t => t.OrganismeId == org && t.TerriDateSuppression == null).OrderBy(t => t.TerrLibelle).Select(Store.Copie).ToList());
+            return Wire.Json(s.Liste<Territoire>().Where(t => (org == Guid.Empty || t.OrganismeId == org) && t.TerriDateSuppression == null).OrderBy(t => t.TerrLibelle).Select(Store.Copie).ToList());
         });
         app.MapPost("/api/Territoire/Supprimer", async Task<IResult> (HttpContext ctx) =>
         {

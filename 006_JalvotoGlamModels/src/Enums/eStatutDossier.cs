@@ -11,7 +11,7 @@ namespace Jalvoto.Glam.Models.Enums
         EnCours=1,
         [Display(Name = "Favorable")]
         Favorable,
-        [Display(Name = "Défavorablee")]
+        [Display(Name = "Défavorable")]
         Defavorable
     }
 }

@@ -60,6 +60,14 @@ public class GrillesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
 
         await appli.Ui(() => chr.GeneraliteAjoutPieceCommand.Execute(null));
         var piece = (PieceViewModel)chr.Pieces.Single();
+        // A room category (here a suite) is a bedroom: it keeps its beds and gets the bedroom criteria.
+        await appli.Ui(() =>
+        {
+            piece.NbCouchageSelectionne = piece.ListeNbCouchage.First(n => n.Value == 4);
+            piece.TypePieceCHRSelectionne = piece.ListeTypePiecesCHR.First(t => t.Value == eTypePiece.Suite2Chambres1SalleDeBain);
+        });
+        Assert.Equal(4, piece.NbCouchages);
+        Assert.Contains(chr.GrilleDeControle_LesCriteres, c => c.Numero == 6);
         Assert.Equal(3, piece.ListeChapitres.Count);
         var critere = piece.ListeChapitres[0].ListeCriteres.First(c => c.Numero == 6);
         await appli.Ui(() => { Toucher(critere, "MiseAJourValeurCommand", "True"); chr.EnregistrerCommand.Execute(null); });

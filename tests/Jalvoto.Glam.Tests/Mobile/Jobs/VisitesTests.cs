@@ -11,8 +11,7 @@ namespace Jalvoto.Glam.Tests.Mobile.Jobs;
 
 /// <summary>
 /// J11, J15, J18, J19: the visits of the 2022 grid, from the menu "Visites" and from a meublé, as the
-/// user runs them against the server stand-in (seed visits 1: finished, 2: to do, 3: in progress);
-/// J17: the rooms of a new CHR visit.
+/// user runs them against the server stand-in (seed visits 1: finished, 2: to do, 3: in progress).
 /// </summary>
 [Collection("Mobile")]
 public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDisposable
@@ -43,18 +42,6 @@ public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
         await appli.Ui(() => liste.ListeVisites.First(v => v.VisiteId == Visite(n)).NavigateVisiteCommand.Execute(null));
         await appli.Attendre(() => navigation.NavigationViewModel is ResultatVisite2022ViewModel);
         return (ResultatVisite2022ViewModel)navigation.NavigationViewModel;
-    }
-
-    async Task<LesMeublesDetailViewModel> OuvrirMeuble(BaseNavigationViewModel navigation, string denomination)
-    {
-        await appli.Ui(() => ApplicationViewModel.Instance.Navigate<LesMeublesViewModel>(new LesMeublesViewModel()));
-        await appli.Attendre(() => navigation.NavigationViewModel is LesMeublesViewModel);
-        var meubles = (LesMeublesViewModel)navigation.NavigationViewModel;
-        await appli.Ui(() => meubles.ClickSearchButtonCommand.Execute(null));
-        await appli.Attendre(() => meubles.ListeMeubles?.Any(x => x.DenominationCommerciale == denomination) == true);
-        await appli.Ui(() => meubles.ListeMeubles.First(x => x.DenominationCommerciale == denomination).ModifierMeubleCommand.Execute(null));
-        await appli.Attendre(() => navigation.NavigationViewModel is LesMeublesDetailViewModel d && d.IsRequiredProprietaireSet);
-        return (LesMeublesDetailViewModel)navigation.NavigationViewModel;
     }
 
     [Fact]
@@ -106,32 +93,17 @@ public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     }
 
     [Fact]
-    public async Task J17_UneChambreCHRDeCategorieALesCriteresEtLesLitsDUneChambre()
-    {
-        var navigation = await Connecter();
-        var meuble = await OuvrirMeuble(navigation, "Studio Le Crêt");
-        await appli.Ui(() => { meuble.IsTypeChambreHoteChecked = true; meuble.AjouterVisiteCommand.Execute(null); });
-        await appli.Attendre(() => appli.Fenetre.Pending?.Buttons.Any(b => b.Label == "Grille CHR") == true);
-        await appli.Ui(() => appli.Fenetre.Pending.Buttons.First(b => b.Label == "Grille CHR").Answer());
-        await appli.Attendre(() => navigation.NavigationViewModel is ResultatVisiteCHRViewModel { Versions: not null });
-        var chr = (ResultatVisiteCHRViewModel)navigation.NavigationViewModel;
-
-        await appli.Ui(() => chr.GeneraliteAjoutPieceCommand.Execute(null));
-        var suite = (PieceViewModel)chr.Pieces.Single();
-        await appli.Ui(() =>
-        {
-            suite.NbCouchageSelectionne = suite.ListeNbCouchage.First(n => n.Value == 4);
-            suite.TypePieceCHRSelectionne = suite.ListeTypePiecesCHR.First(t => t.Value == eTypePiece.Suite2Chambres1SalleDeBain);
-        });
-        Assert.Equal(4, suite.NbCouchages);
-        Assert.Contains(chr.GrilleDeControle_LesCriteres, c => c.Numero == 6);
-    }
-
-    [Fact]
     public async Task J18_ReclasseEtDupliqueUneVisite()
     {
         var navigation = await Connecter();
-        var meuble = await OuvrirMeuble(navigation, "Chalet Les Gentianes");
+        await appli.Ui(() => ApplicationViewModel.Instance.Navigate<LesMeublesViewModel>(new LesMeublesViewModel()));
+        await appli.Attendre(() => navigation.NavigationViewModel is LesMeublesViewModel);
+        var meubles = (LesMeublesViewModel)navigation.NavigationViewModel;
+        await appli.Ui(() => meubles.ClickSearchButtonCommand.Execute(null));
+        await appli.Attendre(() => meubles.ListeMeubles?.Any(x => x.DenominationCommerciale == "Chalet Les Gentianes") == true);
+        await appli.Ui(() => meubles.ListeMeubles.First(x => x.DenominationCommerciale == "Chalet Les Gentianes").ModifierMeubleCommand.Execute(null));
+        await appli.Attendre(() => navigation.NavigationViewModel is LesMeublesDetailViewModel);
+        var meuble = (LesMeublesDetailViewModel)navigation.NavigationViewModel;
         await appli.Attendre(() => meuble.ListeVisites?.Count > 0 && meuble.ListeVisitesDuplicables?.Count > 0);
         int avant = meuble.ListeVisites.Sum(g => g.ListeVisites.Count);
 

@@ -108,8 +108,10 @@ public class Admin2Tests(AppliStart appli) : IClassFixture<AppliStart>, IDisposa
         await appli.Ui(() => { var pays = vm.ListePays.First(x => x.Code == "DE"); pays.Visible = false; pays.EnregistrerThesaurusCommand.Execute(null); });
         await appli.Attendre(() => !vm.ListePays.First(x => x.Code == "DE").HasChanged);
 
+        // The list is read again from the server: the new rows, once they are in, have DE hidden.
+        var avant = vm.ListePays;
         await appli.Ui(() => vm.LoadPays());
-        await appli.Attendre(() => !vm.ListePays.First(x => x.Code == "DE").Visible);
+        await appli.Attendre(() => vm.ListePays != avant && !vm.ListePays.First(x => x.Code == "DE").Visible);
     }
 
     [Fact]

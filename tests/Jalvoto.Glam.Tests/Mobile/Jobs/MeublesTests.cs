@@ -40,7 +40,10 @@ public class MeublesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     {
         await appli.Ui(() => liste.ListeMeubles.First(x => x.DenominationCommerciale == denomination).ModifierMeubleCommand.Execute(null));
         await appli.Attendre(() => Navigation.NavigationViewModel is LesMeublesDetailViewModel);
-        return (LesMeublesDetailViewModel)Navigation.NavigationViewModel;
+        // The user waits for the page to load; the communes offered are the last thing it sets.
+        var fiche = (LesMeublesDetailViewModel)Navigation.NavigationViewModel;
+        await appli.Attendre(() => fiche.ListeCommuneFiltrees != null);
+        return fiche;
     }
 
     async Task Repondre(string bouton)

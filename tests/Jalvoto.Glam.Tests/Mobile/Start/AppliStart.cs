@@ -7,11 +7,13 @@ using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation;
+using Jalvoto.Glam.Mobile.ViewModels.PopUp;
 using MauiHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
+using Mopups.Services;
 
 namespace Jalvoto.Glam.Tests.Mobile.Start;
 
@@ -86,8 +88,15 @@ public sealed class AppliStart
         return navigation;
     }
 
-    /// <summary>Closes the app, as the platform does when its window closes.</summary>
-    public void Arreter() => Ui(() => Application.Current = null).Wait();
+    /// <summary>
+    /// Closes the app, as the platform does when its window closes, once its loading overlay has
+    /// gone: a load still under way would close it on the next test's app.
+    /// </summary>
+    public void Arreter()
+    {
+        Attendre(() => !MopupService.Instance.PopupStack.Any(p => p is LoadingPopupt)).Wait();
+        Ui(() => Application.Current = null).Wait();
+    }
 
     public Task Ui(Action action) => FilUi.Value.DispatchAsync(action);
 

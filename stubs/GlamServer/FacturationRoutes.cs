@@ -1,5 +1,6 @@
 // Stand-in for the product's REST server: invoices (search, get, save with numbering, delete) and
 // the statistics computed from the stored visits, meublés and invoices.
+using System.Globalization;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.DTO;
 using Jalvoto.Glam.Models.DTO.Stats;
@@ -9,6 +10,8 @@ namespace GlamServer;
 
 public static class FacturationRoutes
 {
+    static readonly CultureInfo Fr = CultureInfo.GetCultureInfo("fr-FR");
+
     public static void Map(WebApplication app, Store s)
     {
         app.MapPost("/api/Facturation/GetList", async Task<IResult> (HttpContext ctx) =>
@@ -138,7 +141,7 @@ public static class FacturationRoutes
         var lignes = s.Liste<FactureDTO>().Where(f => f.OrganismeID == c.organismeID)
             .SelectMany(f => (f.LigneFactureDTOs ?? new()).Select(l => (Facture: f, Ligne: l))).ToList();
         if (c.typeStat == eTypeStatistiqueGraphePivot.CA)
-            return lignes.Where(x => Store.Dans(x.Facture.FactDate, c.dateDebut, c.dateFin))
+            return lignes.Where(x => x.Ligne.LignParenteID == null && Store.Dans(x.Facture.FactDate, c.dateDebut, c.dateFin))
                 .Select(x => Ligne(s, s.Trouver<Visite>(x.Ligne.VisiteID), x.Facture, x.Ligne)).ToList();
         return s.Liste<Visite>()
             .Where(v => v.OrganismeID == c.organismeID && v.VisiDateSuppr == null && Store.Dans(v.VisiDate, c.dateDebut, c.dateFin)
@@ -170,7 +173,7 @@ public static class FacturationRoutes
             VISI_NomPrenomTechnicien = u == null ? null : $"{u.UtilNom} {u.UtilPrenom}".Trim(),
             PROD_Type = s.Trouver<TypeProduit>(produit?.TypeProduitID)?.TypeLibelle ?? produit?.ProdLibelle ?? l?.LignLibelle,
             PROD_EstFacturee = f != null ? "Oui" : "Non", PROD_DateFacture = f?.FactDate, PROD_NumeroFacture = f?.FactNumero,
-            PROD_FactureMontantHT = l?.LignMontantHT?.ToString("0.00"), PROD_FactureMontantTTC = l?.LignMontantTTC?.ToString("0.00"),
+            PROD_FactureMontantHT = l?.LignMontantHT?.ToString("0.00", Fr), PROD_FactureMontantTTC = l?.LignMontantTTC?.ToString("0.00", Fr),
             PROD_EstInternet = produit == null ? null : produit.ProdEstProduitInternet ? "Oui" : "Non",
             PROD_StatutReglement = f == null ? null : f.FactRegle == true ? "Réglée" : "Non réglée",
             PROD_MontantRegle = f?.FactRegle == true ? (int)Math.Round(l?.LignMontantTTC ?? 0) : 0,

@@ -80,6 +80,8 @@ public static class GestionRoutes
         });
         app.MapDelete("/api/{type}/{id}", (string type, string id) =>
         {
+            // A product type still used by a product stays, as the database's reference keeps it.
+            if (TypeDe(type) == typeof(TypeProduit) && s.Liste<Produit>().Any(p => string.Equals(p.TypeProduitID?.ToString(), id, StringComparison.OrdinalIgnoreCase))) return Wire.Json(false);
             var fait = s.Supprimer(TypeDe(type), id);
             // Product types keep their orders 1..n, which the screen's up/down relies on.
             var ordre = 0;

@@ -15,7 +15,7 @@ namespace GlamServer;
 
 public static class DocumentRoutes
 {
-    static readonly CultureInfo Fr = CultureInfo.GetCultureInfo("fr-FR");
+    internal static readonly CultureInfo Fr = CultureInfo.GetCultureInfo("fr-FR");
 
     public static void Map(WebApplication app, Store s)
     {

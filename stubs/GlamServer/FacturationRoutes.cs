@@ -1,6 +1,5 @@
 // Stand-in for the product's REST server: invoices (search, get, save with numbering, delete) and
 // the statistics computed from the stored visits, meublés and invoices.
-using System.Globalization;
 using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.DTO;
 using Jalvoto.Glam.Models.DTO.Stats;
@@ -10,8 +9,6 @@ namespace GlamServer;
 
 public static class FacturationRoutes
 {
-    static readonly CultureInfo Fr = CultureInfo.GetCultureInfo("fr-FR");
-
     public static void Map(WebApplication app, Store s)
     {
         app.MapPost("/api/Facturation/GetList", async Task<IResult> (HttpContext ctx) =>
@@ -173,7 +170,7 @@ public static class FacturationRoutes
             VISI_NomPrenomTechnicien = u == null ? null : $"{u.UtilNom} {u.UtilPrenom}".Trim(),
             PROD_Type = s.Trouver<TypeProduit>(produit?.TypeProduitID)?.TypeLibelle ?? produit?.ProdLibelle ?? l?.LignLibelle,
             PROD_EstFacturee = f != null ? "Oui" : "Non", PROD_DateFacture = f?.FactDate, PROD_NumeroFacture = f?.FactNumero,
-            PROD_FactureMontantHT = l?.LignMontantHT?.ToString("0.00", Fr), PROD_FactureMontantTTC = l?.LignMontantTTC?.ToString("0.00", Fr),
+            PROD_FactureMontantHT = l?.LignMontantHT?.ToString("0.00", DocumentRoutes.Fr), PROD_FactureMontantTTC = l?.LignMontantTTC?.ToString("0.00", DocumentRoutes.Fr),
             PROD_EstInternet = produit == null ? null : produit.ProdEstProduitInternet ? "Oui" : "Non",
             PROD_StatutReglement = f == null ? null : f.FactRegle == true ? "Réglée" : "Non réglée",
             PROD_MontantRegle = f?.FactRegle == true ? (int)Math.Round(l?.LignMontantTTC ?? 0) : 0,

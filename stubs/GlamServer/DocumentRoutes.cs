@@ -139,9 +139,8 @@ public static class DocumentRoutes
                 {
                     var m = DossierRoutes.Complet(s, s.Trouver<Meuble>(x.Visite.MeubleID) ?? new Meuble(), false);
                     var u = s.Trouver<Utilisateur>(x.Visite.UtilisateurID);
-                    // A line linking the visit to its product line (LignParenteID, no price) counts as that product line.
                     var lignes = x.Facture?.LigneFactureDTOs?.Where(l => l.VisiteID == x.Visite.VisiteID)
-                        .Select(l => x.Facture.LigneFactureDTOs.FirstOrDefault(p => l.LignParenteID != null && p.LigneFactureID == l.LignParenteID) ?? l).Distinct().ToList();
+                        .Select(l => FacturationRoutes.LigneProduit(x.Facture, l)).Distinct().ToList();
                     return new FacturesVisitesExportDto
                     {
                         FactCivilite = m.Proprietaire?.ContCivilite, FactNomProp = m.Proprietaire?.NomComplet, FactAdresseProp = Adresse(m.Proprietaire),

@@ -129,9 +129,13 @@ public static class FacturationRoutes
     public static IEnumerable<Visite> VisitesDe(Store s, FactureDTO f) =>
         s.Liste<Visite>().Where(v => v.FactureID == f.FactureID || f.LigneFactureDTOs?.Any(l => l.VisiteID == v.VisiteID) == true);
 
+    /// <summary>A line linking a visit to its product line (LignParenteID, no price) counts as that product line.</summary>
+    internal static LigneFactureDTO LigneProduit(FactureDTO f, LigneFactureDTO l) =>
+        l?.LignParenteID is { } parente ? f.LigneFactureDTOs.FirstOrDefault(p => p.LigneFactureID == parente) ?? l : l;
+
     /// <summary>
-    /// One row per visit of the period (classified ones for MeublesClasses) with its first invoice
-    /// line, or per invoice line of the period for CA.
+    /// One row per visit of the period (classified ones for MeublesClasses) with the product line of
+    /// its first invoice line, or per product line of the period for CA with the visit linked to it.
     /// </summary>
     public static List<StatsDto> Statistiques(Store s, CritereStatsDto c)
     {
@@ -139,14 +143,14 @@ public static class FacturationRoutes
             .SelectMany(f => (f.LigneFactureDTOs ?? new()).Select(l => (Facture: f, Ligne: l))).ToList();
         if (c.typeStat == eTypeStatistiqueGraphePivot.CA)
             return lignes.Where(x => x.Ligne.LignParenteID == null && Store.Dans(x.Facture.FactDate, c.dateDebut, c.dateFin))
-                .Select(x => Ligne(s, s.Trouver<Visite>(x.Ligne.VisiteID), x.Facture, x.Ligne)).ToList();
+                .Select(x => Ligne(s, s.Trouver<Visite>(x.Facture.LigneFactureDTOs.FirstOrDefault(l => l.VisiteID != null && LigneProduit(x.Facture, l) == x.Ligne)?.VisiteID), x.Facture, x.Ligne)).ToList();
         return s.Liste<Visite>()
             .Where(v => v.OrganismeID == c.organismeID && v.VisiDateSuppr == null && Store.Dans(v.VisiDate, c.dateDebut, c.dateFin)
                 && (c.typeStat != eTypeStatistiqueGraphePivot.MeublesClasses || v.VisiClassement != null))
             .Select(v =>
             {
                 var sienne = lignes.FirstOrDefault(x => x.Ligne.VisiteID == v.VisiteID);
-                return Ligne(s, v, sienne.Facture, sienne.Ligne);
+                return Ligne(s, v, sienne.Facture, LigneProduit(sienne.Facture, sienne.Ligne));
             }).ToList();
     }
 
@@ -164,7 +168,7 @@ public static class FacturationRoutes
             MEUB_Adresse1 = m?.MeubAdresse1, MEUB_Adresse2 = m?.MeubAdresse2, MEUB_Adresse3 = m?.MeubAdresse3, MEUB_CodePostal = m?.MeubCodePostal,
             MEUB_Commune = s.Trouver<Commune>(m?.CommuneID)?.CommNom, MEUB_ClassementEnCours = v?.VisiClassement ?? m?.MeubClassementEnCours,
             MEUB_DateClassement = v?.VisiDate ?? f?.FactDate, MEUB_NumeroClassement = v?.VisiNumeroDossier, MEUB_NombrePersonnes = m?.MeubNbPersonnes ?? 0,
-            MEUB_Type = m?.MeubTypeMeuble?.ToString(), MEUB_NombrePieces = m?.MeubNbPieces?.ToString(), MEUB_Surface = m?.MeubSurface?.ToString(),
+            MEUB_Type = m?.MeubTypeMeuble?.ToString(), MEUB_NombrePieces = m?.MeubNbPieces?.ToString(), MEUB_Surface = m?.MeubSurface?.ToString(DocumentRoutes.Fr),
             MEUB_Territoire = s.Trouver<Territoire>(m?.TerritoireID)?.TerrLibelle, MEUB_OfficeTourisme = s.Trouver<Contact>(m?.OfficeTourismeID)?.NomComplet,
             MEUB_AdherentOT = m == null ? null : m.MeubAdherentOT == true ? "Oui" : "Non",
             VISI_NomPrenomTechnicien = u == null ? null : $"{u.UtilNom} {u.UtilPrenom}".Trim(),

@@ -144,7 +144,7 @@ namespace Jalvoto.Glam.Mobile.Core.Helpers
                     // MeubleID rather than the visit's own.
                     if (Parent is LesMeublesDetailViewModel)
                         idParent = (Parent as LesMeublesDetailViewModel).MeubleID;
-                    await VisiteManager.Dupliquer(Id, idParent);
+                    await VisiteManager.Dupliquer(IdUtilise, idParent);
                     Parent.OnVisitesChanged();
                 }
             }

@@ -148,7 +148,7 @@ namespace Jalvoto.Glam.Mobile.Core.Helpers
         /// </summary>
         private static async Task<Contact> SynchroniserContact(Guid ContactId)
         {
-            Contact aSynchroniser = ListeContactOffLine.FirstOrDefault(x => x.ContactID == ContactId);
+            Contact aSynchroniser = ListeContactOffLine.FirstOrDefault(x => x.ContactID == ContactId && !x.SynchroniseOK);
 
             if (aSynchroniser != null)
             {
@@ -200,8 +200,18 @@ namespace Jalvoto.Glam.Mobile.Core.Helpers
                     Meuble meube = await SynchroniserMeuble(Id);
                     if (meube != null)
                     {
+                        LocalVisiteManager vManager = new LocalVisiteManager();
+                        foreach (Visite visite in ListeVisiteOffLine.Where(x => x.MeubleIDProvisoire == Id && !x.SynchroniseOK).ToList())
+                        {
+                            visite.MeubleID = meube.MeubleID;
+                            visite.MeubleIDProvisoire = meube.MeubleID;
+                            visite.Meuble.MeubleID = meube.MeubleID;
+                            visite.Meuble.MeubleIDProvisoire = meube.MeubleID;
+                            await vManager.Enregistrer(visite);
+                        }
+
                         // Toutes les visites de ce meuble à synchroniser
-                        IEnumerable<Visite> visitesAvecMeuble = ListeVisiteOffLine.Where(x => x.MeubleID == Id && (x.VisiteReferenceID == null || x.VisiteReferenceID == Guid.Empty) && !x.SynchroniseOK);
+                        IEnumerable<Visite> visitesAvecMeuble = ListeVisiteOffLine.Where(x => x.MeubleID == meube.MeubleID && (x.VisiteReferenceID == null || x.VisiteReferenceID == Guid.Empty) && !x.SynchroniseOK).ToList();
                         foreach (Visite visite in visitesAvecMeuble)
                         {
                             await Synchroniser(eTypeSynchro.Visite, visite.VisiteIDProvisoire);

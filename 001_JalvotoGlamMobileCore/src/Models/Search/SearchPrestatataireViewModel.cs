@@ -303,7 +303,10 @@ namespace Jalvoto.Glam.Mobile.Core.Models.Search
 			EstMandataire = criteres.EstMandataire;
 			EstResponsable = criteres.EstResponsable;
 			EstExtrait = criteres.EstExtrait ?? false;
+			EstNonExtrait = criteres.EstExtrait == false;
 			EstProspect = criteres.EstProspect ?? false;
+			EstNonProspect = criteres.EstProspect == false;
+			NumeroTelephone = criteres.NumeroTelephone;
 			TechnicienId = criteres.TechnicienId;
 		}
 

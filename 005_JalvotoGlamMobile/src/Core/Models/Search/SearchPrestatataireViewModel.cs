@@ -129,8 +129,8 @@ public class SearchPrestatataireViewModel : MvxViewModel
     }
 
     /// <summary>
-    /// Only some fields are restored: phone number and the "Tous" and "Non" flags keep their
-    /// current values, and a null EstExtrait or EstProspect becomes false.
+    /// The "Tous" flags keep their current values; a null EstExtrait or EstProspect leaves both
+    /// restricting boxes unchecked.
     /// </summary>
     public void InitFromDto(CriteresContact criteres)
     {
@@ -143,7 +143,10 @@ public class SearchPrestatataireViewModel : MvxViewModel
         EstMandataire = criteres.EstMandataire;
         EstResponsable = criteres.EstResponsable;
         EstExtrait = criteres.EstExtrait.GetValueOrDefault();
+        EstNonExtrait = criteres.EstExtrait == false;
         EstProspect = criteres.EstProspect.GetValueOrDefault();
+        EstNonProspect = criteres.EstProspect == false;
+        NumeroTelephone = criteres.NumeroTelephone;
         TechnicienId = criteres.TechnicienId;
 
 

@@ -96,7 +96,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Implementations
 
         public async Task<T> ApiPost(T model, string urlSuffix)
         {
-            return await ApplicationViewModel.Instance.APIClient.PostAsync<T, T>($"/api/{typeof(T).Name}", model);
+            return await ApplicationViewModel.Instance.APIClient.PostAsync<T, T>(urlSuffix, model);
         }
 
         public async Task<T> ApiUpdate(T model)

@@ -136,8 +136,7 @@ public class ApiServiceImpl<T> : IApiService<T> where T : class
   /// <returns>Task&lt;T&gt;.</returns>
   public async Task<T> ApiPost(T model, string urlSuffix)
   {
-    // urlSuffix is ignored; the route is always the one named after T, exactly as in ApiCreate.
-    return await ApplicationViewModel.Instance.APIClient.PostAsync<T, T>($"/api/{typeof(T).Name}", model);
+    return await ApplicationViewModel.Instance.APIClient.PostAsync<T, T>(urlSuffix, model);
   }
 
   /// <summary>

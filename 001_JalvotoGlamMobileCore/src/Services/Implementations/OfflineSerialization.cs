@@ -114,7 +114,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Implementations
         /// </summary>
         public static void Serialize<T>(Guid id, T vmStorage) where T : class,ISerializableObject, new()
         {
-            using (var stream = store.CreateFile(GetNomFichier(id, vmStorage)))
+            using (var stream = CreateFile(GetNomFichier(id, vmStorage)))
             {
                 vmStorage.OnSerializing();
                 var xml = vmStorage.Serialize();

@@ -204,13 +204,22 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
             await new ApiContactService().CancelExtract(criteres);
 
             var contact = oContact;
-            // The linked properties are reloaded from local storage so that DoDeleteLocal can
+            // The linked properties are reloaded from local storage so that DeleteLocalAsync can
             // release the ones stored on the device.
             contact.MeubleProprietaire = await new LocalMeubleManager().GetListAvecContact(oContact.ContactIDProvisoire.Value);
 
             // Local files are removed only after the server has released the extraction; if the
             // server call throws, the device copy stays.
-            DoDeleteLocal(oContact,entiteSeule);
+            await DeleteLocalAsync(oContact, entiteSeule);
+        }
+
+        private async Task DeleteLocalAsync(Contact oContact, bool entiteSeule)
+        {
+            if (!entiteSeule)
+                foreach (var m in oContact.MeubleProprietaire)
+                    await new ApiMeubleManager().CancelExtract(m, entiteSeule);
+
+            OfflineSerialization.DeleteFile(oContact.ContactIDProvisoire.Value, oContact);
         }
 
         public void DoDeleteLocal(Contact oContact, bool entiteSeule = false)

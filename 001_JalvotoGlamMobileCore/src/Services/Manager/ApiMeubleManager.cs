@@ -252,12 +252,16 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
 
             var meuble = oMeuble;
 
-            // Visits are reloaded from local storage by server property ID so DoDeleteLocal can
-            // release those stored on the device.
+            // Visits are reloaded from local storage by server property ID and those stored on the
+            // device are released, each awaited, before the property file is removed.
             var visites = await new LocalVisiteManager().GetListVisiteAvecMeuble(oMeuble.MeubleID);
             meuble.Visite = visites;
 
-            DoDeleteLocal(oMeuble,entiteSeule);
+            if (!entiteSeule)
+                foreach (var v in visites)
+                    await new ApiVisiteManager().CancelExtract(v);
+
+            DoDeleteLocal(oMeuble, true);
 
         }
 

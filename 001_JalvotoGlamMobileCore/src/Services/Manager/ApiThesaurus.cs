@@ -35,9 +35,8 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
 
         public async Task<List<Thesaurus>> RecherchePays(CriteresThesaurusPays criteresThesaurusPays)
         {
-            // The incoming criteria are not forwarded; a fresh empty CriteresThesaurusPays is
-            // always sent.
-            return await new ApiThesaurusService().RecherchePays(new CriteresThesaurusPays());
+            // The incoming criteria are forwarded as given.
+            return await new ApiThesaurusService().RecherchePays(criteresThesaurusPays);
         }
     }
 }

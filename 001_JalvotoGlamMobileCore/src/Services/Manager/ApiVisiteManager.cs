@@ -258,6 +258,8 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
             var meublTmp = oVisite.Meuble;
             var versTmp = oVisite.Versions;
             var refTmp = oVisite.VisiteReference;
+            try
+            {
             oVisite.Meuble = null;                                                  // On enlève les dépendances qui empêche la désérialisation
             oVisite.Versions = null;                                                // On enlève les versions qui empêche la désérialisation
             oVisite.VisiteReference = null;                                         // On enlève VisiteReference qui empêche la désérialisation 
@@ -281,9 +283,13 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
                 oVisite.Organisme = null;                                            // On enlève les dépendances qui empêche la désérialisation
                 await new ApiServiceImpl<Visite>().ApiUpdate(oVisite);
             }
-            oVisite.Meuble = meublTmp;
-            oVisite.Versions = versTmp;
-            oVisite.VisiteReference = refTmp;
+            }
+            finally
+            {
+                oVisite.Meuble = meublTmp;
+                oVisite.Versions = versTmp;
+                oVisite.VisiteReference = refTmp;
+            }
             return oVisite;
         }
 

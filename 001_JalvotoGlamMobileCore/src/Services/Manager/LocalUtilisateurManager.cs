@@ -19,7 +19,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
             if (userInCache != null)
             {
                 if (!string.IsNullOrWhiteSpace(userInCache.MotDePasseCrypte) && DeCryptPassword(sMotDePasse, userInCache.MotDePasseCrypte) ||
-                    string.IsNullOrWhiteSpace(userInCache.MotDePasseCrypte) && string.Compare(userInCache.MotDePasse, sMotDePasse, StringComparison.InvariantCultureIgnoreCase) == 0)
+                    string.IsNullOrWhiteSpace(userInCache.MotDePasseCrypte) && string.Compare(userInCache.MotDePasse, sMotDePasse, StringComparison.Ordinal) == 0)
                 {
                     return Task.FromResult(new AuthResponseDto
                     {

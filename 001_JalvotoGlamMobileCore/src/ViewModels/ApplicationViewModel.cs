@@ -128,7 +128,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
             {
                 if (model != null)
                 {
-                    await navigationService.Navigate(viewVodel);
+                    await navigationService.Navigate<TViewModel, TModel>(model);
                 }
                 else
                 {

@@ -64,7 +64,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
         /// <returns></returns>
         private FilePickerFileType GetFileType(eTypeDocument typeDocument)
         {
-            // Only a UWP filter is declared, so on other platforms the picker gets no extension
+            // Filters are declared for UWP, Android and iOS; other platforms get no extension
             // list from this method.
             switch (typeDocument)
             {
@@ -77,13 +77,17 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
                     return new FilePickerFileType(
                         new Dictionary<DevicePlatform, IEnumerable<string>>
                         {
-                            { DevicePlatform.UWP, new[] { ".jpg", ".png"  } }
+                            { DevicePlatform.UWP, new[] { ".jpg", ".png"  } },
+                            { DevicePlatform.Android, new[] { "image/jpeg", "image/png" } },
+                            { DevicePlatform.iOS, new[] { "public.jpeg", "public.png" } }
                         });
                 default:
                     return new FilePickerFileType(
                         new Dictionary<DevicePlatform, IEnumerable<string>>
                         {
-                            { DevicePlatform.UWP, new[] { ".docx" } }
+                            { DevicePlatform.UWP, new[] { ".docx" } },
+                            { DevicePlatform.Android, new[] { "application/vnd.openxmlformats-officedocument.wordprocessingml.document" } },
+                            { DevicePlatform.iOS, new[] { "org.openxmlformats.wordprocessingml.document" } }
                         });
             }
         }
@@ -267,6 +271,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
             this.IsFileSelected = false;
             this.RaisePropertyChanged(() => FileName);
             this.RaisePropertyChanged(() => AfficherLienModeleParDefaut);
+            this.RaisePropertyChanged(() => VisualiserIsEnabled);
         }
 
         /// <summary>

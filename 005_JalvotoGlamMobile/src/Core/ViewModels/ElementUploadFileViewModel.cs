@@ -195,10 +195,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
 		{
 			this.SelectedFile = null;
 			this.IsFileSelected = false;
-			// FileName and AfficherLienModeleParDefaut are computed, so they need explicit change
-			// notifications after SelectedFile changes.
+			// FileName, AfficherLienModeleParDefaut and VisualiserIsEnabled are computed, so they
+			// need explicit change notifications after SelectedFile and IsFileSelected change.
 			this.RaisePropertyChanged(() => this.FileName);
 			this.RaisePropertyChanged(() => this.AfficherLienModeleParDefaut);
+			this.RaisePropertyChanged(() => this.VisualiserIsEnabled);
 
 		}
 

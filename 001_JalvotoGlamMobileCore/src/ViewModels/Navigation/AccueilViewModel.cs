@@ -55,6 +55,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
                 VisiteEnCoursManager = new LocalVisiteManager();
             }
 
+            RafraichirMemo = new MvxCommand(async () => { await this.OnRafraichirMemo(); });
+
             // Both calls start async work that the constructor doesn't await, so the lists and
             // memo are filled in after construction finishes.
             this.LoadVisites();
@@ -71,6 +73,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
         {
             var visitesExtraites = new List<VisiteListDTO>();
             var visitesEnCours = new List<VisiteListDTO>();
+
+            try
+            {
 
             using (var chargement = UserDialogs.Instance.Loading("Chargement des visites ..."))
             {
@@ -99,6 +104,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
                 // server.
                 ListeVisitesEnCours = new ObservableCollection<ElementListeGroupementVisitesViewModel>(ListeVisiteHelper.RegrouperVisites(this, visitesEnCours, MeubleManager, VisiteManager));
                 ListeVisitesExtraites = new ObservableCollection<ElementListeGroupementVisitesViewModel>(ListeVisiteHelper.RegrouperVisites(this, visitesExtraites, MeubleManager, VisiteManager));
+            }
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.Toast(new ToastConfig($"Erreur lors du chargement des visites : {ex.Message}"));
             }
         }
         #endregion

@@ -93,9 +93,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                         double finalMontajtHT = Math.Round(montantHT, 2);
                         _ProdHT = finalMontajtHT.ToString("F");
                         LigneGrilleTarifaire.LignMontantHT = ((decimal)(finalMontajtHT));
-                        // A product without a rate is treated as 0 %, so VAT becomes 0 and gross
-                        // equals net. ProduitSelectionne must be set here.
-                        decimal TvaRatio = (decimal)((ProduitSelectionne.TxTVA ?? 0.00) / 100);
+                        // A missing product or a product without a rate is treated as 0 %, so VAT
+                        // becomes 0 and gross equals net.
+                        decimal TvaRatio = (decimal)((ProduitSelectionne?.TxTVA ?? 0.00) / 100);
                         LigneGrilleTarifaire.LignMontantTVA = Math.Round((LigneGrilleTarifaire.LignMontantHT.Value * TvaRatio), 2);
                         _ProdTVA = LigneGrilleTarifaire.LignMontantTVA.Value.ToString("F");
 
@@ -141,7 +141,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                         double finalMontajtTTC = Math.Round(montantTTC, 2);
                         _ProdTTC = finalMontajtTTC.ToString("F");
                         LigneGrilleTarifaire.LignMontantTTC = ((decimal)(finalMontajtTTC));
-                        decimal TvaRatio = (decimal)((ProduitSelectionne.TxTVA ?? 0.00) / 100);
+                        decimal TvaRatio = (decimal)((ProduitSelectionne?.TxTVA ?? 0.00) / 100);
 
                         LigneGrilleTarifaire.LignMontantHT = Math.Round((LigneGrilleTarifaire.LignMontantTTC.Value / ((Decimal.One) + TvaRatio)), 2);
                         _ProdHT = LigneGrilleTarifaire.LignMontantHT.Value.ToString("F");
@@ -201,9 +201,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                     SetProperty(ref _ProduitSelectionne, value);
 
                     decimal HT = 0.00M;
-                    // HT.Value is read before the HasValue test, so each product amount is
-                    // expected to be present here.
-                    if (Decimal.TryParse(value.HT.Value.ToString(), out HT))
+                    // A missing product amount is read as 0.
+                    if (Decimal.TryParse(value.HT.GetValueOrDefault().ToString(), out HT))
                     {
                         _ProdHT = value.HT.HasValue ? value.HT.Value.ToString("F") : "0";
                         LigneGrilleTarifaire.LignMontantHT = HT;
@@ -211,7 +210,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                     }
 
                     decimal TVA = 0.00M;
-                    if (Decimal.TryParse(value.TVA.Value.ToString(), out TVA))
+                    if (Decimal.TryParse(value.TVA.GetValueOrDefault().ToString(), out TVA))
                     {
                         _ProdTVA = value.TVA.HasValue ? value.TVA.Value.ToString("F") : "0";
                         LigneGrilleTarifaire.LignMontantTVA = TVA;
@@ -219,7 +218,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                     }
 
                     decimal TTC = 0.00M;
-                    if (Decimal.TryParse(value.TTC.Value.ToString(), out TTC))
+                    if (Decimal.TryParse(value.TTC.GetValueOrDefault().ToString(), out TTC))
                     {
                         _ProdTTC = value.TTC.HasValue ? value.TTC.Value.ToString("F") : "0";
                         LigneGrilleTarifaire.LignMontantTTC = TTC;

@@ -53,8 +53,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
                     )
                     return "";
                 // FirstOrDefault returns null when TypeProduitID matches no loaded type, and
-                // reading TypeLibelle then throws.
-                return Parent.ListeTypeProduit.Where(x => Produit.TypeProduitID == x.TypeProduitID).FirstOrDefault().TypeLibelle;
+                // an empty string is returned then.
+                return Parent.ListeTypeProduit.Where(x => Produit.TypeProduitID == x.TypeProduitID).FirstOrDefault()?.TypeLibelle ?? "";
             }
         }
 

@@ -31,8 +31,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
 		public string Libelle => Produit.ProdLibelle;
 
 		/// <summary>
-		/// Returns "" when no type is set or the list is not loaded yet. If the type ID is not in
-		/// the list, FirstOrDefault returns null and reading TypeLibelle throws.
+		/// Returns "" when no type is set, the list is not loaded yet, or the type ID is not in
+		/// the list.
 		/// </summary>
 		public string ProduitBoutique
 		{
@@ -40,7 +40,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
 			{
 				if (Parent.ListeTypeProduit != null && Produit.TypeProduitID.HasValue && Produit.TypeProduitID.ToString() != "")
 				{
-					return Parent.ListeTypeProduit!.Where(x => Produit.TypeProduitID == x.TypeProduitID)!.FirstOrDefault()!.TypeLibelle;
+					return Parent.ListeTypeProduit!.Where(x => Produit.TypeProduitID == x.TypeProduitID)!.FirstOrDefault()?.TypeLibelle ?? "";
 				}
 				return "";
 			}

@@ -441,9 +441,16 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
 
         private async void OnEnregistrer()
         {
-            using (UserDialogs.Instance.Loading("Enregistrement"))
+            try
             {
-                await SaveProduit();
+                using (UserDialogs.Instance.Loading("Enregistrement"))
+                {
+                    await SaveProduit();
+                }
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.Alert(ex.Message);
             }
         }
 

@@ -323,7 +323,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduitsBoutiq
             {
                 // After a move down the moved row is first among the pair, so index 1 is the
                 // neighbour, which goes up by one.
-                ListeProduitsBoutique.Where(x=>x.Ordre == Produit.TypeOrdre).ToList()[1].Ordre = ListeProduitsBoutique.Where(x => x.Ordre == Produit.TypeOrdre).ToList()[1].Ordre - 1;
+                var lignes = ListeProduitsBoutique.Where(x => x.Ordre == Produit.TypeOrdre).ToList();
+                if (lignes.Count > 1)
+                {
+                    lignes[1].Ordre = lignes[1].Ordre - 1;
+                }
             }
             else if (s == "-")
             {

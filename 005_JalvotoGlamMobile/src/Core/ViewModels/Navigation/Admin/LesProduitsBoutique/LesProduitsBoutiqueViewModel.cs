@@ -59,7 +59,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduitsBoutiq
         {
             if (s == "+")
             {
-                (ListeProduitsBoutique.Where(x => x.Ordre == Produit.TypeOrdre).ToList())[1].Ordre--;
+                var lignes = ListeProduitsBoutique.Where(x => x.Ordre == Produit.TypeOrdre).ToList();
+                if (lignes.Count > 1)
+                    lignes[1].Ordre--;
             }
             else if (s == "-")
             {

@@ -113,6 +113,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesRapports
                 {
                     getsubstring();
                     res = value.Libelle;
+                    var x = Business.RappCriteres;
+                    if (x != null)
+                    {
+                        var fin = x.IndexOf("<CritereTerritoire>") + "<CritereTerritoire>".Length;
+                        var deb = x.LastIndexOf("</CritereTerritoire");
+                        if (fin >= "<CritereTerritoire>".Length && deb >= fin)
+                            Business.RappCriteres = x.Substring(0, fin) + value.Libelle + x.Substring(deb);
+                    }
                     this.SetProperty(ref _TerritoireSelectionne, value);
                 }
             }

@@ -268,7 +268,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
         }
 
         /// <summary>
-        /// Reads Cate5, the same category as Data5, so both series carry identical values.
+        /// Reads CateAvis, the sixth category (Avis Def.).
         /// </summary>
         public List<Statistique> Data6
         {
@@ -280,7 +280,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
 
                     for (int e = 0; e < DonneesStats.Count; e++)
                     {
-                        _data6.Add(new Statistique {Mois = DonneesStats[e].Mois, Avis = DonneesStats[e].Cate5});
+                        _data6.Add(new Statistique {Mois = DonneesStats[e].Mois, Avis = DonneesStats[e].CateAvis});
                     }
 
                     return _data6;

@@ -57,9 +57,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
 
         public bool IsSignVisible
         {
-            // Only true for a user not yet saved; once the user has an ID this stays false even
-            // when the signature tab is selected.
-            get { return Business.UtilisateurID == Guid.Empty && _IsSignSelected; }
+            // Only true for a saved user with the signature tab selected; a user without an ID
+            // never shows it.
+            get { return Business.UtilisateurID != Guid.Empty && _IsSignSelected; }
         }
 
         private void ConstruireOnglet()
@@ -373,6 +373,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
             if (IsRequiredSet == false)
             {
                 UserDialogs.Instance.ShowLoading("Enregistrement ...");
+                try
+                {
                 if (Business.UtilisateurID == Guid.Empty)
                 {
                     // The model is replaced by the server's copy, which is what gives the user a
@@ -401,8 +403,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
                     CacheManager.Cache.LesUtilisateurs.Remove(CacheManager.Cache.LesUtilisateurs.Where(x => x.ID == Business.UtilisateurID).FirstOrDefault());
                 }
                 CacheManager.Cache.LesUtilisateurs.Add(new Models.CInfoUtilisateur() { ID = Business.UtilisateurID, Nom = Business.UtilNom, Prenom = Business.UtilPrenom, OrganismeID = Business.OrganismeID, Profil=(long)Business.Profil.GetValueOrDefault() });
-                // On an API exception this line is never reached and the loading dialog stays
-                // open.
+                }
+                catch (Exception)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    UserDialogs.Instance.Toast("Erreur lors de l'enregistrement", UserDialogsExtensions.eToastType.Error);
+                    return;
+                }
+                // On an API exception the catch above hides the loading dialog instead.
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Toast("Enregistrement effectué", UserDialogsExtensions.eToastType.Ok);
             }

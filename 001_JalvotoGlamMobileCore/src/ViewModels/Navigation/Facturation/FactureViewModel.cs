@@ -159,10 +159,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
                         _FactureDTO.FactMontantRemise = null;
 
                     decimal montant;
-                    // Dots are turned into commas before parsing, so "12.5" becomes "12,5". This
-                    // assumes a culture that uses a comma as the decimal separator. Text that
+                    // Dots and commas are both read as the current culture's decimal separator,
+                    // so "12.5" and "12,5" give the same amount. Text that
                     // still fails to parse leaves the stored amount unchanged.
-                    if (value != null && decimal.TryParse(value.Replace(".", ","), out montant))
+                    if (value != null && decimal.TryParse(value.Replace(",", ".").Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out montant))
                     {
                         _FactureDTO.FactMontantRemise = Math.Round(montant, 2);
                         RaisePropertyChangedWithTrace(() => FactMontantRemise);
@@ -745,7 +745,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
                 ElementListeProprietaires elementListeProprietaires = new ElementListeProprietaires();
                 elementListeProprietaires.ContID = _FactureDTO.Contact.ContactID;
                 elementListeProprietaires.Libelle = _FactureDTO.Contact.ContNom?.ToUpper() + " " + _FactureDTO.Contact.ContPrenom + " - " + _FactureDTO.Contact.ContCommNom; ;
-                ProprietaireSelectionne = elementListeProprietaires;
+                if (_FactureDTO.FactureID == Guid.Empty)
+                    ProprietaireSelectionne = elementListeProprietaires;
+                else
+                    SetProperty(ref this._ProprietaireSelectionne, elementListeProprietaires);
                 ListeProprietaires.Add(ProprietaireSelectionne);
             }
         }
@@ -828,7 +831,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 
             // When marking as paid with no amount entered, the amount is prefilled from the TTC
             // total. That total is a currency-formatted string, and the FactMontantRemise setter
-            // parses it after replacing "." with ",". If the parse fails, the amount stays empty.
+            // parses it reading "." and "," as the decimal separator. If the parse fails, the amount stays empty.
             if (etatActuel && string.IsNullOrEmpty(this.FactMontantRemise))
                 this.FactMontantRemise = this.FactMontantTTC.ToString();
 
@@ -880,7 +883,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
         {
             // This only applies to manual numbering, to a known avoir flag, and to a number
             // already entered. Otherwise there is no prefix to swap.
-            if (!this._Organisme.OrgaTypeNumerotation.Equals(eTypeNumerotation.Manuel) || !this.FactAvoir.HasValue || string.IsNullOrEmpty(this.FactNumero))
+            if (this._Organisme.OrgaTypeNumerotation != (int)eTypeNumerotation.Manuel || !this.FactAvoir.HasValue || string.IsNullOrEmpty(this.FactNumero))
                 return;
 
             // Switching between invoice and credit note swaps the leading prefix and keeps the
@@ -1222,13 +1225,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
         }
 
         /// <summary>
-        /// Saving is started without awaiting it, so this returns true before the save finishes or
-        /// fails.
+        /// Waits for the save to finish, and returns false when validation fails.
         /// </summary>
-        public override Task<bool> SaveBusiness()
+        public override async Task<bool> SaveBusiness()
         {
-            this.Enregistrer();
-            return Task.FromResult(true);
+            if (!this.OnVerifierInfos())
+                return false;
+            await this.Enregistrer();
+            return true;
         }
 
         public IMvxCommand EnregistrerCommand
@@ -1243,7 +1247,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
         }
 
         /// <summary>
-        /// The confirmation toast is shown even when validation fails and nothing is saved.
+        /// The confirmation toast is shown only when validation passes and the save completes.
         /// </summary>
         private async Task Enregistrer()
         {
@@ -1252,8 +1256,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
             {
                 this._FactureDTO.GenererNumeroFacture = false;
                 await this.OnEnregistrerSuiteAsync();
+                "Enregistrement effectué".Toast(UserDialogsExtensions.eToastType.Ok);
             }
-            "Enregistrement effectué".Toast(UserDialogsExtensions.eToastType.Ok);
         }
 
         private async Task OnEnregistrerSuiteAsync()

@@ -218,10 +218,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 				if (!string.IsNullOrEmpty(value))
 				{
 					decimal result = default(decimal);
-					// Dots are turned into commas before parsing, so the input follows a
-					// comma-decimal culture. Text that will not parse is ignored and the previous
-					// amount is kept.
-					if (decimal.TryParse(value.Replace(".", ","), out result))
+					// Dots and commas are both read as the current culture's decimal separator.
+					// Text that will not parse is ignored and the previous amount is kept.
+					if (decimal.TryParse(value.Replace(",", ".").Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out result))
 					{
 						val = Math.Round(result, 2);
 					}
@@ -911,7 +910,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 				ElementListeProprietaires elementListeProprietaires = new ElementListeProprietaires();
 				elementListeProprietaires.ContID = _FactureDTO.Contact.ContactID;
 				elementListeProprietaires.Libelle = _FactureDTO.Contact.ContNom?.ToUpper() + " " + _FactureDTO.Contact.ContPrenom + " - " + _FactureDTO.Contact.ContCommNom;
-				ProprietaireSelectionne = elementListeProprietaires;
+				if (_FactureDTO.FactureID == Guid.Empty)
+					ProprietaireSelectionne = elementListeProprietaires;
+				else
+					SetProperty(ref _ProprietaireSelectionne, elementListeProprietaires, "ProprietaireSelectionne");
 				ListeProprietaires.Add(ProprietaireSelectionne);
 			}
 		}
@@ -998,7 +1000,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 			// This only runs when numbering is manual and a number exists. Switching between
 			// invoice and credit note swaps the matching prefix at the start of the number, and
 			// the rest of the number is kept.
-			if (!_Organisme.OrgaTypeNumerotation.Equals(eTypeNumerotation.Manuel) || !FactAvoir.HasValue || string.IsNullOrEmpty(FactNumero))
+			if (_Organisme.OrgaTypeNumerotation != (int)eTypeNumerotation.Manuel || !FactAvoir.HasValue || string.IsNullOrEmpty(FactNumero))
 			{
 				return;
 			}
@@ -1364,6 +1366,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 
 		public override async Task<bool> SaveBusiness()
 		{
+			if (!OnVerifierInfos())
+				return false;
 			await Enregistrer();
 			return true;
 		}

@@ -510,11 +510,21 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
         private async Task OnSupprimerSuite()
         {
             ApplicationViewModel.Instance.BusyContent = "Suppression du contact...";
-            await _apiFactureManager.Delete(this._FactureListDTO.FactureId);
-            // The busy text is cleared only if the delete call returns without throwing.
-            ApplicationViewModel.Instance.BusyContent = null;
-            // Reruns the parent search so the deleted row leaves the list.
-            _parent.ClickSearchButton();
+            try
+            {
+                await _apiFactureManager.Delete(this._FactureListDTO.FactureId);
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.Toast(new ToastConfig("Erreur lors de la suppression"));
+            }
+            finally
+            {
+                // The busy text is cleared whether or not the delete call throws.
+                ApplicationViewModel.Instance.BusyContent = null;
+                // Reruns the parent search so the deleted row leaves the list.
+                _parent.ClickSearchButton();
+            }
         }
     }
 }

@@ -169,10 +169,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
             {
                 if (this.LignPUHT != value)
                 {
-                    // Dots become commas before parsing, so "12.50" parses as 12.5 only under a
-                    // culture using a comma decimal separator; unparsable text is ignored and the
+                    // Dots and commas become the current culture's decimal separator before parsing,
+                    // so "12.50" and "12,50" both parse as 12.5; unparsable text is ignored and the
                     // old price kept.
-                    if (decimal.TryParse(value.Replace(".", ","), out decimal res))
+                    if (decimal.TryParse(value.Replace(".", ",").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out decimal res))
                     {
                         Business.LignPUHT = res;
                         this.CalculerTVA();

@@ -202,7 +202,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 				UtilisateurManager.EnregistrerDonneesUtilisateurSession(ApplicationViewModel.Instance.Session.User);
 				ApplicationViewModel.Instance.Settings.IsMotDePasseMemorise = IsMotDePasseMemorise;
 				ApplicationViewModel.Instance.Settings.UtilEmail = UtilEmail;
-				ApplicationViewModel.Instance.Settings.UtilMotDePasse = UtilMotDePasse;
+				ApplicationViewModel.Instance.Settings.UtilMotDePasse = IsMotDePasseMemorise ? UtilMotDePasse : null;
 				ApplicationViewModel.Instance.SaveSettings();
 
 				CheckNewVersion(authResponse);
@@ -230,6 +230,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 						return;
 
 					}
+					ApplicationViewModel.Instance.BusyContent = null;
+					UserDialogsExtensions.Toast("Impossible de charger les données de l'organisme.", UserDialogsExtensions.eToastType.Warning);
 				}
 				else
 				{

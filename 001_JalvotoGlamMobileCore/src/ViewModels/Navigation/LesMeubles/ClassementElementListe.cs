@@ -42,15 +42,18 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
                 if (Classement.ClassType != (int)value.Item2)
                 {
                     Classement.ClassType = (int)value.Item2;
+                    // ThesaurusID is cleared before the notifications below, so bindings
+                    // refreshed by them never see the old listed value; a
+                    // value from the previous type would not belong to the new one.
+                    Classement.ThesaurusID = null;
                     RaisePropertyChangedWithTrace(() => TypeSelectionne);
                     RaisePropertyChanged(() => TypeAsString);
                     RaisePropertyChanged(() => LesClassements);
                     RaisePropertyChanged(() => AvecListe);
+                    RaisePropertyChanged(() => SansListe);
                     RaisePropertyChanged(() => EstPrefecture);
-                    // ThesaurusID is cleared only after the notifications above, so bindings
-                    // refreshed by them can still see the old listed value until this line; a
-                    // value from the previous type would not belong to the new one.
-                    Classement.ThesaurusID = null;
+                    RaisePropertyChanged(() => ClassementSelectionne);
+                    RaisePropertyChanged(() => Valeur);
                 }
             }
         }
@@ -149,6 +152,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
                 {
                     Classement.ClassDate = value;
                     RaisePropertyChangedWithTrace(() => ClassDate);
+                    RaisePropertyChanged(() => DateAsString);
                 }
             }
         }

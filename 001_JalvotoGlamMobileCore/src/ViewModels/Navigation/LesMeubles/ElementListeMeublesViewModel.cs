@@ -263,7 +263,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
 
         async Task OnSupprimerSuite()
         {
-            var oMeuble = await MeubleManager.GetMeuble(Meuble.MeubleID);
+            var oMeuble = await MeubleManager.GetMeuble(Meuble.MeubleID != Guid.Empty ? Meuble.MeubleID : Meuble.MeubleIDProvisoire.Value);
             var mgr = new LocalVisiteManager();
             // on controle que le meublé ne possède pas de visites...
             var lst = await mgr.GetListVisiteAvecMeuble(oMeuble.MeubleIDProvisoire);
@@ -322,7 +322,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             await MeubleManager.Extract(Meuble.MeubleID, ApplicationViewModel.Instance.Session.User.UtilisateurID, false);
 
             // 2) Le contact princiapl associé
-            var oIDContact = Meuble.ProprietaireID ?? Meuble.MandataireID;
+            var oIDContact = (Meuble.ProprietaireID != null && Meuble.ProprietaireID != Guid.Empty) ? Meuble.ProprietaireID : Meuble.MandataireID;
             if (oIDContact != null)
             {
                 await ContactManager.Extract(oIDContact.Value, ApplicationViewModel.Instance.Session.User.UtilisateurID, true);

@@ -327,7 +327,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
 
 
             // extraire le propriétaire, à défaut le mandataire
-            var contactid = Meuble.ProprietaireID ?? Meuble.MandataireID;
+            var contactid = (Meuble.ProprietaireID != null && Meuble.ProprietaireID != Guid.Empty) ? Meuble.ProprietaireID : Meuble.MandataireID;
             if (contactid != null)
             {
                 await ContactManager.Extract(contactid.Value, ApplicationViewModel.Instance.Session.User.UtilisateurID, true);

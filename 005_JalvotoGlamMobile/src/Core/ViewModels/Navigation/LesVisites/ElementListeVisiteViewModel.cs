@@ -247,7 +247,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
             // The owner takes precedence; the agent is used only when there is no owner, and with
             // neither no contact is extracted.
-            var contactId = _dto.ProprietaireID ?? _dto.MandataireID;
+            var contactId = (_dto.ProprietaireID != null && _dto.ProprietaireID != Guid.Empty) ? _dto.ProprietaireID : _dto.MandataireID;
             if (contactId != null)
             {
                 await ContactManager.Extract(contactId.Value, ApplicationViewModel.Instance.Session.User.UtilisateurID, true);

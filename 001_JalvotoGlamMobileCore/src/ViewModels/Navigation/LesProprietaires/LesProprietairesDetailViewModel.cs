@@ -263,6 +263,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             }
             catch (Exception)
             {
+                ApplicationViewModel.Instance.BusyContent = null;
                 throw;
             }
         }
@@ -785,22 +786,37 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
 
         async void onEnregistrerCommand()
         {
+            await EnregistrerProprietaire();
+        }
+
+        private async Task<bool> EnregistrerProprietaire()
+        {
             // IsRequiredNomSet and IsRequiredRaisonSocialeSet test the same condition: either a
             // display name or a company name is present.
             if (!IsRequiredNomSet || !IsRequiredRaisonSocialeSet || !IsRequiredTypeSet)
             {
                 UserDialogs.Instance.Toast("Tous les champs obligatoires ne sont pas renseignés");
+                return false;
             }
             else
             {
                 // The rental list and the tabs are rebuilt after saving. The save can assign the
                 // provisional ID that ChargerMeubles needs, and the tab validity flags depend on
                 // the saved fields.
-                await this.SaveProprietaire();
+                try
+                {
+                    await this.SaveProprietaire();
+                }
+                catch (Exception)
+                {
+                    UserDialogs.Instance.Toast("Erreur lors de l'enregistrement");
+                    return false;
+                }
 
                 await ChargerMeubles();
 
                 ConstruireOnglet();
+                return true;
             }
         }
 
@@ -1014,13 +1030,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             });
         }
 
-        public override Task<bool> SaveBusiness()
+        public override async Task<bool> SaveBusiness()
         {
-            // onEnregistrerCommand is async void and is not awaited. The base save runs without
-            // waiting for the contact save, and any exception from that save is not seen here.
-            onEnregistrerCommand();
+            // The base save runs only after the contact save has completed successfully.
+            if (!await EnregistrerProprietaire())
+                return false;
 
-            return base.SaveBusiness();
+            return await base.SaveBusiness();
         }
 
         public Boolean IsRequiredNomSet
@@ -1098,7 +1114,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
                 Proprietaire = isProp ? Business : null,
                 Mandataire = isMandataire ? Business : null,
                 MeubExtraction = ApplicationViewModel.Instance.IsLocal,
-                ProprietaireIDProvisoire = Business.ContactIDProvisoire.Value
+                ProprietaireIDProvisoire = Business.ContactIDProvisoire.GetValueOrDefault()
             };
 
             await ApplicationViewModel.Instance.Navigate<LesMeublesDetailViewModel, Meuble>(nouveauMeuble);

@@ -1066,10 +1066,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
 
         public override async Task<bool> SaveBusiness()
         {
-            // The base save runs even when the required-field check failed or the save threw,
-            // because OnEnregistrerCommandAsync reports problems without returning a result.
+            // Only a successful contact save clears IsMajEnCours, so a failed required-field
+            // check or a save that threw returns false without running the base save.
             await OnEnregistrerCommandAsync();
-            return await base.SaveBusiness();
+            return !IsMajEnCours && await base.SaveBusiness();
         }
         #endregion
         #region "Required "
@@ -1160,7 +1160,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
                 Proprietaire = (proprietaire) ? Business : null,
                 Mandataire = (mandataire) ? Business : null,
                 MeubExtraction = ApplicationViewModel.Instance.IsLocal,
-                ProprietaireIDProvisoire = Business.ContactIDProvisoire.Value
+                ProprietaireIDProvisoire = Business.ContactIDProvisoire.GetValueOrDefault()
             }
             ;
             

@@ -56,6 +56,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         /// </summary>
         private async Task OnDupliquerMeubleSuite()
         {
+            try
+            {
             ApplicationViewModel.Instance.BusyContent = "Duplication du meuble...";
 
             var MeubleToDup = await MeubleManager.GetMeuble(Meuble.MeubleID);
@@ -65,7 +67,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             ApplicationViewModel.Instance.BusyContent = "Enregistrement en cours...";
 
             // An empty id means the fetch gave no saved rental, so nothing is duplicated and the
-            // busy text stays set.
+            // busy text is cleared on exit.
             if (MeubleToDup.MeubleID != System.Guid.Empty)
             {
                 var newMeubleItem = JsonConvert.DeserializeObject<Kmi.Meuble>(serializedParent);
@@ -90,6 +92,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
                 var appVm = ApplicationViewModel.Instance;
                 var _m = await MeubleManager.GetMeuble(_mId);
                 await appVm.Navigate<LesMeubles.LesMeublesDetailViewModel, Kmi.Meuble>(_m);
+            }
+            }
+            finally
+            {
+                ApplicationViewModel.Instance.BusyContent = null;
             }
         }
 

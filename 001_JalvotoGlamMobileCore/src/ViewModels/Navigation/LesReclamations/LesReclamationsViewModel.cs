@@ -362,6 +362,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
 		/// </summary>
 		public async void LoadReclamations()
 		{
+			try
+			{
 			using (UserDialogs.Instance.Loading("Chargement", null, null, true))
 			{
 				var res = await new ApiServiceImpl<Reclamation>().ApiGetList();
@@ -370,6 +372,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
 				// Each row keeps a reference back to this list view model.
 				res.ForEach(x => listUtil.Add(new ElementListeReclamationsViewModel(this, x)));
 				ListeReclamations = listUtil;
+			}
+			}
+			catch (Exception)
+			{
+				UserDialogs.Instance.Toast("Erreur lors du chargement");
 			}
 		}
 

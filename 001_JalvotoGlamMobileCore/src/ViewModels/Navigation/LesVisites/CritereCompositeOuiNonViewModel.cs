@@ -84,7 +84,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 AfficherNumero = AfficherNumero,
                 CommentairesIndependant = CommentairesIndependant,
                 AfficherCouleurResultat = AfficherCouleurResultat,
-                ComprisCompletion = ComprisCompletion
+                ComprisCompletion = ComprisCompletion,
+                _nombreMiniAValider = _nombreMiniAValider
             };
         }
 

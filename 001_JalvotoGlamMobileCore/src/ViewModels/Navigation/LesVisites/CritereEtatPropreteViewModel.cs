@@ -55,6 +55,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 {
                     Etat.Valeur = 0;
                     Proprete.Valeur = 0;
+                    OnSousValeurChanged();
                     return;
                 }
                 var tableauSeparateur = value.Split(new char[] { '/' });

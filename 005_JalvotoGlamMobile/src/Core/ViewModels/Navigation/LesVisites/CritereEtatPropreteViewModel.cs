@@ -59,12 +59,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
             set
             {
                 base.ValeurAsString = value;
-                // Null or empty input resets both sub-notes to 0 and returns before the average is
-                // recomputed.
+                // Null or empty input resets both sub-notes to 0 and recomputes the average.
                 if (string.IsNullOrEmpty(value))
                 {
                     Etat.Valeur = 0;
                     Proprete.Valeur = 0;
+                    OnSousValeurChanged();
                     return;
                 }
 

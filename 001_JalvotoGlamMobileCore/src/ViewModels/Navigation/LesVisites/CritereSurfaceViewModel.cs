@@ -24,7 +24,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 {
                     // Invariant culture makes "12.5" parse the same whatever the device locale.
                     // Empty text leaves the previous value in place.
-                    Valeur = double.Parse(value, CultureInfo.InvariantCulture);
+                    Valeur = double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
                 }
             }
         }

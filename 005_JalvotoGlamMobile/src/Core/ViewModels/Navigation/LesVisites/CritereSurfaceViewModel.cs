@@ -35,9 +35,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
                 base.ValeurAsString = value;
                 if (!string.IsNullOrEmpty(value))
                 {
-                    // Invariant culture expects '.' as the decimal separator. Non-numeric text
+                    // A comma is read as the decimal separator, like '.'. Non-numeric text
                     // throws, and null or empty input keeps the previous value.
-                    double valeur = double.Parse(value, CultureInfo.InvariantCulture);
+                    double valeur = double.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
                     // The value is rounded to one decimal: 12.46 becomes 12.5.
                     this.Valeur = Math.Round(valeur, 1);
                 }

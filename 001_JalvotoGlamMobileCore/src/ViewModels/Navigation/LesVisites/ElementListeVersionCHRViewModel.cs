@@ -47,9 +47,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public void ActualiserReference(Visite version)
         {
-            if (version.VisiteReferenceID != default)
+            if (visite.VisiteReferenceID != default)
             {
-                version.VisiteReference = version;
+                visite.VisiteReference = version;
             }
         }
 

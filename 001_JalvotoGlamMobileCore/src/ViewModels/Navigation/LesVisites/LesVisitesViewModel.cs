@@ -173,7 +173,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
                 // Each row gets this screen and the three managers, so its actions go through the
                 // same online or local source.
-                listVisiteDto.ForEach(x => listVisite.Add(new ElementListeVisiteViewModel(this, x, this.VisiteManager, this.MeubleManager, this.ContactManager)));
+                listVisiteDto?.ForEach(x => listVisite.Add(new ElementListeVisiteViewModel(this, x, this.VisiteManager, this.MeubleManager, this.ContactManager)));
                 this.ListeVisites = new ObservableCollection<ElementListeVisiteViewModel>(listVisite);
             }
         }
@@ -196,6 +196,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                     Visite visiteLocale = await localVisiteManager.GetVisite(VisiteID);
                     if (visiteLocale != null) { visite = visiteLocale; }
                 }
+                if (visite == null) { return; }
                 Meuble meuble = visite.Meuble;
 
                 // Some visits carry their rental and some carry only its ID. In the second case

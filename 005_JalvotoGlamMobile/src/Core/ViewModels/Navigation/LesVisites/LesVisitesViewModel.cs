@@ -123,7 +123,7 @@ public class LesVisitesViewModel
         List<ElementListeVisiteViewModel> listVisite = new List<ElementListeVisiteViewModel>();
         // Each row gets this view model and the same managers, so it acts on the same source
         // (local or API) as the list.
-        result.ForEach(x =>
+        result?.ForEach(x =>
          {
              listVisite.Add(new ElementListeVisiteViewModel(this, x, VisiteManager, MeubleManager, ContactManager));
          });
@@ -163,8 +163,8 @@ public class LesVisitesViewModel
             }
         }
 
-        // The visite loaded above is dereferenced here without a null check, so the identifier
-        // must belong to an existing visite.
+        // A visite that is not found leaves the list as it is.
+        if (visite == null) { return; }
         Meuble meuble = visite.Meuble;
 
         // comme Visite.Meuble est IgnoredAttribute

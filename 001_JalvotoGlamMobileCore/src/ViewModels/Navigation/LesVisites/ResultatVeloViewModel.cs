@@ -114,6 +114,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // from the filled-in values.
             InitCriteres();
             InitSaisies();
+            CalculerPoint(LaVisite, GetAllCriteres());
             InitChapitres();
             await InitVersions();
             ActualiserResultat();
@@ -2573,9 +2574,17 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// <summary>
         /// Enregistrement de la visite
         /// </summary>
-        void OnEnregistrer()
+        async void OnEnregistrer()
         {
-            SaveBusiness();
+            try
+            {
+                await SaveBusiness();
+            }
+            catch (Exception)
+            {
+                ApplicationViewModel.Instance.BusyContent = null;
+                UserDialogsExtensions.Toast("L'enregistrement de la visite a échoué", UserDialogsExtensions.eToastType.Warning);
+            }
         }
 
         /// <summary>
@@ -2648,7 +2657,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                return this.DateVisite != null;
+                return !string.IsNullOrEmpty(this.DateVisite);
             }
         }
 
@@ -2659,7 +2668,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             get
             {
-                return this.SuiviAdmin_TechnicienSelectionne?.TechnicienId != Guid.Empty;
+                return (this.SuiviAdmin_TechnicienSelectionne?.TechnicienId ?? Guid.Empty) != Guid.Empty;
             }
         }
 

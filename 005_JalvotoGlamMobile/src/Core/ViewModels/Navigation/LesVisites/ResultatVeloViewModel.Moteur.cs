@@ -498,13 +498,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             }
         }
 
-        public bool IsRequiredDateVisiteSet => DateVisite != null;
+        public bool IsRequiredDateVisiteSet => !string.IsNullOrEmpty(DateVisite);
 
         /// <summary>
-        /// True when no technician is selected, because null differs from Guid.Empty. Only a
-        /// selected entry with an empty ID fails.
+        /// False when no technician is selected or the selected entry has an empty ID.
         /// </summary>
-        public bool IsRequiredTechnicienSet => SuiviAdmin_TechnicienSelectionne?.TechnicienId != Guid.Empty;
+        public bool IsRequiredTechnicienSet => (SuiviAdmin_TechnicienSelectionne?.TechnicienId ?? Guid.Empty) != Guid.Empty;
 
         public bool FormulaireOK => IsRequiredDateVisiteSet && IsRequiredTechnicienSet;
 

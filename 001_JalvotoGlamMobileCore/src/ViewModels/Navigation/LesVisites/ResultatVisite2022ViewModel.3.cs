@@ -657,15 +657,25 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
 
             ApplicationViewModel.Instance.BusyContent = "Enregistrement en cours...";
-            // Versions are saved one after another. A failing save throws before BusyContent and
-            // IsMajEnCours are reset.
-            foreach (var vv in Versions)
+            // Versions are saved one after another. A failing save stops the loop and leaves
+            // IsMajEnCours set.
+            try
             {
-                await VisiteManager.Enregistrer(vv.visite);
+                foreach (var vv in Versions)
+                {
+                    await VisiteManager.Enregistrer(vv.visite);
+                }
+                await RaisePropertyChangedWithTrace(() => Versions);
             }
-            await RaisePropertyChangedWithTrace(() => Versions);
-
-            ApplicationViewModel.Instance.BusyContent = null;
+            catch (Exception)
+            {
+                UserDialogsExtensions.Toast("L'enregistrement a échoué", UserDialogsExtensions.eToastType.Warning);
+                return false;
+            }
+            finally
+            {
+                ApplicationViewModel.Instance.BusyContent = null;
+            }
             // Clearing the pending flag stops ConfirmNavigationOnglet from prompting again.
             IsMajEnCours = false;
             return true;
@@ -872,10 +882,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         public bool ClassementRempli => _visiteViewModel.Visite?.VisiClassementDemande != null;
 
         /// <summary>
-        /// A null selected technician compares null != Guid.Empty, which is true, so a missing
-        /// selection passes this check; only an explicit empty id fails.
+        /// A missing selection is treated as an empty id, so both a missing selection and an
+        /// explicit empty id fail this check.
         /// </summary>
-        public bool IsRequiredTechnicienSet => SuiviAdmin_TechnicienSelectionne?.TechnicienId != Guid.Empty;
+        public bool IsRequiredTechnicienSet => (SuiviAdmin_TechnicienSelectionne?.TechnicienId ?? Guid.Empty) != Guid.Empty;
 
         /// <summary>
         /// Dereferences SuiviAdmin_ClassementEnCoursSelectionne without a null check, so

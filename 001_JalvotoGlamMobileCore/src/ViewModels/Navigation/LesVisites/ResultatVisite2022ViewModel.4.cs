@@ -68,14 +68,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                     Message = "Confirmez-vous l'annulation de la récupération en mode mobile de cette visite ?",
                     OnAction = async (result) =>
                     {
-                        // The offline flags are cleared even when the user declines, so the screen
-                        // leaves extraction mode either way.
-                        if (result)
-                        {
-                            // The server cancellation is awaited before local flags change, so
-                            // they are reset only after it returns.
-                            await VisiteManager.CancelExtract(LaVisite);
-                        }
+                        // The offline flags are cleared only when the user confirms, so the screen
+                        // stays in extraction mode otherwise.
+                        if (!result)
+                            return;
+
+                        // The server cancellation is awaited before local flags change, so
+                        // they are reset only after it returns.
+                        await VisiteManager.CancelExtract(LaVisite);
                         
                         LaVisite.ExisteOffline = false;
                         LaVisite.VisiExtraction = false;

@@ -268,11 +268,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         private DonneeResultat[] Donnees { get; set; }
 
         /// <summary>
-        /// The index is computed as Math.Min(ClassementDemande - 1, 0), the same expression
+        /// The index is computed as Math.Max(ClassementDemande - 1, 0), the same expression
         /// CalculerTableauResultat uses when it writes its result, so these reads land on the slot
         /// that was filled.
         /// </summary>
-        private DonneeResultat DonneesClasssementDemande => Donnees[Math.Min(ClassementDemande - 1, 0)];
+        private DonneeResultat DonneesClasssementDemande => Donnees[Math.Max(ClassementDemande - 1, 0)];
 
         /// <summary>
         /// Each points property guards on Donnees being null, because the view may bind to it
@@ -332,7 +332,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 // DonneesClasssementDemande reads from. The other four stay as freshly built
                 // DonneeResultat instances. CalculerPoints gets every engine criterion plus the
                 // answered ones from Criteres.
-                Donnees[Math.Min(ClassementDemande - 1, 0)] = DonneeResultat.CalculerPoints(_visiteViewModel.Visite, critereAll.ToList(), criteresRepondus.Select(c => c.Value).ToList());
+                Donnees[Math.Max(ClassementDemande - 1, 0)] = DonneeResultat.CalculerPoints(_visiteViewModel.Visite, critereAll.ToList(), criteresRepondus.Select(c => c.Value).ToList());
 
                 // Each derived property is notified one by one, because the view binds to them
                 // individually and Donnees itself is private.

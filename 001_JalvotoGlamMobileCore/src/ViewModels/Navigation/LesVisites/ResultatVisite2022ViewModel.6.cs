@@ -455,8 +455,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         private VisiteMoteur NouvelleVersionVisite()
         {
             // The reference of every new version is the version numbered 1, not the one on screen,
-            // so all versions point to the same root; First throws if no version carries number 1.
-            var lastVisite = Versions.First(x => x.VisiVersion == 1);
+            // so all versions point to the same root; a version with no number counts as 1.
+            var lastVisite = Versions.First(x => x.VisiVersion.GetValueOrDefault(1) == 1);
             var oVisite = VisiteMoteurFromVisite(_visiteViewModel.Visite);
             var visiteId = oVisite.VisiteID != Guid.Empty ? oVisite.VisiteID : oVisite.VisiteIDProvisoire;
             var ElementListeVersionVisite = Versions.FirstOrDefault(x => x.VisiteID == visiteId);

@@ -754,9 +754,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         /// <summary>
         /// Collapses only one round of double spaces: four spaces become two. A null help text
-        /// throws here.
+        /// gives null here.
         /// </summary>
-        public string TexteAide => CurrentCritereViewModel?.Critere?.Aide.Trim().Replace("  ", " ");
+        public string TexteAide => CurrentCritereViewModel?.Critere?.Aide?.Trim().Replace("  ", " ");
 
         public string TitrePopup => $"{CurrentCritereViewModel?.Numero} - {CurrentCritereViewModel?.Critere?.LibelleCourt}";
 

@@ -278,10 +278,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         }
 
         /// <summary>
-        /// This throws if the criterion exists but has no help text. Only one pass collapses
+        /// This is null if the criterion exists but has no help text. Only one pass collapses
         /// doubled spaces, so three spaces become two.
         /// </summary>
-        public string TexteAide => CurrentCritereViewModel?.Critere?.Aide.Trim().Replace("  ", " ");
+        public string TexteAide => CurrentCritereViewModel?.Critere?.Aide?.Trim().Replace("  ", " ");
 
         public bool IsSaisieCommentaireVisible
         {
@@ -457,13 +457,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // The engine visit is rebuilt from the visit returned by the manager. Its XML data is
             // deserialised after the property copy, so it replaces whatever Donnees the copy set.
             // The criteria model is then rebuilt before InitDonnees reloads everything.
-            // InitDonnees is not awaited here, so RaiseAllPropertiesChanged and the reset of
-            // IsMajEnCours may run before versions and the result are loaded.
+            // InitDonnees is awaited here, so versions and the result are loaded before
+            // RaiseAllPropertiesChanged and the reset of IsMajEnCours run.
             VisiteMoteur = VisiteMoteurFromVisite(visite);
             VisiteMoteur.Donnees = XMLHelper.DeserializeXML<VisiteDonnees>(visite.VisiDonnees);
 
             InitCritereModel();
-            InitDonnees();
+            await InitDonnees();
             await RaiseAllPropertiesChanged();
 
             IsMajEnCours = false;

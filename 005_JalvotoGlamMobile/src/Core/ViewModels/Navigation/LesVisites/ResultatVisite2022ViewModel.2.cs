@@ -808,10 +808,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         }
 
         /// <summary>
-        /// Throws if a criterion has a null Aide. Only one pass of double-space replacement is
+        /// This is null if a criterion has a null Aide. Only one pass of double-space replacement is
         /// made, so three spaces become two.
         /// </summary>
-        public string TexteAide => CurrentCritereViewModel?.Critere?.Aide.Trim().Replace("  "," ");
+        public string TexteAide => CurrentCritereViewModel?.Critere?.Aide?.Trim().Replace("  "," ");
 
         /// <summary>
         /// Yields " - " when no criterion is selected.

@@ -82,6 +82,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                         // The server call is made only when the user confirms.
                         await VisiteManager.CancelExtract(LaVisite);
                     }
+                    if (!result) return;
                     LaVisite.ExisteOffline = false;
                     LaVisite.VisiExtraction = false;
                     // These properties all read ExisteOffline or VisiExtraction, so they must be

@@ -137,7 +137,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 if (_ElementComboBoxCritereViewModelSelectionne != value)
                 {
                     // On se charge de set la valeur du critère
-                    Valeur = ((float)value.Value);
+                    if (value != null)
+                        Valeur = ((float)value.Value);
                     SetProperty(ref _ElementComboBoxCritereViewModelSelectionne, value);
                 }
             }
@@ -168,9 +169,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             {
                 base.ValeurAsString = value;
                 float d;
-                if (!String.IsNullOrEmpty(value) && float.TryParse(value, out d))
+                if (!String.IsNullOrEmpty(value) && float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d))
                 {
-                    Valeur = float.Parse(d.ToString(), CultureInfo.InvariantCulture);
+                    Valeur = d;
                     // The matching element is found by exact float equality with Valeur. When
                     // nothing matches, FirstOrDefault gives null.
                     ElementComboBoxCritereViewModelSelectionne = ListeElementComboBoxCritereViewModel.FirstOrDefault(x => x.Value == Valeur);
@@ -331,7 +332,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public override CritereViewModel DoClone()
         {
-            return new CritereCommunOuiNonViewModel(Numero, ResultatViewModel) { Criteres = Criteres.Select(x => (CritereOuiNonViewModel)x.Clone()).ToList(), AfficherNumero = AfficherNumero, CommentairesIndependant = CommentairesIndependant, AfficherCouleurResultat = AfficherCouleurResultat, ComprisCompletion = ComprisCompletion };
+            return new CritereCommunOuiNonViewModel(Numero, ResultatViewModel, _modeET, _nombreMiniAValider, AfficherNumero, _criteresLies) { Criteres = Criteres.Select(x => (CritereOuiNonViewModel)x.Clone()).ToList(), AfficherNumero = AfficherNumero, CommentairesIndependant = CommentairesIndependant, AfficherCouleurResultat = AfficherCouleurResultat, ComprisCompletion = ComprisCompletion };
         }
 
         public override void OnSousValeurChanged()
@@ -497,8 +498,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// <returns></returns>
         public static double? CalculerValeurComposite(CritereViewModel<double>[] criteres)
         {
-            // An empty array passes this check and ends in 0 / 0, which for doubles yields NaN.
-            if (criteres.Any(q => !q.Valeur.HasValue))
+            // An empty array has no value to average, so it gives no value.
+            if (!criteres.Any() || criteres.Any(q => !q.Valeur.HasValue))
                 return null;
             // Récupération de la moyenne des valeurs
             return Math.Round(criteres.Sum(q => q.Valeur.Value) / criteres.Count(), 1);
@@ -535,7 +536,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// <returns></returns>
         public static double? CalculerValeurComposite(CritereViewModel<int>[] criteres)
         {
-            if (criteres.Any(q => !q.Valeur.HasValue))
+            if (!criteres.Any() || criteres.Any(q => !q.Valeur.HasValue))
                 return null;
             // Récupération de la moyenne des valeurs
             return Math.Round(((double)criteres.Sum(q => q.Valeur.Value)) / ((double)criteres.Count()), 1);
@@ -676,7 +677,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // The order matters here: compute Valeur, copy it into Resultat, push it onto every
             // composite, then notify the visit result, so the visit reads results that are already
             // up to date.
-            var criteres = Criteres.ToList();
+            var criteres = GetCriteres().ToList();
             Valeur = CalculerValeurComposite(this, criteres, _modeCommunET, _modeCompositeET, _nombreCommunMiniAValider, _nombreCompositeMiniAValider);
             OnValeurChanged();
             criteres.ToList().ForEach(x =>

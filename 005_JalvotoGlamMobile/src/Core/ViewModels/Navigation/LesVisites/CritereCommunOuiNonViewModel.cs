@@ -196,8 +196,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         public static double? CalculerValeurComposite(CritereViewModel<double>[] criteres)
         {
             // Any unanswered child makes the average null rather than averaging only the answered
-            // ones.
-            if (criteres.Any(q => !q.Valeur.HasValue))
+            // ones; an empty array has no value to average, so it gives no value either.
+            if (!criteres.Any() || criteres.Any(q => !q.Valeur.HasValue))
             {
                 return null;
             }
@@ -235,7 +235,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public static double? CalculerValeurComposite(CritereViewModel<int>[] criteres)
         {
-            if (criteres.Any(q => !q.Valeur.HasValue))
+            if (!criteres.Any() || criteres.Any(q => !q.Valeur.HasValue))
             {
                 return null;
             }
@@ -379,7 +379,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public override void OnSousValeurChanged()
         {
-            var crits = Criteres;
+            var crits = GetCriteres().ToList();
             Valeur = CalculerValeurComposite(this, crits, _modeCommunET, _modeCompositeET, _nombreCommunMiniAValider, _nombreCompositeMiniAValider);
             // Every group gets the shared result and raises its all-true/all-false flags so the
             // buttons refresh.

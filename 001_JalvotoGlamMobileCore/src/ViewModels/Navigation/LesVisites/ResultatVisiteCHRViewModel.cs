@@ -145,10 +145,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 			// throws.
 			for (var i = 1; i <= 243; i++)
 			{
-				// Matching on EndsWith is needed because the number is not padded inside the
-				// property name. The 14-character filter keeps shorter names from matching, so 3
-				// does not pick up a name ending in 13 or 243.
-				IInfoCritere infoCritere = (IInfoCritere)listeProprietes.First(x => x.Name.EndsWith(i.ToString())).GetValue(this);
+				// The three characters after "ViewModel_C" are read as a number and compared with
+				// the criterion number, so 3 does not pick up a name ending in 13 or 243.
+				IInfoCritere infoCritere = (IInfoCritere)listeProprietes.First(x => int.TryParse(x.Name.Substring(11), out var numero) && numero == i).GetValue(this);
 				// FirstOrDefault yields null when the engine has no criterion with this number,
 				// and the next line then throws.
 				infoCritere.Critere = ListeCriteres.FirstOrDefault(x => x.Numero == i);

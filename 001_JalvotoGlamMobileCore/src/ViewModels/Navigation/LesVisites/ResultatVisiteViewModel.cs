@@ -2322,17 +2322,18 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         }
         private void onAnnulerExtraction(bool entiteSeule)
         {
-            // The offline flags are cleared and the view refreshed whether or not the user
-            // confirms. Only the server call depends on the answer.
+            // The offline flags are cleared and the view refreshed only when the user
+            // confirms, after the server call.
             UserDialogs.Instance.Confirm(new ConfirmConfig()
             {
                 Message = "Confirmez-vous l'annulation de cette visite ?",
                 OnAction = async result =>
                 {
-                    if (result)
+                    if (!result)
                     {
-                        await VisiteManager.CancelExtract(LaVisite);
+                        return;
                     }
+                    await VisiteManager.CancelExtract(LaVisite);
                     this.LaVisite.ExisteOffline = false;
                     this.LaVisite.VisiExtraction = false;
 

@@ -66,13 +66,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 			{
 				return _visite.VisiStatut.HasValue && _visite.VisiStatut.Value == eStatutVisite.Terminee;
 			}
-			// The setter ignores the value passed in: any assignment, even false, marks the visit
-			// finished, and nothing here can return it to another status.
+			// Setting true marks the visit finished; setting false returns it to in progress.
 			set
 			{
-				if (!_visite.VisiStatut.HasValue || _visite.VisiStatut.Value != eStatutVisite.Terminee)
+				if (EtatEstTermine != value)
 				{
-					_visite.VisiStatut = eStatutVisite.Terminee;
+					_visite.VisiStatut = value ? eStatutVisite.Terminee : eStatutVisite.Encours;
 					_resultat.UpdateIsMaj(true);
 					RaisePropertyChanged(() => this.EtatEstTermine);
 				}

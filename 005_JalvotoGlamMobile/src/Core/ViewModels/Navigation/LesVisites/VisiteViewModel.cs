@@ -54,17 +54,16 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         #region Status
         /// <summary>
-        /// Setting this can only mark the visit finished. Assigning false is ignored, and the
-        /// status never goes back from here.
+        /// Setting true marks the visit finished; setting false returns it to in progress.
         /// </summary>
         public bool EtatEstTermine
         {
             get => _visite.VisiStatut == eStatutVisite.Termine;
             set
             {
-                if (_visite.VisiStatut != eStatutVisite.Termine)
+                if (EtatEstTermine != value)
                 {
-                    _visite.VisiStatut = eStatutVisite.Termine;
+                    _visite.VisiStatut = value ? eStatutVisite.Termine : eStatutVisite.EnCours;
                     _resultat.UpdateIsMaj(true);
                     RaisePropertyChanged(() => EtatEstTermine);
                 }

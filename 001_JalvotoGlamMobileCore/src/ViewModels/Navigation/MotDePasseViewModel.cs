@@ -123,12 +123,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 					ApplicationViewModel.Instance.BusyContent = "Recherche des données de l'organisme";
 
 					Organisme result = await OrganismeManager.GetOrganisme(ApplicationViewModel.Instance.Session.User.OrganismeID.Value);
+					ApplicationViewModel.Instance.BusyContent = null;
 					if (result != null)
 					{
 						ApplicationViewModel.Instance.Session.User.Organisme = result;
 						ApplicationViewModel.Instance.NaviguerApresIdentification();
 						return;
 					}
+					UserDialogs.Instance.Toast(new ToastConfig("Données de l'organisme introuvables"));
 				}
 				else
 				{

@@ -91,7 +91,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Controls
             if (e.PropertyName == nameof(IsEnabled))
             {
                 bool isEnable = ((sender as CustomEntryFieldCalendar).IsEnabled);
-                Champ.IsReadOnly = isEnable;
+                Champ.IsReadOnly = !isEnable;
 
                 IconCalendar.IsEnabled = isEnable;
                 FrameWrapping.IsEnabled = isEnable;

@@ -15,9 +15,8 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesMeubles
 		{
 			InitializeComponent ();
 
-            // This entry is added without a key, so it is found by its type; the state converter
-            // is looked up by its string key.
-            Resources.Add(new InvertedBoolConverter());
+            // Both converters are added under string keys and are looked up by those keys.
+            Resources.Add(nameof(InvertedBoolConverter), new InvertedBoolConverter());
             Resources.Add("EtatMeubleConverter", new EtatMeubleConverter());
         }
 

@@ -30,7 +30,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC {
 
             // Informations générales de la visite
             var grilleInfos = new Grid {
-                HeightRequest = 20,
+                HeightRequest = 20 + 2 * 12,
                 Padding = new Thickness(12),
                 BackgroundColor = (Color)RessourceStatique("CouleurFondBlocDescription"),
                 ColumnSpacing = 20

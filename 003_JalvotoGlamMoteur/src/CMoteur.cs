@@ -724,9 +724,9 @@ namespace Jalvoto.Glam.Moteur
                     this.MAJStatut41(res);
                     this.AffecterValeursCriteres40Et41(res);
                     this.MAJStatut42(res);
-                    // traitement is false here, so the lighting result is not recomputed against
-                    // the new threshold. Only the points and the totals are refreshed.
-                    this.NotifierChangementCritere((int)eNumcriteres.CRITERE_51_CUISINE_ECLAIRAGE_FORCE, res, false, true);
+                    // traitement is true here, so the lighting result is recomputed against
+                    // the new threshold before the points and the totals are refreshed.
+                    this.NotifierChangementCritere((int)eNumcriteres.CRITERE_51_CUISINE_ECLAIRAGE_FORCE, res, true, true);
                     this.MAJStatut53(res);
                     this.MAJStatut54(res);
                     this.MAJStatut63(res);
@@ -1312,7 +1312,7 @@ namespace Jalvoto.Glam.Moteur
             // recalculation.
             _evalCritere39 = true;
             
-            NotifierChangementCritere(Convert.ToInt32(eNumcriteres.CRITERE_39_ENTREE_DEGAGEMENT_PLUSIEURS), res, false, true);
+            NotifierChangementCritere(Convert.ToInt32(eNumcriteres.CRITERE_39_ENTREE_DEGAGEMENT_PLUSIEURS), res, true, true);
 
             AffecterValeursCriteres40Et41(res);
 
@@ -1632,9 +1632,9 @@ namespace Jalvoto.Glam.Moteur
             this.MAJStatut63(res);
             foreach (int numeroCritere in Range(81, 85))
             {
-                // traitement is false, so cleanliness results are not compared again with the new
-                // threshold. Only the points follow the existing results.
-                this.NotifierChangementCritere(numeroCritere, res, false, true);
+                // traitement is true, so cleanliness results are compared again with the new
+                // threshold, and the points follow the recomputed results.
+                this.NotifierChangementCritere(numeroCritere, res, true, true);
             }
             this.ActualiserResultat(res);
         }

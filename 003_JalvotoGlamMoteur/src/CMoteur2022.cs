@@ -901,8 +901,7 @@ namespace Jalvoto.Glam.Moteur
         }
 
         /// <summary>
-        /// Older rules: a value below 4 sets only categories 3 to 5 to NA, and leaves categories 1
-        /// and 2 with whatever status they already had.
+        /// Older rules: a value below 4 sets every category to NA.
         /// </summary>
         private void MAJStatut18_base(IResultat res)
         {
@@ -910,7 +909,7 @@ namespace Jalvoto.Glam.Moteur
             var oCritere18 = this._Criteres[18];
             if (oQ2 < 4)
             {
-                for (int i = 3; i <= 5; i++)
+                for (int i = 1; i <= 5; i++)
                 {
                     oCritere18.StatutParCategorie[i] = eStatutCritere.NA;
                 }

@@ -28,11 +28,11 @@ internal class FallbackPopupService : IPopupPlatformService
     public async Task DismissPopupAsync(BasePopupPage page)
     {
         var mainPage = PageResolver.GetCurrentPage();
-        // Pops only when a modal exists; the top modal is removed, which need not be the given
-        // page.
-        if (mainPage?.Navigation.ModalStack.Count > 0)
+        // Pops only when the given page is the top modal.
+        var modalStack = mainPage?.Navigation.ModalStack;
+        if (modalStack?.Count > 0 && ReferenceEquals(modalStack[modalStack.Count - 1], page))
         {
-            await mainPage.Navigation.PopModalAsync();
+            await mainPage!.Navigation.PopModalAsync();
         }
     }
 }

@@ -7,7 +7,7 @@ using Jalvoto.Glam.Mobile.Forms;
 
 namespace Jalvoto.Glam.Mobile
 {
-    public partial class App : Application
+    public partial class App : global::Microsoft.Maui.Controls.Application
     {
         public App()
         {

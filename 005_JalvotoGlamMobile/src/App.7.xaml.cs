@@ -95,8 +95,8 @@ public partial class App : Application
             Task.Delay(TimeSpan.FromMinutes(5))
                 .ContinueWith(_ => isExecuting = false, TaskContinuationOptions.OnlyOnRanToCompletion);
 
-            // Boucle d'exécution
-            while (isExecuting)
+            // Vérification d'exécution, sans bloquer le fil principal
+            if (!isExecuting)
             {
                 // Vérifie si la tâche d'attente a terminé pour sortir de la boucle
                 if (isExecuting == false)

@@ -35,7 +35,7 @@ public class NoArrowScrollViewHandler : ScrollViewHandler
                         || e.Key == VirtualKey.Down)
         {
             // le composant SfComboBox a le focus
-            var element = FocusManager.GetFocusedElement() as Microsoft.UI.Xaml.FrameworkElement;
+            var element = FocusManager.GetFocusedElement(PlatformView.XamlRoot) as Microsoft.UI.Xaml.FrameworkElement;
             // Outside a combo box the key is left unhandled and reaches the ScrollViewer as usual.
             if (IsInsideSfComboBox(element))
             {

@@ -127,8 +127,14 @@ namespace Jalvoto.Glam.Mobile.Core.Extension
                 if (MopupService.Instance.PopupStack.Count > 0 && !_closePopupBusy == true)
                 {
                     _closePopupBusy = true;
-                    await MopupService.Instance.PopAllAsync(false);
-                    _closePopupBusy = false;
+                    try
+                    {
+                        await MopupService.Instance.PopAllAsync(false);
+                    }
+                    finally
+                    {
+                        _closePopupBusy = false;
+                    }
                 }
             }
             catch (Exception)

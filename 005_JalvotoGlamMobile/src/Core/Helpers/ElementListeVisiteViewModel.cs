@@ -142,7 +142,7 @@ public class ElementListeVisiteViewModel : BaseViewModel
             if (Parent is LesMeublesDetailViewModel meublesDetailViewModel)
                 meubleID = meublesDetailViewModel.MeubleID;
 
-            await VisiteManager.Dupliquer(Id, meubleID);
+            await VisiteManager.Dupliquer(IdUtilise, meubleID);
             Parent.OnVisitesChanged();
             await Extension.UserDialogsExtensions.EndingLoading();
         }

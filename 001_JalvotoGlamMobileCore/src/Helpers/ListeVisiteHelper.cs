@@ -14,7 +14,7 @@ namespace Jalvoto.Glam.Mobile.Core.Helpers
             // Principal versions have a null or empty VisiteReferenceID; other versions point to
             // their principal's id.
             var groupingByReferenceVisiteID = visites.GroupBy(x => x.VisiteReferenceID);
-            var resultWithReference = groupingByReferenceVisiteID.FirstOrDefault(x => x.Key is null || x.Key == Guid.Empty);
+            var resultWithReference = visites.Where(x => x.VisiteReferenceID is null || x.VisiteReferenceID == Guid.Empty).ToList();
 
             var visitesFusionnees = new List<ElementListeGroupementVisitesViewModel>();
 

@@ -18,8 +18,8 @@ public static class ListeVisiteHelper
     {
         List<ElementListeGroupementVisitesViewModel> groups = new();
 
-        // Only the group with a null or empty reference is taken: those are the main versions.
-        var visitesGrouped = visites.GroupBy(x => x.VisiteReferenceID).FirstOrDefault(x => x.Key == null || x.Key == Guid.Empty);
+        // Only the visits with a null or empty reference are taken: those are the main versions.
+        var visitesGrouped = visites.Where(x => x.VisiteReferenceID == null || x.VisiteReferenceID == Guid.Empty).ToList();
         if (visitesGrouped != null)
         {
             foreach (var v in visitesGrouped)

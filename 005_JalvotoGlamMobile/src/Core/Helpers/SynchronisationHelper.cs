@@ -143,6 +143,8 @@ public static class SynchronisationHelper
         var Contact = ListeContactOffLine.FirstOrDefault(x => x.ContactIDProvisoire == ContactId);
         if(Contact != null)
         {
+            if(Contact.SynchroniseOK)
+                return null;
             ApiContactManager ApiContactManager = new ApiContactManager();
             await ApiContactManager.Synchronize(Contact);
             ApiContactManager.DoDeleteLocal(Contact,true);

@@ -22,12 +22,12 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Implementations
 
 		public async Task<Classement> GetClassement(Guid classementID)
 		{
-			return await Get<Classement>($@"{"/api/Meuble/GetMeuble"}/{classementID}");
+			return await Get<Classement>($@"{"/api/Classement/GetClassement"}/{classementID}");
 		}
 
 		public async Task<Classement> Enregistrer(Classement oClassement)
 		{
-			return await Post<Classement, Classement>($@"/api/Meuble/Enregistrer", oClassement);
+			return await Post<Classement, Classement>($@"/api/Classement/Enregistrer", oClassement);
 		}
 
 		/// <summary>

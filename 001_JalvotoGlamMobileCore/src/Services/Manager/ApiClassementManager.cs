@@ -10,7 +10,7 @@ using Jalvoto.Glam.Mobile.Core.Extension;
 namespace Jalvoto.Glam.Mobile.Core.Services.Manager
 {
     /// <summary>
-    /// Reads a classement by ID from the Meuble route through the shared API client.
+    /// Reads a classement by ID from the Classement route through the shared API client.
     /// </summary>
     internal class ApiClassementManager : BaseManager
     {
@@ -20,8 +20,8 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
 
         public async Task<Classement> GetClassement(Guid classementID)
         {
-            // UriCombine appends the ID as a path segment after GetMeuble.
-            var meuble = await ApplicationViewModel.Instance.APIClient.GetAsync<Classement>("/api/Meuble/GetMeuble".UriCombine(classementID.ToString()));
+            // UriCombine appends the ID as a path segment after GetClassement.
+            var meuble = await ApplicationViewModel.Instance.APIClient.GetAsync<Classement>("/api/Classement/GetClassement".UriCombine(classementID.ToString()));
             return meuble;
         }
     }

@@ -16,15 +16,15 @@ public class ApiClassementService : ApiServiceImpl<Classement>
 
     public async Task<Classement> GetClassement(System.Guid classementID)
     {
-        // Calls the Meuble endpoint with the classement id and deserialises the reply as a
+        // Calls the Classement endpoint with the classement id and deserialises the reply as a
         // Classement.
-        return await Get<Classement>($"{"/api/Meuble/GetMeuble"}/{classementID}");
+        return await Get<Classement>($"{"/api/Classement/GetClassement"}/{classementID}");
     }
 
     public async Task<Classement> Enregistrer(Classement oClassement)
     {
-        // Posts to the Meuble save endpoint and expects a Classement back.
-        return await Post<Classement, Classement>($"{"/api/Meuble/Enregistrer"}", oClassement);
+        // Posts to the Classement save endpoint and expects a Classement back.
+        return await Post<Classement, Classement>($"{"/api/Classement/Enregistrer"}", oClassement);
     }
 
     public async Task<Meuble> Synchronize(CriteresMeubleSynchro CriteresMeubleSynchro)

@@ -11,9 +11,9 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Manager
 
     public async Task<Jalvoto.Glam.Models.Classement> GetClassement(Guid classementID)
     {
-      // The id is appended to the GetMeuble route, and the reply is read as a Classement.
+      // The id is appended to the GetClassement route, and the reply is read as a Classement.
       return await ApplicationViewModel.Instance.APIClient
-                                   .GetAsync<Jalvoto.Glam.Models.Classement>("/api/Meuble/GetMeuble".UriCombine(classementID.ToString()));
+                                   .GetAsync<Jalvoto.Glam.Models.Classement>("/api/Classement/GetClassement".UriCombine(classementID.ToString()));
     }
   }
 }

@@ -151,8 +151,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
         {
             IMvxNavigationService navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
 
-            // Pops the current page, then peeks at the one below it. With fewer than two entries,
-            // Peek throws on the empty stack.
+            // Pops the current page, then peeks at the one below it. With fewer than two entries
+            // there is no page to return to and nothing happens.
+            if (NavigationStack.Count < 2)
+                return;
             NavigationStack.Pop();
             IMvxViewModel viewModel = NavigationStack.Peek();
 

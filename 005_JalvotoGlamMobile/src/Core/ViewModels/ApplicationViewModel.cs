@@ -156,6 +156,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
             }
             catch (Exception)
             {
+                BusyContent = null;
                 throw;
             }
 
@@ -173,7 +174,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
         private async Task AfterNavigateBack()
         {
             // The current page is popped before the one below is read. The stack must hold at
-            // least two entries, or Peek throws on an empty stack.
+            // least two entries, so with fewer there is no page to return to and nothing happens.
+            if (NavigationStack.Count < 2)
+                return;
             NavigationStack.Pop();
 
             var viewModel = NavigationStack.Peek();
@@ -453,7 +456,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
                 || AppInfo.VersionString != ApplicationViewModel.Instance.Settings.VersionActualisationCache)
             {
                 ApplicationViewModel.Instance.BusyContent = "Chargement des données";
-                await CacheManager.LoadData(this.CurrentOrganismeID);
+                try
+                {
+                    await CacheManager.LoadData(this.CurrentOrganismeID);
+                }
+                catch (Exception)
+                {
+                    ApplicationViewModel.Instance.BusyContent = null;
+                    throw;
+                }
                 // The date and version are stored only after LoadData returns, so a failed load
                 // throws before the settings change and the next login tries again.
                 ApplicationViewModel.Instance.Settings.DateActualisationCache = DateTime.Now;

@@ -450,8 +450,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Base
 				{
 					Libelle = "Admin",
 				    ListeSubMenus = subSubMenus,
-				    TypesViewModelsAssocies = subSubMenus.Select(x => x.GetType()).ToList(),
-				    IsSelected = !ListeElementNavigation.Any(x => x.IsSelected)
+				    TypesViewModelsAssocies = new List<Type> { typeof(LesOrganismesViewModel), typeof(LesUtilisateursViewModel), typeof(LesExportsViewModel), typeof(LesStatistiquesViewModel), typeof(LesOfficesViewModel), typeof(LesTerritoiresViewModel), typeof(LesCodesPostauxViewModel), typeof(LesCommunesViewModel), typeof(LesPaysViewModel), typeof(LesProduitsViewModel), typeof(LesProduitsBoutiqueViewModel), typeof(LesGrillesTarifairesViewModel) },
+				    IsSelected = !mainElements.Any(x => x.IsSelected)
 				});
 			}
 

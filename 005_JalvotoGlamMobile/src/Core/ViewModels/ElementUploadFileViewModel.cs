@@ -51,20 +51,24 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels
 		private FilePickerFileType GetFileType(eTypeDocument typeDocument)
 		{
 			// Ne fonctionne que en mode Windows avec Android environ pour .docx
+			if (DeviceInfo.Current.Platform != DevicePlatform.WinUI)
+			{
+				return null;
+			}
 			if (typeDocument == eTypeDocument.InformationsCompl || typeDocument == eTypeDocument.Diaporama || typeDocument == eTypeDocument.Album || typeDocument == eTypeDocument.Logo)
 			{
 				// Only the Windows platform gets an extension filter; on other platforms the
-				// picker is given no types for this key.
+				// picker gets no filter and shows every file.
 				return new FilePickerFileType(new Dictionary<DevicePlatform, IEnumerable<string>>
 				{
-					{ DevicePlatform.UWP, new[] { ".jpg", ".png" } }
+					{ DevicePlatform.WinUI, new[] { ".jpg", ".png" } }
 				});
 			}
 			else
 			{
 				return new FilePickerFileType(new Dictionary<DevicePlatform, IEnumerable<string>>
 				{
-					{ DevicePlatform.UWP, new[] { ".docx" } }
+					{ DevicePlatform.WinUI, new[] { ".docx" } }
 				}); ;
 			}
 		}

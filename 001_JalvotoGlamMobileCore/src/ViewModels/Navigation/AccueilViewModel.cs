@@ -193,9 +193,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
             set
             {
                 // A null value stays null, so clearing the memo to null also marks it modified.
-                if (_Memo != value?.Replace("\r", "\n"))
+                if (_Memo != value?.Replace("\r\n", "\n").Replace("\r", "\n"))
                 {
-                    _Memo = value?.Replace("\r", "\n");
+                    _Memo = value?.Replace("\r\n", "\n").Replace("\r", "\n");
                     this.IsMajEnCours = true;
                     RaisePropertyChanged(() => this.Memo);
                     RaisePropertyChanged(() => this.EstModifie);
@@ -241,7 +241,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
             // as modified, as the setter would.
             this.IsMajEnCours = false;
             MemoBase = Memo?.OrgaMemo;
-            _Memo = Memo?.OrgaMemo?.Replace("\r", "\n");
+            _Memo = Memo?.OrgaMemo?.Replace("\r\n", "\n").Replace("\r", "\n");
             RaisePropertyChanged(() => this.Memo);
             RaisePropertyChanged(() => this.EstModifie);
         }

@@ -164,11 +164,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
             set
             {
                 // Carriage returns become line feeds before comparing, so "a\r\nb" is stored as
-                // "a\n\nb". A value that differs only by the kind of line break does not mark the
+                // "a\nb". A value that differs only by the kind of line break does not mark the
                 // memo as modified.
-                if (_Memo != value?.Replace("\r", "\n"))
+                if (_Memo != value?.Replace("\r\n", "\n").Replace("\r", "\n"))
                 {
-                    _Memo = value?.Replace("\r", "\n");
+                    _Memo = value?.Replace("\r\n", "\n").Replace("\r", "\n");
                     IsMajEnCours = true;
                     RaisePropertyChanged(() => Memo);
                     RaisePropertyChanged(() => EstModifie);
@@ -199,7 +199,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
                     MemoBase = orga?.OrgaMemo;
                     // The field is written directly so the setter does not set IsMajEnCours back
                     // to true after a load.
-                    _Memo = orga?.OrgaMemo?.Replace("\r", "\n");
+                    _Memo = orga?.OrgaMemo?.Replace("\r\n", "\n").Replace("\r", "\n");
 
                     await RaisePropertyChanged(() => Memo);
                     await RaisePropertyChanged(() => EstModifie);

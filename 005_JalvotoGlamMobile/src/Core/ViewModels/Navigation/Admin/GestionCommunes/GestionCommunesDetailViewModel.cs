@@ -204,7 +204,7 @@ public class GestionCommunesDetailViewModel : BaseViewModel<CommuneGestionDTO>
 
             // Postcodes of the source that the target does not already have. For source 75001,
             // 75002 and target 75002, only 75001 is shown as added.
-            var codesPostauxAjoutes = Business.CodesPostaux
+            var codesPostauxAjoutes = (Business.CodesPostaux ?? new List<string>())
                 .Except(codesPostauxDestination)
                 .ToList();
 

@@ -43,8 +43,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
             Parent = parent;
             LigneGrilleTarifaire = ligneGrilleTarifaire;
             ListeProduits = listeProduits;
-            // No match leaves ProduitSelectionne null, and the HT and TTC setters read its rate,
-            // so editing amounts then throws.
+            // No match leaves ProduitSelectionne null; the HT and TTC setters then treat its rate
+            // as 0.
             _ProduitSelectionne = listeProduits.FirstOrDefault(x => x.Value == LigneGrilleTarifaire.ProduitID);
             RaisePropertyChanged(() => ProduitSelectionne);
 
@@ -75,7 +75,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                     _ProdHT = rounded.ToString("F");
                     LigneGrilleTarifaire.LignMontantHT = (decimal)rounded;
                     // TxTVA is a percentage; a missing rate counts as 0, making TTC equal HT.
-                    decimal txTVA = (decimal)(ProduitSelectionne.TxTVA ?? 0) / 100;
+                    decimal txTVA = (decimal)(ProduitSelectionne?.TxTVA ?? 0) / 100;
                     LigneGrilleTarifaire.LignMontantTVA = Math.Round((decimal)LigneGrilleTarifaire.LignMontantHT * txTVA, 2);
                     _ProdTVA = ((decimal)LigneGrilleTarifaire.LignMontantTVA).ToString("F");
                     LigneGrilleTarifaire.LignMontantTTC = (LigneGrilleTarifaire.LignMontantHT + LigneGrilleTarifaire.LignMontantTVA);
@@ -116,7 +116,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                     var rounded = Math.Round(floattest, 2);
                     _ProdTTC = rounded.ToString("F");
                     LigneGrilleTarifaire.LignMontantTTC = (decimal)rounded;
-                    decimal txTVA = (decimal)(ProduitSelectionne.TxTVA ?? 0) / 100;
+                    decimal txTVA = (decimal)(ProduitSelectionne?.TxTVA ?? 0) / 100;
                     // HT is derived back from the gross and rounded, and TVA is the remainder, so
                     // the three stay consistent. Example: TTC 12.00 at 20 % gives HT 10.00, TVA
                     // 2.00; TTC 10.00 gives HT 8.33, TVA 1.67.

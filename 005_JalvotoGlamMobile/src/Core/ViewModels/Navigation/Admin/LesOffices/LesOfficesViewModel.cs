@@ -45,23 +45,28 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
         public async Task LoadOffices()
         {
             UserDialogsExtensions.ShowLoading("Chargement");
-            //la liste des offices
-            var offices = await _ApiContactManager.GetOTs();
-
-            // OrganismeID.Value throws when a non-supervisor session has no organisation.
-            if (!ApplicationViewModel.Instance.Session.IsSuperviseur)
-                offices = offices.Where(x => x.OrganismeID == ApplicationViewModel.Instance.Session.OrganismeID.Value).ToList();
-
-            // The list is rebuilt and replaced as a whole so the new reference raises the change
-            // notification; adding to the old list would not refresh the view.
-            List<ElementListeOfficeViewModel> OfficeVue = [];
-            offices.ForEach(x =>
+            try
             {
-                OfficeVue.Add(new ElementListeOfficeViewModel(this, x));
-            });
-            ListeOffices = OfficeVue;
+                //la liste des offices
+                var offices = await _ApiContactManager.GetOTs();
 
-            await UserDialogsExtensions.EndingLoading();
+                // OrganismeID.Value throws when a non-supervisor session has no organisation.
+                if (!ApplicationViewModel.Instance.Session.IsSuperviseur)
+                    offices = offices.Where(x => x.OrganismeID == ApplicationViewModel.Instance.Session.OrganismeID.Value).ToList();
+
+                // The list is rebuilt and replaced as a whole so the new reference raises the change
+                // notification; adding to the old list would not refresh the view.
+                List<ElementListeOfficeViewModel> OfficeVue = [];
+                offices.ForEach(x =>
+                {
+                    OfficeVue.Add(new ElementListeOfficeViewModel(this, x));
+                });
+                ListeOffices = OfficeVue;
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
+            }
         }
 
         public List<ElementListeOfficeViewModel> ListeOffices

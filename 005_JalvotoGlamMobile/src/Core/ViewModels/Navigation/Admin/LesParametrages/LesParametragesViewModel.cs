@@ -31,14 +31,19 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesParametrages
         {
             UserDialogsExtensions.ShowLoading("Enregistrement");
 
+            try
+            {
             var listParametrages = (await new ApiServiceImpl<Dictionnaire>().ApiGetList()).OrderBy(x => x.DictNumeroOrdre).ToList();
             List<ElementListeLesParametragesViewModel> listViewModel = new List<ElementListeLesParametragesViewModel>();
             listParametrages.ForEach(x => { listViewModel.Add(new ElementListeLesParametragesViewModel(this, x)); });
             // A new list is assigned rather than filled in place, so the setter raises the change
             // and the view rebinds.
             this.ListeLesParametrages = listViewModel;
-
-            await UserDialogsExtensions.EndingLoading();
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
+            }
         }
         private List<ElementListeLesParametragesViewModel> _ListeLesParametrages;
         /// <summary>
@@ -62,15 +67,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesParametrages
         {
             get
             {
-                return new MvxCommand(ClickSearchButton);
+                return new MvxAsyncCommand(() => SafeExecuteAsync(LoadLesParametrages, "ClickSearchButtonCommand"));
             }
-        }
-
-        void ClickSearchButton()
-        {
-            // The returned task is not awaited, so the command returns before loading ends and its
-            // exceptions are not observed here.
-            LoadLesParametrages();
         }
 
         public IMvxCommand AjouterParametrageCommand

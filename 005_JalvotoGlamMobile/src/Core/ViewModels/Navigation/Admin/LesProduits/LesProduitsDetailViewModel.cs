@@ -402,13 +402,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
 		}
 
 		/// <summary>
-		/// Throws when ProdForfait is null, whereas EstForfait treats null as true.
+		/// Treats a null ProdForfait as flat-rate, like EstForfait, so it is false then.
 		/// </summary>
 		public bool EstNonForfait
 		{
 			get
 			{
-				return !base.Business!.ProdForfait!.Value;
+				return !(base.Business!.ProdForfait ?? true);
 			}
 			set
 			{

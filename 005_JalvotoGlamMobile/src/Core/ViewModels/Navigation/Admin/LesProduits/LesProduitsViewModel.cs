@@ -33,9 +33,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
 
         public async override Task RefreshData()
         {
-            // A refresh reruns the whole initialization, so the filters are reset to "all" after
-            // the reload and are not reapplied to it.
-            await Initialize();
+            // A refresh reloads the data with the filters currently chosen, which are kept.
+            await LoadTypeProduits();
+            await LoadProduits();
         }
     
         #region Methodes
@@ -98,9 +98,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
 
         public async Task LoadProduits()
         {
-            // The loading dialog is closed only at the end, so if the request throws it stays
-            // open.
+            // The loading dialog is closed in the finally block, even if the request throws.
             UserDialogsExtensions.ShowLoading("Chargement");
+            try
+            {
 
 
             List<FiltreDTO> filtresFinaux = GetFiltres();
@@ -116,8 +117,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
             result.OrderBy(x => x.ProdReference).ToList().ForEach(x => listUtil.Add(new ElementListeProduitsViewModel(this, x)));
 
             ListeProduits = listUtil;
-
+            }
+            finally
+            {
             await UserDialogsExtensions.EndingLoading();
+            }
 
         }
 

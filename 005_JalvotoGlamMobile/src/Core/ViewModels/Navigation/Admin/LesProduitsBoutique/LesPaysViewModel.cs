@@ -44,13 +44,17 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduitsBoutiq
         public async Task LoadPays()
         {
             UserDialogsExtensions.ShowLoading("Chargement");
+            try
+            {
             CriteresThesaurusPays criteres = new CriteresThesaurusPays();
             
             // Every country is requested with empty criteria, and the rows are sorted by Libelle.
             ListePays = new ObservableCollection<ElementListePaysViewModel>((await ThesaurusManager.RecherchePays(criteres)).Select(x => new ElementListePaysViewModel(this, x)).OrderBy(x => x.Libelle));
-
-
+            }
+            finally
+            {
             await UserDialogsExtensions.EndingLoading();
+            }
 
         }
 

@@ -88,10 +88,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesRapports
             var rech = Business.RappCriteres;
             if (rech != null)
             {
-                int start = rech.IndexOf("<CritereTerritoire>") + "<CritereTerritoire>".Length;
+                int start = rech.IndexOf("<CritereTerritoire>");
                 int end = rech.LastIndexOf("</CritereTerritoire");
-                // If either tag is missing, IndexOf returns -1 and the start and length are wrong,
-                // so Substring can throw.
+                // If either tag is missing, IndexOf returns -1; no label is taken in that case.
+                if (start < 0 || end < start + "<CritereTerritoire>".Length)
+                {
+                    res = null;
+                    return;
+                }
+                start += "<CritereTerritoire>".Length;
                 res = rech.Substring(start, end - start);
             }
         }
@@ -111,9 +116,20 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesRapports
                 if (_TerritoireSelectionne != value)
                 {
                     getsubstring();
-                    // The chosen label is kept only in res and is not written back to
-                    // RappCriteres, and the getter re-parses RappCriteres on every read.
-                    res = value.Libelle;
+                    // The chosen label is written back between the territory tags of RappCriteres,
+                    // since the getter re-parses RappCriteres on every read.
+                    res = value?.Libelle;
+                    var rech = Business.RappCriteres;
+                    if (rech != null && value != null)
+                    {
+                        int start = rech.IndexOf("<CritereTerritoire>");
+                        int end = rech.LastIndexOf("</CritereTerritoire");
+                        if (start >= 0 && end >= start + "<CritereTerritoire>".Length)
+                        {
+                            start += "<CritereTerritoire>".Length;
+                            Business.RappCriteres = rech.Substring(0, start) + value.Libelle + rech.Substring(end);
+                        }
+                    }
                     SetProperty(ref _TerritoireSelectionne, value);
                 }
             }

@@ -31,12 +31,14 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesRapports
 
 		/// <summary>
 		/// Builds a fresh list and assigns it in one step, so the bound list changes once rather
-		/// than per item. If the API call throws, the loading indicator stays up, since
-		/// EndingLoading is never reached.
+		/// than per item. If the API call throws, the loading indicator is still hidden, since
+		/// EndingLoading always runs.
 		/// </summary>
 		public async Task LoadRapports()
 		{
 			UserDialogsExtensions.ShowLoading("Chargement");
+			try
+			{
 			List<ElementListeRapportsViewModel> listUtil = new List<ElementListeRapportsViewModel>();
 			List<Rapport> listRapports = await new ApiServiceImpl<Rapport>().ApiGetList();
 			listRapports.ForEach(x =>
@@ -46,7 +48,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesRapports
 			// Assigning a new list instance is what triggers the change notification; the setter
 			// ignores the same reference.
 			ListeRapports = listUtil;
-			await UserDialogsExtensions.EndingLoading();
+			}
+			finally
+			{
+				await UserDialogsExtensions.EndingLoading();
+			}
 		}
 
 

@@ -203,9 +203,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
                     _data6 = new List<Statistique>();
                     for (int i = 0; i < DonneesStats.Count; i++)
                     {
-                        // Reads Cate5, the same column as Data5, so Data5 and Data6 return
-                        // identical series.
-                        _data6.Add(new Statistique { Mois = DonneesStats[i].Mois, Avis = DonneesStats[i].Cate5 });
+                        // Reads CateAvis, the sixth category column (Avis Def.).
+                        _data6.Add(new Statistique { Mois = DonneesStats[i].Mois, Avis = DonneesStats[i].CateAvis });
                     }
                     return _data6;
                 }
@@ -310,8 +309,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
             }
             set
             {
-                // The setter is not on a UI dialog path: OnGenererStats is started without
-                // awaiting, so an exception it throws is not observed here.
+                // The setter is not on a UI dialog path: generation is started through the
+                // GenererStats command, which reports any exception it throws.
                 if (_DateDebut != value && _DateDebut != null)
                 {
                     SetProperty(ref _DateDebut, value);
@@ -320,7 +319,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
                     RaisePropertyChanged(() => ElementChiffreDaffaire);
                     // Regeneration only runs when a previous start date existed, so the first
                     // assignment in Initialize does not trigger a fetch on its own.
-                    OnGenererStats();
+                    GenererStats.Execute();
                 }
                 else if (_DateDebut != value)
                 {
@@ -350,7 +349,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
                     RaisePropertyChanged(() => ElementChiffreDaffaire);
                     // Same rule as DateDebut: only a change from an earlier non-null end date
                     // triggers OnGenererStats.
-                    OnGenererStats();
+                    GenererStats.Execute();
                 }
                 else if (_DateFin != value)
                 {
@@ -400,7 +399,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
                     RaisePropertyChanged(() => ElementChiffreDaffaire);
                     // The first selection (from null) only refreshes visibility and does not
                     // generate; a change from one type to another regenerates straight away.
-                    OnGenererStats();
+                    GenererStats.Execute();
                 }
                 else if (Type_selec != value)
                 {
@@ -491,12 +490,18 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesStatistiques
                 await UserDialogsExtensions.EndingLoading();
                 return;
             }
-            statS = await apiStatsManager.GenererStatistiques(critereStatsDto);
-            // DonneesStats is assigned before ListStatistique because ListStatistique's setter
-            // raises change events for the DataN series, which read DonneesStats.
-            DonneesStats = StatistiquesHelper.StatistiqueGroupe(statS);
-            ListStatistique = new ObservableCollection<ElementListeStatistiques>(DonneesStats);
-            await UserDialogsExtensions.EndingLoading();
+            try
+            {
+                statS = await apiStatsManager.GenererStatistiques(critereStatsDto);
+                // DonneesStats is assigned before ListStatistique because ListStatistique's setter
+                // raises change events for the DataN series, which read DonneesStats.
+                DonneesStats = StatistiquesHelper.StatistiqueGroupe(statS);
+                ListStatistique = new ObservableCollection<ElementListeStatistiques>(DonneesStats);
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
+            }
         }
 
         #region Export commands

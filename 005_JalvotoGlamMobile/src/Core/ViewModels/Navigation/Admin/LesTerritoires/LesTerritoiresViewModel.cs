@@ -40,6 +40,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesTerritoires
         public async Task LoadTerritoires()
         {
             UserDialogsExtensions.ShowLoading("Chargement");
+            try
+            {
             var criteres = new CriteresTerritoire();
 
             var listTerritoires = new List<Territoire>();
@@ -63,8 +65,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesTerritoires
             });
 
             ListeTerritoires = listTerri;
-            // If GetList throws, EndingLoading is never reached.
+            }
+            finally
+            {
+            // EndingLoading runs even if GetList throws.
             await UserDialogsExtensions.EndingLoading();
+            }
 
         }
         List<ElementListeTerritoiresViewModel> _ListeTerritoires;

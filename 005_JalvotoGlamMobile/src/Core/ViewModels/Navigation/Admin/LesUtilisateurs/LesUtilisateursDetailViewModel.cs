@@ -468,13 +468,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
         {
             if (Business.UtilisateurID == Guid.Empty)
             {
-                // Blocking wait on the dialog; the method returns before any email is sent.
-                Task.Run(async () => await UserDialogsExtensions.ConfirmAsync("Veuillez d'abord enregistrer l'utilisateur courant.", "Activation de compte", "Ok")).Wait();
+                // Waits for the dialog; the method returns before any email is sent.
+                await UserDialogsExtensions.ConfirmAsync("Veuillez d'abord enregistrer l'utilisateur courant.", "Activation de compte", "Ok");
                 return;
             }
             
             if (string.IsNullOrWhiteSpace(Business.UtilEmail)) { 
-                 Task.Run(async () => await UserDialogsExtensions.ConfirmAsync("Veuillez d'abord renseigner une adresse email.", "Activation de compte", "Ok")).Wait();
+                 await UserDialogsExtensions.ConfirmAsync("Veuillez d'abord renseigner une adresse email.", "Activation de compte", "Ok");
                 return;
             }
 

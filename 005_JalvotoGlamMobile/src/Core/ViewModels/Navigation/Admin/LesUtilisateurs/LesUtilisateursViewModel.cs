@@ -44,6 +44,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
         public async Task LoadUtilisateurs()
         {
             UserDialogsExtensions.ShowLoading("Chargement");
+            try
+            {
             List<Utilisateur> _liste = new List<Utilisateur>();
             // Supervisors call a separate endpoint; others use the base user URI.
             if (ApplicationViewModel.Instance.Session.IsSuperviseur )
@@ -59,8 +61,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
                 listUtil.Add(new ElementListeUtilisateursViewModel(this, x));
             });
             ListeUtilisateurs = listUtil;
-            // The loading indicator is closed only on success; an exception above leaves it open.
+            }
+            finally
+            {
+            // The loading indicator is closed whether the loading succeeds or fails.
             await UserDialogsExtensions.EndingLoading();
+            }
         }
 
         #endregion Initialisation

@@ -236,12 +236,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation
 
 
         /// <summary>
-        /// The search runs fire-and-forget: an exception in it is not observed here, and the list
-        /// is replaced whenever the call completes.
+        /// The search runs fire-and-forget through SafeExecuteAsync, which handles an exception in
+        /// it, and the list is replaced whenever the call completes.
         /// </summary>
         public void ClickSearchButton()
         {
-           _ = VerifierInfos(false);
+           _ = SafeExecuteAsync(() => VerifierInfos(false), nameof(ClickSearchButton));
 
 
         }

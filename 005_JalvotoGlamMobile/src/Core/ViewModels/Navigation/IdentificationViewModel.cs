@@ -199,7 +199,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 
                     ApplicationViewModel.Instance.Settings.IsMotDePasseMemorise = IsMotDePasseMemorise;
                     ApplicationViewModel.Instance.Settings.UtilEmail = UtilEmail;
-                    ApplicationViewModel.Instance.Settings.UtilMotDePasse = UtilMotDePasse;
+                    ApplicationViewModel.Instance.Settings.UtilMotDePasse = IsMotDePasseMemorise ? UtilMotDePasse : null;
                     ApplicationViewModel.Instance.SaveSettings();
 
                     await CheckNewVersion(authResponse);
@@ -212,6 +212,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 
                         ApplicationViewModel.Instance.BusyContent = "Chargement des référentiels de l'organisme";
                         var organisme = await OrganismeManager.GetOrganisme(ApplicationViewModel.Instance.Session.OrganismeID.Value);
+                        ApplicationViewModel.Instance.BusyContent = null;
 
                         if (organisme != null)
                         {
@@ -223,6 +224,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
                             ApplicationViewModel.Instance.SaveSettings();
                             ApplicationViewModel.Instance.NaviguerApresIdentification();
                         }
+                        else
+                            UserDialogsExtensions.Toast("Impossible de charger les données de l'organisme.", UserDialogsExtensions.eToastType.Warning);
                     }
                     else
                     {

@@ -398,7 +398,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         /// An id equal to Guid.Empty counts as absent, like null.
         /// </summary>
         public bool EstSynchronisable => ((Meuble.ProprietaireID != null) && ((Meuble.ProprietaireID != Guid.Empty))) || ((Meuble.MandataireID != null) && ((Meuble.MandataireID != Guid.Empty)));
-        public bool EstSynchronisableEnLigne => EstSynchronisable && !ApplicationViewModel.Instance.IsLocal && AnnulerExtractionActif;
+        public bool EstSynchronisableEnLigne => EstSynchronisable && !ApplicationViewModel.Instance.IsLocal && EstOfflineActif;
         /// <summary>
         /// In local mode deletion needs a rental with no server id that exists offline; online it
         /// needs a server id or no offline copy.

@@ -275,11 +275,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
         {
             get
             {
-                // AnnulerExtractionActif requires local mode, while the line above requires not
-                // local. As written, this conjunction is always false.
+                // EstOfflineActif also requires not local mode, and a copy in the offline
+                // store to push.
                 return EstSynchronisable
                     && !ApplicationViewModel.Instance.IsLocal
-                    && AnnulerExtractionActif;
+                    && EstOfflineActif;
             }
         }
 

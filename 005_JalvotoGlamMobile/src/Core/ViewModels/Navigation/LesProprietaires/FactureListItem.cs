@@ -87,10 +87,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         }
 
         /// <summary>
-        /// Unlike Modifier, this command is not wrapped in SafeExecuteAsync, so an exception from
-        /// the delete is not passed to the global handler.
+        /// Like Modifier, this command is wrapped in SafeExecuteAsync, so an exception from
+        /// the delete is passed to the global handler.
         /// </summary>
-        public MvvmCross.Commands.IMvxCommand Supprimer => new MvvmCross.Commands.MvxAsyncCommand(onSupprimerAsync);
+        public MvvmCross.Commands.IMvxCommand Supprimer => new MvvmCross.Commands.MvxAsyncCommand(() => SafeExecuteAsync(async () => await onSupprimerAsync(), nameof(Supprimer)));
 
         private async Task onSupprimerAsync()
         {
@@ -103,13 +103,17 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
 
         private async Task OnSupprimerSuite()
         {
-            // BusyContent is set before the call and cleared after it; if Delete throws, the reset
-            // below is skipped.
+            // BusyContent is set before the call and cleared after it, even if Delete throws.
             ApplicationViewModel.Instance.BusyContent = "Suppression du contact...";
 
-            await _apiFactureManager.Delete(_FactureListDTO.FactureId);
-
-            ApplicationViewModel.Instance.BusyContent = null;
+            try
+            {
+                await _apiFactureManager.Delete(_FactureListDTO.FactureId);
+            }
+            finally
+            {
+                ApplicationViewModel.Instance.BusyContent = null;
+            }
 
             // The list is reloaded only after the server delete has returned, so the removed row
             // disappears from the view.

@@ -130,10 +130,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         {
             UserDialogsExtensions.ShowLoading("Chargement des prestataires");
 
-            ListeProprietaires = await ConstruireListeContact(0, 0, "");
-            StatusMessage = $"{ListeProprietaires.Count} Résultats";
-
-            await UserDialogsExtensions.EndingLoading();
+            try
+            {
+                ListeProprietaires = await ConstruireListeContact(0, 0, "");
+                StatusMessage = $"{ListeProprietaires.Count} Résultats";
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
+            }
         }
 
         #endregion

@@ -669,7 +669,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public override CritereViewModel DoClone()
         {
-            return new CritereCommunCompositeOuiNonViewModel(Numero, ResultatViewModel, this.Modele, this._modeCommunET, this._modeCompositeET, this._nombreCommunMiniAValider, this._nombreCompositeMiniAValider) { AfficherNumero = AfficherNumero, CommentairesIndependant = CommentairesIndependant, AfficherCouleurResultat = AfficherCouleurResultat, ComprisCompletion = ComprisCompletion };
+            return new CritereCommunCompositeOuiNonViewModel(Numero, ResultatViewModel, (CritereCompositeOuiNonViewModel)this.Modele.Clone(), this._modeCommunET, this._modeCompositeET, this._nombreCommunMiniAValider, this._nombreCompositeMiniAValider) { Criteres = Criteres.Select(x => (CritereCompositeOuiNonViewModel)x.Clone()).ToList(), AfficherNumero = AfficherNumero, CommentairesIndependant = CommentairesIndependant, AfficherCouleurResultat = AfficherCouleurResultat, ComprisCompletion = ComprisCompletion };
         }
 
         public override void OnSousValeurChanged()

@@ -30,12 +30,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public override CritereViewModel DoClone()
         {
-            // The clone keeps only the number and result; modeET falls back to true, the minimum
-            // count to null and the linked criteria to none, so a clone combines its rooms with
-            // the default all rule.
+            // The clone keeps the number, result, mode, minimum count and linked criteria, so a
+            // clone combines its rooms with the same rule.
             return new CritereCommunOuiNonViewModel(
                 this.Numero, 
-                this.ResultatViewModel) 
+                this.ResultatViewModel,
+                this._modeET,
+                this.ckm,
+                this.AfficherNumero,
+                this._criteresLies) 
             { 
                 Criteres = this.Criteres.Select(x => (CritereOuiNonViewModel)x.Clone()).ToList(),
                 AfficherNumero = this.AfficherNumero,
@@ -368,8 +371,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public override CritereViewModel DoClone()
         {
-            return new CritereCommunCompositeOuiNonViewModel(this.Numero, this.ResultatViewModel, this.Modele, this._modeCommunET, this._modeCompositeET, this._nombreCommunMiniAValider, this._nombreCompositeMiniAValider)
+            return new CritereCommunCompositeOuiNonViewModel(this.Numero, this.ResultatViewModel, (CritereCompositeOuiNonViewModel)this.Modele.Clone(), this._modeCommunET, this._modeCompositeET, this._nombreCommunMiniAValider, this._nombreCompositeMiniAValider)
             {
+                Criteres = this.Criteres.Select(x => (CritereCompositeOuiNonViewModel)x.Clone()).ToList(),
                 AfficherNumero = this.AfficherNumero,
                 CommentairesIndependant = this.CommentairesIndependant,
                 AfficherCouleurResultat = this.AfficherCouleurResultat,
@@ -534,8 +538,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 _modeET, 
                 new CritereOuiNonViewModel[] { }) 
             {
-                // The minimum count is not copied, so a clone built from the count constructor
-                // falls back to the all rule.
+                // The minimum count is copied, so a clone built from the count constructor keeps
+                // the same rule.
+                _nombreMiniAValider = this._nombreMiniAValider,
                 Criteres = this.Criteres.Select(x => (CritereViewModel)x.Clone()).ToList(),
                 AfficherNumero = this.AfficherNumero,
                 CommentairesIndependant = this.CommentairesIndependant,

@@ -47,8 +47,8 @@ public class CritereCompositeOuiNonViewModelNc : CritereCompositeViewModel<eCrit
             true);
         if (hasReel)
         {
-            // False maps to None and true maps to Oui here, so this branch never returns Non.
-            return !c ? eCritereOuiNonNa.None : c ? eCritereOuiNonNa.Oui : eCritereOuiNonNa.Non;
+            // True maps to Oui and false maps to Non here.
+            return c ? eCritereOuiNonNa.Oui : eCritereOuiNonNa.Non;
         }
 
         // No children gives null rather than Non, so an empty composite stays unanswered.
@@ -104,13 +104,13 @@ public class CritereCompositeOuiNonViewModelNc : CritereCompositeViewModel<eCrit
     }
 
     /// <summary>
-    /// The clone is a CritereCompositeOuiNonViewModel built with the mode only, so the minimum
-    /// count and the NC type are not carried over.
+    /// The clone is a CritereCompositeOuiNonViewModelNc carrying the mode and the minimum count.
     /// </summary>
     public override CritereViewModel DoClone()
     {
-        var r = new CritereCompositeOuiNonViewModel(Numero, ResultatViewModel, _modeET)
+        var r = new CritereCompositeOuiNonViewModelNc(Numero, ResultatViewModel, _modeET)
         {
+            _nombreMiniAValider = _nombreMiniAValider,
             Criteres = Criteres.Select(x => x.Clone()).ToList(),
             AfficherNumero = AfficherNumero,
             CommentairesIndependant = CommentairesIndependant,

@@ -148,7 +148,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
         /// <returns>Retourne le nouvel objet cloné</returns>
         public override CritereViewModel DoClone()
         {
-            return new CritereOuiNonViewModel(Numero, ResultatViewModel)
+            return new CritereOuiNonViewModelInverse(Numero, ResultatViewModel)
             {
                 AfficherNumero = AfficherNumero,
                 CommentairesIndependant = CommentairesIndependant,

@@ -78,9 +78,9 @@ public class LesVisitesViewModel
         // si la connexion est local on charge les visites directement
         if (IsLocal == true)
         {
-            // This call is not awaited. When a saved search also exists, this unfiltered load and
-            // the filtered one below both run, and whichever finishes last sets ListeVisites.
-            LoadVisites();
+            // This call is awaited. When a saved search also exists, the filtered load below runs
+            // after this unfiltered one, so it is the one that sets ListeVisites.
+            await LoadVisites();
         } 
 
          // Restores the criteria the user last saved with the search button. InitFromDto matches
@@ -147,6 +147,8 @@ public class LesVisitesViewModel
     public async Task NavigateVisite(Guid VisiteID, bool EstOfflineActif = false)
     {
         UserDialogsExtensions.ShowLoading("Chargement de la visite");
+        try
+        {
 
         //charger la visite  
         var visite = await VisiteManager.GetVisite(VisiteID);
@@ -262,9 +264,13 @@ public class LesVisitesViewModel
                 break;
         }
 
-        // The loading indicator is closed only after navigation returns. An exception earlier in
-        // this method leaves it open.
-        await UserDialogsExtensions.EndingLoading();
+        }
+        finally
+        {
+            // The loading indicator is closed after navigation returns, or when an exception
+            // occurs earlier in this method.
+            await UserDialogsExtensions.EndingLoading();
+        }
     }
 
     /// <summary>

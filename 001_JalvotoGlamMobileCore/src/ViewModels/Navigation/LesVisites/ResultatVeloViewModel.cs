@@ -810,7 +810,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             set
             {
                 // The classification nature is 1 for a first request and 2 for a renewal.
-                if (_visiteViewModel.Visite.VisiClassementNature != 1)
+                if (value && _visiteViewModel.Visite.VisiClassementNature != 1)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 1;
                     this.RaisePropertyChangedWithTrace(() => this.FormulaireOK);
@@ -826,7 +826,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             }
             set
             {
-                if (_visiteViewModel.Visite.VisiClassementNature != 2)
+                if (value && _visiteViewModel.Visite.VisiClassementNature != 2)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 2;
                     this.RaisePropertyChangedWithTrace(() => this.FormulaireOK);

@@ -490,7 +490,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get => _visiteViewModel.Visite.VisiType == TypeVisite;
             set
             {
-                if (LaVisite.VisiType != eTypeVisite.Classement)
+                if (value && LaVisite.VisiType != eTypeVisite.Classement)
                 {
                     _visiteViewModel.Visite.VisiType = eTypeVisite.Classement;
                     this.RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -503,7 +503,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get => _visiteViewModel.Visite.VisiType == eTypeVisite.Accompagnement;
             set
             {
-                if (LaVisite.VisiType != eTypeVisite.Accompagnement)
+                if (value && LaVisite.VisiType != eTypeVisite.Accompagnement)
                 {
                     _visiteViewModel.Visite.VisiType = eTypeVisite.Accompagnement;
                     this.RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -518,9 +518,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get => _visiteViewModel.Visite.VisiClassementNature == 1;
             set
             {
-                // The setter ignores the bound value and always selects this option. As a result,
-                // unchecking a radio button does not clear the field.
-                if (_visiteViewModel.Visite.VisiClassementNature != 1)
+                // Only setting true selects this option; unchecking a radio button leaves the
+                // field as it is.
+                if (value && _visiteViewModel.Visite.VisiClassementNature != 1)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 1;
                     this.RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -533,7 +533,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get => _visiteViewModel.Visite.VisiClassementNature == 2;
             set
             {
-                if (_visiteViewModel.Visite.VisiClassementNature != 2)
+                if (value && _visiteViewModel.Visite.VisiClassementNature != 2)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 2;
                     this.RaisePropertyChangedWithTrace(() => FormulaireOK);

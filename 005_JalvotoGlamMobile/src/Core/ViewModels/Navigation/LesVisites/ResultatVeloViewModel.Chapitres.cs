@@ -938,9 +938,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get { return _visiteViewModel.Visite.VisiClassementNature == 1; }
             set
             {
-                // Unlike the other radio pairs, the value passed in is ignored, so setting false
-                // also selects this option.
-                if (_visiteViewModel.Visite.VisiClassementNature != 1)
+                // Like the other radio pairs, only setting true writes, so setting false leaves
+                // the stored code as it is.
+                if (value == true && _visiteViewModel.Visite.VisiClassementNature != 1)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 1;
                     RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -952,7 +952,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get { return _visiteViewModel.Visite.VisiClassementNature == 2; }
             set
             {
-                if (_visiteViewModel.Visite.VisiClassementNature != 2)
+                if (value == true && _visiteViewModel.Visite.VisiClassementNature != 2)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 2;
                     RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -972,10 +972,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 if (value == true)
                 {
                     if (_visiteViewModel.Visite.VisiStatut != eStatutVisite.AFaire)
-                    {
-                        _visiteViewModel.Visite.VisiStatut = eStatutVisite.AFaire;
-                        RaisePropertyChangedWithTrace(() => FormulaireOK);
-                    }
+                        ModifierEtat(eStatutVisite.AFaire);
                 }
             }
         }
@@ -1271,7 +1268,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                     _visiteViewModel.Visite.VisiReponseProprietaire = false;
                     RaisePropertyChanged(() => SuiviAdmin_ReponseEstAcceptee);
                     RaisePropertyChanged(() => SuiviAdmin_ReponseEstRefusee);
-                    RaisePropertyChangedWithTrace(() => SuiviAdmin_ReponseEstRefusee);
+                    RaisePropertyChangedWithTrace(() => FormulaireOK);
                 }
             }
         }

@@ -488,12 +488,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public bool SuiviAdmin_IsClassement
         {
-            // The getter compares against TypeVisite, but the setter always writes Classement. The
-            // setter ignores the assigned value, so setting false does nothing.
+            // The getter compares against TypeVisite, but the setter writes Classement. Only
+            // setting true writes, so unchecking leaves the type as it is.
             get { return _visiteViewModel.Visite.VisiType == TypeVisite; }
             set
             {
-                if (LaVisite.VisiType != eTypeVisite.Classement)
+                if (value && LaVisite.VisiType != eTypeVisite.Classement)
                 {
                     _visiteViewModel.Visite.VisiType = eTypeVisite.Classement;
 
@@ -505,11 +505,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         public bool SuiviAdmin_IsAccompagnement
         {
             get { return _visiteViewModel.Visite.VisiType == eTypeVisite.Accompagnement; }
-            // Like the classification flag, only a change to Accompagnement is applied; the
-            // assigned value is ignored.
+            // Like the classification flag, only setting true changes the type to Accompagnement.
             set
             {
-                if (LaVisite.VisiType != eTypeVisite.Accompagnement)
+                if (value && LaVisite.VisiType != eTypeVisite.Accompagnement)
                 {
                     _visiteViewModel.Visite.VisiType = eTypeVisite.Accompagnement;
                     RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -521,12 +520,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public bool SuiviAdmin_IsPremiereDemande
         {
-            // Request kind 1 is a first request and 2 is a renewal. The setters only ever move to
-            // their own kind.
+            // Request kind 1 is a first request and 2 is a renewal. Only setting true moves to the
+            // setter's own kind.
             get { return _visiteViewModel.Visite.VisiClassementNature == 1; }
             set
             {
-                if (_visiteViewModel.Visite.VisiClassementNature != 1)
+                if (value && _visiteViewModel.Visite.VisiClassementNature != 1)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 1;
 
@@ -540,7 +539,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get { return _visiteViewModel.Visite.VisiClassementNature == 2; }
             set
             {
-                if (_visiteViewModel.Visite.VisiClassementNature != 2)
+                if (value && _visiteViewModel.Visite.VisiClassementNature != 2)
                 {
                     _visiteViewModel.Visite.VisiClassementNature = 2;
 

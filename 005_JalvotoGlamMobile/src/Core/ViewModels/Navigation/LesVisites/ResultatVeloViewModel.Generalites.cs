@@ -173,9 +173,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
                 if (critere != null)
                 {
-                    // Any saved status other than Optionnel, including NonApplicable, is loaded as
-                    // Obligatoire. Sub-criteria below keep their saved status.
-                    if (x.Statut != eStatutCritere.Optionnel)
+                    // Any saved status other than Optionnel, IndisponibiliteMatériel or NonConcerne,
+                    // including NonApplicable, is loaded as Obligatoire. Sub-criteria below keep their saved status.
+                    if (x.Statut != eStatutCritere.Optionnel
+                        && x.Statut != eStatutCritere.IndisponibiliteMatériel
+                        && x.Statut != eStatutCritere.NonConcerne)
                         critere.Statut = eStatutCritere.Obligatoire;
                     else
                         critere.Statut = x.Statut;

@@ -80,6 +80,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // Must be assigned before InitDonnees, which reads the category, version and saved
             // answers from this model.
             _VisiteMoteur = visiteMoteur;
+            _nbPointsOptionnelsPossible = -1;
+            _nbPointsOptionnel = -1;
+            _nbPointsObligatoiresPossible = -1;
+            _nbPointsObligatoire = -1;
+            _iSFormulaireRempli = 0;
             InitPartieViewModel();
             // Not awaited. It runs synchronously up to the first await in InitVersions, so
             // criteria, answers and chapters exist when the constructor returns, but versions and
@@ -1099,13 +1104,18 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // sent.
             _visiteViewModel.SerialiserDonnees(true);
 
-            // The success toast is shown before the save call, so it appears even if Enregistrer
-            // later throws.
-            UserDialogsExtensions.Toast("Enregistrement effectué", UserDialogsExtensions.eToastType.Ok);
-
             ApplicationViewModel.Instance.BusyContent = "Enregistrement en cours...";
-            await VisiteManager.Enregistrer(_visiteViewModel.Visite);
-            ApplicationViewModel.Instance.BusyContent = null;
+            try
+            {
+                await VisiteManager.Enregistrer(_visiteViewModel.Visite);
+            }
+            finally
+            {
+                ApplicationViewModel.Instance.BusyContent = null;
+            }
+
+            // The success toast is shown only once Enregistrer has completed.
+            UserDialogsExtensions.Toast("Enregistrement effectué", UserDialogsExtensions.eToastType.Ok);
             // Cleared before the reload so that ActualiserVisite, which clears it too, starts from
             // a saved state.
             IsMajEnCours = false;

@@ -146,9 +146,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             }
             set
             {
-                // A null VisiVersionFinale is never overwritten, so the toggle stays inert until
-                // the visit already carries a value; the getter then reads false.
-                if (_visiteViewModel.Visite.VisiVersionFinale != null)
+                // The flag is only written when it changes; while VisiVersionFinale is null, any
+                // toggle stores the new value.
+                if (_visiteViewModel.Visite.VisiVersionFinale != value)
                 {
                     _visiteViewModel.Visite.VisiVersionFinale = value;
                     // The three generation flags all depend on the final version flag and must

@@ -2277,9 +2277,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         public bool ClassementRempli => SuiviAdmin_ClassementDemandeSelectionne.Value != null;
         public bool IsRequiredDateVsiteSet => DateVisite != null;
         /// <summary>
-        /// True when no technician is selected, because null is not equal to Guid.Empty.
+        /// True only when a technician is selected.
         /// </summary>
-        public bool IsRequiredTechnicienSet => this.SuiviAdmin_TechnicienSelectionne?.TechnicienId != Guid.Empty;
+        public bool IsRequiredTechnicienSet => (this.SuiviAdmin_TechnicienSelectionne?.TechnicienId ?? Guid.Empty) != Guid.Empty;
         public bool IsRequiredClassementEnCoursSet => SuiviAdmin_ClassementEnCoursSelectionne.Value != null;
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public bool IsRequiredTechnicienSet
         {
-            get { return SuiviAdmin_TechnicienSelectionne?.TechnicienId != Guid.Empty; }
+            get { return (SuiviAdmin_TechnicienSelectionne?.TechnicienId ?? Guid.Empty) != Guid.Empty; }
         }
 
         public bool IsRequiredClassementEnCoursSet
@@ -204,10 +204,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 {
                     await VisiteManager.CancelExtract(LaVisite);
                 }
+                else return;
 
                 // Sécurité : on force l'état, même si l'appel API a échoué
                 LaVisite.ExisteOffline = false;
-                // These flags are reset after the dialog whether or not the user confirmed. The
+                // These flags are reset once the user has confirmed. The
                 // bound properties are raised so that edit rights and the extraction banner
                 // follow.
                 LaVisite.VisiExtraction = false;
@@ -246,9 +247,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             get { return _visiteViewModel.Visite.VisiVersionFinale.GetValueOrDefault(); }
             set
             {
-                // The flag is only written when it already has a value; while VisiVersionFinale is
-                // null, toggling the switch changes nothing.
-                if (_visiteViewModel.Visite.VisiVersionFinale != null)
+                // The flag is only written when it changes; while VisiVersionFinale is null, any
+                // toggle stores the new value.
+                if (_visiteViewModel.Visite.VisiVersionFinale != value)
                 {
                     _visiteViewModel.Visite.VisiVersionFinale = value;
                     // Dossier number and document generation all depend on the final-version flag,

@@ -2161,9 +2161,8 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
 
     public bool IsRequiredTechnicienSet
     {
-        // True when no technician is selected: a null selection compares as not equal to
-        // Guid.Empty.
-        get => SuiviAdmin_TechnicienSelectionne?.TechnicienId != Guid.Empty;
+        // True only when a technician is selected.
+        get => (SuiviAdmin_TechnicienSelectionne?.TechnicienId ?? Guid.Empty) != Guid.Empty;
     }
 
     public bool IsRequiredClassementEnCoursSet

@@ -36,8 +36,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                         new GrilleDeControle_ElementComboBoxStatutCritere { Libelle = "NA (Non applicables)", Valeur = eStatutCritere.NonApplicable }
                     };
                     // The first item ("Tous") is selected when the list is first built. The
-                    // criteria filter therefore dereferences a non-null selection, provided this
-                    // list is read before GrilleDeControle_LesCriteres.
+                    // criteria filter reads this list first, so its selection is never null.
                     GrilleDeControle_StatutSelectionne = _GrilleDeControle_LesStatuts[0];
                 }
                 return _GrilleDeControle_LesStatuts;
@@ -104,6 +103,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 {
                     loader.Show();
 
+                    // Reading both lists sets their default selections if the view has not read them yet.
+                    _ = GrilleDeControle_LesStatuts;
+                    _ = GrilleDeControle_LesReponses;
                     IEnumerable<IInfoCritere> liste = Criteres.Select(x => x.Value);
 
                     // Indifferent ("Tous") matches none of these values, so it applies no status

@@ -187,7 +187,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                     // Setting the default selection here also raises a change on
                     // GrilleDeControle_LesCriteres, whose refresh reads
                     // GrilleDeControle_ReponseSelectionnee. If that answer list has not yet been
-                    // read, its selection is still null when the refresh runs.
+                    // read, the refresh reads it first so that its selection is set.
                     GrilleDeControle_StatutSelectionne = _GrilleDeControle_LesStatuts[0];
                 }
                 return _GrilleDeControle_LesStatuts;
@@ -270,6 +270,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         private void RefreshGrilleDeControle_LesCriteres()
         {
+            // Reading both lists sets their default selections if the view has not read them yet.
+            _ = GrilleDeControle_LesStatuts;
+            _ = GrilleDeControle_LesReponses;
             var criteres = Criteres.Select(x => x.Value);
 
             // The "Tous" entry carries the value (eStatutCritere)(-1), which matches none of these

@@ -469,11 +469,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // A version with no number counts as 1, so with versions 1, 2 and 3 loaded the new one
             // gets 4.
             oVisite.VisiVersion = Versions.Max(x => x.VisiVersion.GetValueOrDefault(1)) + 1;
-            // These criterion ids have their value and result flag cleared in the copied data, so
-            // the new version starts without them while every other answer is carried over from
-            // the version it was taken from.
+            // These criterion ids have their value and result flag cleared in a copy read from the
+            // current visit's serialised data, so the new version starts without them while the
+            // version it was taken from keeps its values.
             var criteresReinitialisees = new int[] { 18, 19, 26, 28, 30, 31, 39, 101, 59 };
-            ElementListeVersionVisite.visiteDonnees.Criteres.Critere.Where(x =>
+            var donneesVersion = XMLHelper.DeserializeXML<VisiteDonnees>(oVisite.VisiDonnees);
+            donneesVersion.Criteres.Critere.Where(x =>
             {
                 return criteresReinitialisees.Contains(x.Id);
             }).ForEach(x =>
@@ -483,7 +484,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             });
             // The XML is flattened onto one line and escaped quotes are unescaped before it is
             // stored in VisiDonnees.
-            oVisite.VisiDonnees = XMLHelper.SerializeXML(ElementListeVersionVisite.visiteDonnees).Replace("\r\n", "").Replace("\\\"", "\"");
+            oVisite.VisiDonnees = XMLHelper.SerializeXML(donneesVersion).Replace("\r\n", "").Replace("\\\"", "\"");
             return oVisite;
         }
 

@@ -327,7 +327,7 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResul
 
     private VisiteMoteur NouvelleVersionVisite() {
         // calcule les données de la version
-        var versionPrincipale = Versions.First(x => x.VisiVersion == 1);
+        var versionPrincipale = Versions.First(x => (x.VisiVersion ?? 1) == 1);
         var visiteVersion = VisiteMoteurFromVisite(_visiteViewModel.Visite);
         var visiteId = visiteVersion.VisiteID != Guid.Empty ? visiteVersion.VisiteID : visiteVersion.VisiteIDProvisoire;
         var visiteReference = Versions.FirstOrDefault(x => x.VisiteID == visiteId);
@@ -345,9 +345,10 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResul
 
         // supprimer les données spécifiques version
         var criteresReinitialisees = new[] { 18, 19, 26, 28, 30, 31, 39, 101, 59 };
-        // The reset is applied to the data held by the source version's row, so that row's
-        // in-memory criteria also lose these values.
-        visiteReference.visiteDonnees.Criteres.Critere
+        // The reset is applied to a copy read from the current visit's serialised data, so the
+        // source version keeps its values.
+        var donneesVersion = XMLHelper.DeserializeXML<VisiteDonnees>(visiteVersion.VisiDonnees);
+        donneesVersion.Criteres.Critere
             .Where(x =>
                 criteresReinitialisees.Contains(x.Id))
             .ForEach(x => {
@@ -357,7 +358,7 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResul
 
         // Escaped quotes produced by serialisation are turned back into plain quotes before the
         // XML is stored on the new version.
-        visiteVersion.VisiDonnees = XMLHelper.SerializeXML(visiteReference.visiteDonnees).Replace("\\\"", "\"");
+        visiteVersion.VisiDonnees = XMLHelper.SerializeXML(donneesVersion).Replace("\\\"", "\"");
         return visiteVersion;
     }
 

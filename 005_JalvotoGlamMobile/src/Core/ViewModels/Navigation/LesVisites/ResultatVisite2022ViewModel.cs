@@ -252,7 +252,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 			InitCritereModel();
 			InitQuestionModel();
 			InitOnglets(lNoms);
-			InitDonneesAsync();
+			_ = SafeExecuteAsync(InitDonneesAsync, nameof(InitDonneesAsync));
 			IsMajEnCours = false;
 		}
 		#endregion

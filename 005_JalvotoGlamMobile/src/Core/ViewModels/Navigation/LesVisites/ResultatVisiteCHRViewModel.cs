@@ -95,7 +95,7 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
 
         // Criteria models are initialised before the data is loaded, and this order is kept.
         InitCritereModel();
-        InitDonnees();
+        _ = SafeExecuteAsync(InitDonnees, nameof(InitDonnees));
         IsSuiviAdminVisible = true;
 
         IsMajEnCours = false;

@@ -228,7 +228,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         /// Reads Donnees, so it must only be used once CalculerTableauResultat has filled the
         /// array. The result properties below check Donnees for null before calling it.
         /// </summary>
-        private DonneeResultat DonneesClasssementDemande => Donnees[Math.Min(ClassementDemande - 1, 0)];
+        private DonneeResultat DonneesClasssementDemande => Donnees[Math.Max(ClassementDemande - 1, 0)];
 
         #region Résultats
         /// <summary>
@@ -316,7 +316,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
                 // The same index expression as DonneesClasssementDemande, so the result properties
                 // read exactly the slot written here.
-                Donnees[Math.Min(ClassementDemande - 1, 0)] = DonneeResultat.CalculerPoints(
+                Donnees[Math.Max(ClassementDemande - 1, 0)] = DonneeResultat.CalculerPoints(
                     _visiteViewModel.Visite,
                     critereCalcul.ToList(),
                     infoCriteres.Select(c => c.Value).ToList());

@@ -76,6 +76,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             VisiteMoteur.Donnees.Criteres.Critere.ForEach(x =>
            {
                IInfoCritere c = GetInfoCritere(x.Id);
+               if (c == null) return;
                c.Commentaire = x.Commentaire;
                c.AutresObservations= x.AutresObservations;
                c.ValeurAsString = x.Valeur;

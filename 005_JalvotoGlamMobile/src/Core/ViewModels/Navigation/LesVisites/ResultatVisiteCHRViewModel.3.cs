@@ -64,6 +64,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             VisiteMoteur.Donnees.Criteres.Critere.ForEach(x =>
             {
                 IInfoCritere infoCritere = GetInfoCritere(x.Id);
+                if (infoCritere == null) return;
                 infoCritere.Commentaire = x.Commentaire;
                 infoCritere.AutresObservations = x.AutresObservations;
                 infoCritere.ValeurAsString = x.Valeur;
@@ -507,7 +508,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             this.VisiteMoteur = VisiteMoteurFromVisite(visite);
             this.VisiteMoteur.Donnees = XMLHelper.DeserializeXML<VisiteDonnees>(visite.VisiDonnees);
             InitCritereModel();
-            InitDonnees();
+            await InitDonnees();
             await RaiseAllPropertiesChanged();
             IsMajEnCours = false;
 

@@ -158,10 +158,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 await UserDialogsExtensions.ConfirmAsync("Vous devez annuler l'extraction au niveau du meublé");
                 return;
             }
-            if (await UserDialogsExtensions.ConfirmAsync("Confirmez-vous l'annulation de la récupération en mode mobile de cette visite ?"))
+            if (!await UserDialogsExtensions.ConfirmAsync("Confirmez-vous l'annulation de la récupération en mode mobile de cette visite ?"))
             {
-                await VisiteManager.CancelExtract(this.LaVisite);
+                return;
             }
+            await VisiteManager.CancelExtract(this.LaVisite);
 
             // The local offline and extraction flags are cleared after the confirmation step. The
             // notifications refresh every binding that depends on them.

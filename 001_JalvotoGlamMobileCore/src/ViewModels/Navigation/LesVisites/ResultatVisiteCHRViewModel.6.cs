@@ -260,7 +260,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         public override CritereViewModel DoClone()
         {
-            return new CritereCommunComboViewModel(Numero, ResultatViewModel, Modele, this._modeET, this._nombreMiniAValider, this._valeurMiniAValider) { AfficherNumero = AfficherNumero, CommentairesIndependant = CommentairesIndependant, AfficherCouleurResultat = AfficherCouleurResultat, ComprisCompletion = ComprisCompletion };
+            return new CritereCommunComboViewModel(Numero, ResultatViewModel, Modele, this._modeET, this._nombreMiniAValider, this._valeurMiniAValider) { Criteres = Criteres.Select(x => (CritereComboViewModel)x.Clone()).ToList(), AfficherNumero = AfficherNumero, CommentairesIndependant = CommentairesIndependant, AfficherCouleurResultat = AfficherCouleurResultat, ComprisCompletion = ComprisCompletion };
         }
 
         /// <summary>

@@ -491,13 +491,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
                 if (!string.IsNullOrEmpty(value))
                 {
-                    // The text is parsed with the current culture, then rendered and parsed again
-                    // as invariant. On a comma-decimal culture "1,5" becomes 1.5. Empty or
+                    // The text is parsed with the invariant culture the getter writes, so "1.5"
+                    // reads back as 1.5 whatever the device language. Empty or
                     // unparsable text leaves Valeur unchanged, although the base value has already
                     // been set.
-                    if (float.TryParse(value, out var resultat))
+                    if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var resultat))
                     {
-                        Valeur = float.Parse(resultat.ToString(), CultureInfo.InvariantCulture);
+                        Valeur = resultat;
                         // The matching combo item is found by exact value equality. If no item
                         // matches, the selection becomes null, which keeps the Valeur that was
                         // just parsed.
@@ -593,6 +593,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // and minimum value.
             return new CritereCommunComboViewModel(Numero, ResultatViewModel, Modele, _modeET, NombreMiniAValider, _valeurMiniAValider)
             {                
+                Criteres = Criteres.Select(x => (CritereComboViewModel)x.Clone()).ToList(),
                 AfficherNumero = AfficherNumero,
                 CommentairesIndependant = CommentairesIndependant,
                 AfficherCouleurResultat = AfficherCouleurResultat,

@@ -402,7 +402,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // The versions are looked up by the reference visit when there is one and by the visit
             // itself otherwise. Each id falls back to its provisional value when the server id is
             // still empty, which is the case before the first sync.
-            var visiteReferenceId = _visiteViewModel.Visite.VisiteReferenceID != Guid.Empty ? _visiteViewModel.Visite.VisiteReferenceID : _visiteViewModel.Visite.VisiteReferenceIDProvisoire;
+            var visiteReferenceId = _visiteViewModel.Visite.VisiteReferenceID.GetValueOrDefault() != Guid.Empty ? _visiteViewModel.Visite.VisiteReferenceID : _visiteViewModel.Visite.VisiteReferenceIDProvisoire;
             var visiteId = _visiteViewModel.Visite.VisiteID != Guid.Empty ? _visiteViewModel.Visite.VisiteID : _visiteViewModel.Visite.VisiteIDProvisoire;
             var lesVersions = visiteReferenceId.HasValue ? await VisiteManager.GetVersions(Meuble, visiteReferenceId.Value) : await VisiteManager.GetVersions(Meuble, visiteId);
             var elementsListeVersion = lesVersions.Select(x =>

@@ -177,9 +177,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
 		public async Task InitVersions()
 		{
-			// The reference ID is used when set; otherwise the provisional reference ID is used,
-			// which may be null.
-			var visiteId = VisiteViewModel.Visite.VisiteReferenceID != Guid.Empty ? VisiteViewModel.Visite.VisiteReferenceID : VisiteViewModel.Visite.VisiteReferenceIDProvisoire;
+			// The reference ID is used when set (not null nor empty); otherwise the provisional
+			// reference ID is used, which may be null.
+			var visiteId = VisiteViewModel.Visite.VisiteReferenceID.GetValueOrDefault() != Guid.Empty ? VisiteViewModel.Visite.VisiteReferenceID : VisiteViewModel.Visite.VisiteReferenceIDProvisoire;
 			var visitePivotId = VisiteViewModel.Visite.VisiteID != Guid.Empty ? VisiteViewModel.Visite.VisiteID : VisiteViewModel.Visite.VisiteIDProvisoire;
 			// Without a reference ID, the versions are looked up by the visit's own ID, falling
 			// back to its provisional ID when that is empty.

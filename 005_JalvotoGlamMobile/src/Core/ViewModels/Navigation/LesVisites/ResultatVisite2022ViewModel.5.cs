@@ -255,7 +255,7 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResul
     public VisiteViewModel VersionPrincipale { get; set; }
 
     public async Task InitVersions() {
-        var refeId = _visiteViewModel.Visite.VisiteReferenceID != Guid.Empty
+        var refeId = _visiteViewModel.Visite.VisiteReferenceID.GetValueOrDefault() != Guid.Empty
             ? _visiteViewModel.Visite.VisiteReferenceID
             : _visiteViewModel.Visite.VisiteReferenceIDProvisoire;
         var visiteId = _visiteViewModel.Visite.VisiteID != Guid.Empty

@@ -155,9 +155,9 @@ public partial class ResultatVisiteCHRViewModel : BaseViewModel<Visite>, IResult
     public async Task InitVersions()
     {
         // Prefers the confirmed reference ID and falls back to the provisional one when the
-        // confirmed ID is Guid.Empty, so a visit that has not yet received a final ID still
+        // confirmed ID is null or Guid.Empty, so a visit that has not yet received a final ID still
         // resolves its reference.
-        var id = VisiteViewModel.Visite.VisiteReferenceID != Guid.Empty ? VisiteViewModel.Visite.VisiteReferenceID : VisiteViewModel.Visite.VisiteReferenceIDProvisoire;
+        var id = VisiteViewModel.Visite.VisiteReferenceID != null && VisiteViewModel.Visite.VisiteReferenceID != Guid.Empty ? VisiteViewModel.Visite.VisiteReferenceID : VisiteViewModel.Visite.VisiteReferenceIDProvisoire;
         var id2 = VisiteViewModel.Visite.VisiteID != Guid.Empty ? VisiteViewModel.Visite.VisiteID : VisiteViewModel.Visite.VisiteIDProvisoire;
         // Versions are fetched by reference ID when one is available; only when it is null does
         // the lookup fall back to this visit's own ID.

@@ -1443,12 +1443,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         /// <summary>
         /// A criterion whose value type differs from TValue returns null because of the as cast.
-        /// The fallback always uses the empty suffix, so only C000 is reachable through it.
+        /// The fallback passes the suffix on, so C000 or one of its parts is returned.
         /// </summary>
         public IInfoCritere<TValue> GetInfoCritere<TValue>(int numeroCritere, string suffix = "") where TValue : struct
         {
             if (Criteres.ContainsKey(numeroCritere)) return Criteres[numeroCritere] as IInfoCritere<TValue>;
-            return GetSpecialCritere(numeroCritere, "") as IInfoCritere<TValue>;
+            return GetSpecialCritere(numeroCritere, suffix) as IInfoCritere<TValue>;
         }
 
         /// <summary>
@@ -3252,11 +3252,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         public bool SuiviAdmin_IsClassement { get => LaVisite.VisiType == eTypeVisite.Classement; set { if (value) { LaVisite.VisiType = eTypeVisite.Classement; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
         public bool SuiviAdmin_IsAccompagnement { get => LaVisite.VisiType == eTypeVisite.Accompagnement; set { if (value) { LaVisite.VisiType = eTypeVisite.Accompagnement; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
         /// <summary>
-        /// The nature is 1 for a first request and 2 for a renewal. These setters ignore the value
-        /// passed in and always store their own nature.
+        /// The nature is 1 for a first request and 2 for a renewal. Only setting true stores the
+        /// setter's nature.
         /// </summary>
-        public bool SuiviAdmin_IsPremiereDemande { get => LaVisite.VisiClassementNature == 1; set { if (LaVisite.VisiClassementNature != 1) { LaVisite.VisiClassementNature = 1; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
-        public bool SuiviAdmin_IsRenouvellement { get => LaVisite.VisiClassementNature == 2; set { if (LaVisite.VisiClassementNature != 2) { LaVisite.VisiClassementNature = 2; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
+        public bool SuiviAdmin_IsPremiereDemande { get => LaVisite.VisiClassementNature == 1; set { if (value && LaVisite.VisiClassementNature != 1) { LaVisite.VisiClassementNature = 1; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
+        public bool SuiviAdmin_IsRenouvellement { get => LaVisite.VisiClassementNature == 2; set { if (value && LaVisite.VisiClassementNature != 2) { LaVisite.VisiClassementNature = 2; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
         #endregion
 
         #region Technicien
@@ -3293,13 +3293,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
         #region Etat
 
-        public bool SuiviAdmin_EtatEstAFaire { get => LaVisite.VisiStatut == eStatutVisite.AFaire; set { if (LaVisite.VisiStatut != eStatutVisite.AFaire) { LaVisite.VisiStatut = eStatutVisite.AFaire; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
-        public bool SuiviAdmin_EtatEstEnCours { get => LaVisite.VisiStatut == eStatutVisite.EnCours; set { if (LaVisite.VisiStatut != eStatutVisite.EnCours) { LaVisite.VisiStatut = eStatutVisite.EnCours; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
+        public bool SuiviAdmin_EtatEstAFaire { get => LaVisite.VisiStatut == eStatutVisite.AFaire; set { if (value && LaVisite.VisiStatut != eStatutVisite.AFaire) { LaVisite.VisiStatut = eStatutVisite.AFaire; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
+        public bool SuiviAdmin_EtatEstEnCours { get => LaVisite.VisiStatut == eStatutVisite.EnCours; set { if (value && LaVisite.VisiStatut != eStatutVisite.EnCours) { LaVisite.VisiStatut = eStatutVisite.EnCours; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
         /// <summary>
         /// Marking the visit as finished also stamps the Annexe 3 sending date with the current
         /// time.
         /// </summary>
-        public bool SuiviAdmin_EtatEstTermine { get => LaVisite.VisiStatut == eStatutVisite.Terminee; set { if (LaVisite.VisiStatut != eStatutVisite.Terminee) { LaVisite.VisiStatut = eStatutVisite.Terminee; LaVisite.VisiDateEnvoiAnnexe3 = DateTime.Now; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
+        public bool SuiviAdmin_EtatEstTermine { get => LaVisite.VisiStatut == eStatutVisite.Terminee; set { if (value && LaVisite.VisiStatut != eStatutVisite.Terminee) { LaVisite.VisiStatut = eStatutVisite.Terminee; LaVisite.VisiDateEnvoiAnnexe3 = DateTime.Now; this.RaisePropertyChangedWithTrace(() => FormulaireOK); } } }
 
         #endregion
 

@@ -98,7 +98,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         InitOnglets(OngletsActifs);
         // The task is not awaited, so the constructor returns before the data is loaded.
         // IsMajEnCours is cleared straight away here and again when InitDonneesAsync finishes.
-        InitDonneesAsync();
+        _ = SafeExecuteAsync(InitDonneesAsync, "InitDonneesAsync");
         IsMajEnCours = false;
     }
 
@@ -1064,7 +1064,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
     public IInfoCritere<TValue> GetInfoCritere<TValue>(int numeroCritere, string suffix = "") where TValue : struct
     {
         if (!Criteres.ContainsKey(numeroCritere))
-            return GetSpecialCritere(numeroCritere) as IInfoCritere<TValue>;
+            return GetSpecialCritere(numeroCritere, suffix) as IInfoCritere<TValue>;
 
         return Criteres[numeroCritere] as IInfoCritere<TValue>;
     }
@@ -1825,7 +1825,8 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         IsLesPiecesVisible = true;
         if (_pieces.Count() > 0)
         {
-            SelectOngletPieceAInspecter(_pieces.ElementAt(1) as PieceViewModel);
+            if (_pieces.Count() > 1)
+                SelectOngletPieceAInspecter(_pieces.ElementAt(1) as PieceViewModel);
             SelectOngletPieceAInspecter(_pieces.ElementAt(0) as PieceViewModel);
         }
     }
@@ -2221,14 +2222,14 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
     {
         await SafeExecuteAsync(async () =>
         {
-            // The local offline flags and bindings are reset whether or not the user confirms.
-            // Only the server call depends on the answer.
+            // The local offline flags are reset only when the user confirms, together with the
+            // server call. The bindings are refreshed in both cases.
             if (await UserDialogsExtensions.ConfirmAsync($"Confirmez-vous l'annulation de cette visite ?"))
             {
                 await VisiteManager.CancelExtract(LaVisite);
+                LaVisite.ExisteOffline = false;
+                LaVisite.VisiExtraction = false;
             }
-            LaVisite.ExisteOffline = false;
-            LaVisite.VisiExtraction = false;
             await RaisePropertyChanged(() => EstModifiable);
             await RaisePropertyChanged(() => EstOffline);
             await RaisePropertyChanged(() => AnnulerExtractionActif);
@@ -2351,10 +2352,18 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         // The selected visit gets the furnished rental and the full version list, so the reloaded
         // screen can show them.
         item.visite.Versions = Versions.Select(x => x.visite).ToList();
-        // ActualiserVisite is not awaited, so the busy text is cleared before the reload finishes.
-        ActualiserVisite(item.visite);
-
-        ApplicationViewModel.Instance.BusyContent = null;
+        // ActualiserVisite runs through SafeExecuteAsync, and the busy text is cleared once the reload finishes.
+        _ = SafeExecuteAsync(async () =>
+        {
+            try
+            {
+                await ActualiserVisite(item.visite);
+            }
+            finally
+            {
+                ApplicationViewModel.Instance.BusyContent = null;
+            }
+        }, "SelectionnerVersion");
     }
 
     bool EstValidee { get => Generalites_Indicateur && Pieces_Indicateur && Equipements_Indicateur && Services_Indicateur; }
@@ -2759,7 +2768,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
     {
         get
         {
-            if (QPart_ContrainteParkingProximite != null)
+            if (QPart_ContrainteParkingProximite != null && QPart_ContrainteParkingProximite.Resultat.HasValue)
             {
                 return QPart_ContrainteParkingProximite.Resultat.Value;
             }
@@ -2780,7 +2789,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
     {
         get
         {
-            if (QPart_ContrainteParkingProximite != null)
+            if (QPart_ContrainteParkingProximite != null && QPart_ContrainteParkingProximite.Resultat.HasValue)
             {
                 return !QPart_ContrainteParkingProximite.Resultat.Value;
             }
@@ -3666,7 +3675,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         get => LaVisite.VisiClassementNature == 1;
         set
         {
-            if (LaVisite.VisiClassementNature != 1)
+            if (value && LaVisite.VisiClassementNature != 1)
             {
                 LaVisite.VisiClassementNature = 1;
                 RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -3679,7 +3688,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         get => LaVisite.VisiClassementNature == 2;
         set
         {
-            if (LaVisite.VisiClassementNature != 2)
+            if (value && LaVisite.VisiClassementNature != 2)
             {
                 LaVisite.VisiClassementNature = 2;
                 RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -3692,7 +3701,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         get => LaVisite.VisiStatut == eStatutVisite.AFaire;
         set
         {
-            if (LaVisite.VisiStatut != eStatutVisite.AFaire)
+            if (value && LaVisite.VisiStatut != eStatutVisite.AFaire)
             {
                 LaVisite.VisiStatut = eStatutVisite.AFaire;
                 RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -3705,7 +3714,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         get => LaVisite.VisiStatut == eStatutVisite.EnCours;
         set
         {
-            if (LaVisite.VisiStatut != eStatutVisite.EnCours)
+            if (value && LaVisite.VisiStatut != eStatutVisite.EnCours)
             {
                 LaVisite.VisiStatut = eStatutVisite.EnCours;
                 RaisePropertyChangedWithTrace(() => FormulaireOK);
@@ -3718,7 +3727,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
         get => LaVisite.VisiStatut == eStatutVisite.Termine;
         set
         {
-            if (LaVisite.VisiStatut != eStatutVisite.Termine)
+            if (value && LaVisite.VisiStatut != eStatutVisite.Termine)
             {
                 LaVisite.VisiStatut = eStatutVisite.Termine;
                 // Moving to Termine also stamps the Annexe 3 sending date with the current local

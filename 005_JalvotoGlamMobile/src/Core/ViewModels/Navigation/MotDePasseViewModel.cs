@@ -107,6 +107,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
 
                                 ApplicationViewModel.Instance.BusyContent = "Recherche des données de l'organisme";
                                 var organisme = await OrganismeManager.GetOrganisme(ApplicationViewModel.Instance.Session.User.OrganismeID.Value);
+                                ApplicationViewModel.Instance.BusyContent = null;
 
 
                                 if (organisme != null)
@@ -114,6 +115,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation
                                     ApplicationViewModel.Instance.Session.User.Organisme = organisme;
                                     ApplicationViewModel.Instance.NaviguerApresIdentification();
                                 }
+                                else
+                                    UserDialogsExtensions.Toast("Données de l'organisme introuvables", UserDialogsExtensions.eToastType.Information);
                             }
                             else
                             {

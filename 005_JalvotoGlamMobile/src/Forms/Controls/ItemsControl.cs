@@ -36,9 +36,9 @@ public class ItemsControl : StackLayout
     {
         var c = bindable as ItemsControl;
         c.Children.Clear();
-        if (c.ItemsSource is not null)
+        if (newValue is IEnumerable items)
         {
-            foreach (var item in c.ItemsSource)
+            foreach (var item in items)
             {
                 if (c.ItemTemplateSelector is not null)
                 {

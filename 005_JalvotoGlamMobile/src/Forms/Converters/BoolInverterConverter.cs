@@ -16,7 +16,7 @@ public class BoolInverterConverter : IValueConverter, Microsoft.Maui.Controls.Xa
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
     {
-        return value;
+        return !(bool)value;
     }
 
     /// <summary>

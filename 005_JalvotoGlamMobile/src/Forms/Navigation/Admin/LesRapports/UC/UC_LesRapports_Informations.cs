@@ -117,7 +117,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesRapports.UC
             {
                 criteriaGrid.ColumnDefinitions.Add(new ColumnDefinition(new GridLength(200)));
             }
-            for (int row = 0; row < 4; row++)
+            for (int row = 0; row < 5; row++)
             {
                 criteriaGrid.RowDefinitions.Add(new RowDefinition(GridLength.Auto));
             }

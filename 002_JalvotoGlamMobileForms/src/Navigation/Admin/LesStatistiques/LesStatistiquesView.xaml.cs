@@ -177,7 +177,8 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesStatistiques
             if (StockDataTab.Count != 0)
             {
                 // Which chart is saved depends on grid visibility. The ratings chart is saved only
-                // when the visit grid is hidden and the ratings grid is visible. In every other
+                // when the visit grid is hidden and the ratings grid is visible; the revenue chart
+                // when the visit grid is hidden and the revenue grid is visible. In every other
                 // case the visit chart is saved.
                 if (!dataGride.IsVisible && dataGrid.IsVisible)
                 {
@@ -187,6 +188,11 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesStatistiques
                 
                     // The file name uses the current culture's default date format.
                     GraphCat.SaveAsImage("MeublesClasses_" + DateTime.Now.ToString()); 
+                }
+                else if (!dataGride.IsVisible && dataGridCA.IsVisible)
+                {
+                    GraphCA.BackgroundColor = Color.White;
+                    GraphCA.SaveAsImage("ChiffreAffaire_" + DateTime.Now.ToString());
                 }
                 else
                 {

@@ -164,7 +164,8 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesStatistiques
                 // Nothing is saved until MiseAJourTableau has stored a non-empty result.
                 if (StockDataTab.Count != 0){
                     // The star-rating chart is saved only when its grid is shown and the visit
-                    // grid is not. Any other state, including revenue, saves the visit chart.
+                    // grid is not. The revenue chart is saved when its grid is shown; any other
+                    // state saves the visit chart.
                     if (!dataGride.IsVisible && dataGrid.IsVisible)
                     {
                         // The background is set to white before saving so the image is not
@@ -173,6 +174,10 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesStatistiques
                         // The timestamp down to the second keeps file names distinct between
                         // exports.
                         GraphCat.SaveAsImage("MeublesClasses_" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
+                    } else if (!dataGride.IsVisible && dataGridCA.IsVisible)
+                    {
+                        GraphCA.BackgroundColor = Colors.White;
+                        GraphCA.SaveAsImage("ChiffreAffaire_" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
                     } else
                     {
                         GraphTechnicien.BackgroundColor = Colors.White;

@@ -17,6 +17,7 @@ public partial class UC_Navigation_Element : ContentView
     {
         InitializeComponent();
         this.Unloaded += OnUnloaded;    
+        this.Loaded += OnLoaded;
     }
 
     /// <summary>
@@ -31,6 +32,14 @@ public partial class UC_Navigation_Element : ContentView
 
         _viewModel = BindingContext as ElementNavigationViewModel;
 
+        if (_viewModel != null)
+            _viewModel.PropertyChanged += OnViewModelPropertyChanged;
+    }
+
+    void OnLoaded(object sender, EventArgs e)
+    {
+        if (_viewModel != null) return;
+        _viewModel = BindingContext as ElementNavigationViewModel;
         if (_viewModel != null)
             _viewModel.PropertyChanged += OnViewModelPropertyChanged;
     }

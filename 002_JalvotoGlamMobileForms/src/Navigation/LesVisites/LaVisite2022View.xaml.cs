@@ -51,7 +51,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites
 			// bound.
 			if (bindingContextLoaded)
 			{
-				((BindingContext as IMvxDataConsumer).DataContext as IBaseViewModel).SizeAllocatedChanged(width, height);
+				((BindingContext as IMvxDataConsumer).DataContext as IBaseViewModel)?.SizeAllocatedChanged(width, height);
 			}
 
 			base.OnSizeAllocated(width, height);

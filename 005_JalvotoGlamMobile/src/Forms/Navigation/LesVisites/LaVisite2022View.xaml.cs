@@ -7,8 +7,8 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites;
 public partial class LaVisite2022View : ContentView
 {
     /// <summary>
-    /// Set once the binding context is an IBaseViewModel and never reset, so a later non-view-model
-    /// context still lets OnSizeAllocated cast and call it.
+    /// Updated on every binding context change, true only while the binding context is an
+    /// IBaseViewModel.
     /// </summary>
     private bool bindingContextLoaded = false;
 
@@ -20,10 +20,7 @@ public partial class LaVisite2022View : ContentView
 
     protected override void OnBindingContextChanged()
     {
-        if (BindingContext is IBaseViewModel)
-        {
-            this.bindingContextLoaded = true;
-        }
+        this.bindingContextLoaded = BindingContext is IBaseViewModel;
 
         base.OnBindingContextChanged();
     }

@@ -41,7 +41,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites
             // then.
             if (bindingContextLoaded)
             {
-                (this.BindingContext.DataContext as IBaseViewModel).SizeAllocatedChanged(width, height);
+                (this.BindingContext.DataContext as IBaseViewModel)?.SizeAllocatedChanged(width, height);
             }
             base.OnSizeAllocated(width, height);
         }

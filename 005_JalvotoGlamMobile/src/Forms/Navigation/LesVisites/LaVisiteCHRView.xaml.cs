@@ -33,7 +33,7 @@ public partial class LaVisiteCHRView : ContentView
     {
         if (bindingContextLoaded)
         {
-            (BindingContext as IBaseViewModel).SizeAllocatedChanged(width, height);
+            (BindingContext as IBaseViewModel)?.SizeAllocatedChanged(width, height);
         }
         base.OnSizeAllocated(width, height);
     }

@@ -29,7 +29,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites {
         /// </summary>
         protected override void OnSizeAllocated(double width, double height) {
             if (bindingContextLoaded) {
-                (BindingContext.DataContext as IBaseViewModel).SizeAllocatedChanged(width, height);
+                (BindingContext.DataContext as IBaseViewModel)?.SizeAllocatedChanged(width, height);
             }
             base.OnSizeAllocated(width, height);
         }

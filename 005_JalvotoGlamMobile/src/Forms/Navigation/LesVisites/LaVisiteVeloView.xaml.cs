@@ -15,10 +15,9 @@ public partial class LaVisiteVeloView : ContentView
 
     protected override void OnBindingContextChanged()
     {
-        // The flag is set once a view-model arrives and never cleared, so later size changes still
-        // cast BindingContext; a non-IBaseViewModel context then makes the cast null.
-        if (BindingContext is IBaseViewModel)
-            bindingContextLoaded = true;
+        // The flag follows whether the current BindingContext is a view-model, so size changes
+        // only cast BindingContext while it is an IBaseViewModel.
+        bindingContextLoaded = BindingContext is IBaseViewModel;
 
         base.OnBindingContextChanged();
     }

@@ -22,7 +22,6 @@ using Jalvoto.Glam.Mobile.Platforms.Android;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class UC_LaVisite_GrilleDeControleVelo : ContentView
 {
     public UC_LaVisite_GrilleDeControleVelo()

@@ -30,6 +30,8 @@ public partial class TmpView
     /// </summary>
     private async void Button_Clicked(object sender, EventArgs e)
     {
+        try
+        {
         var apiVisiteManager = new ApiVisiteManager();
         var ApiMeubleManager = new ApiMeubleManager();
         Visite visite = await apiVisiteManager.GetVisite(new Guid("48eeaea3-b8e9-4c03-5197-08db93235a81"));
@@ -50,6 +52,10 @@ public partial class TmpView
         visiteMoteur.MeubleID = meuble.MeubleID;
         visiteMoteur.MeubleIDProvisoire = meuble.MeubleIDProvisoire;
         await Navigation.PushAsync(new TestView(visiteMoteur));
+        }
+        catch (Exception)
+        {
+        }
     }
 
     private async void ChargerVisite()

@@ -47,7 +47,7 @@ public partial class CalendarPopup : Mopups.Pages.PopupPage
         var pos = e.GetPosition(calendar);
         // Taps that land on the calendar are ignored, so picking a day does not also trigger the
         // outside-tap path.
-        if (calendar.Bounds.Contains(pos.Value)) return;
+        if (new Rect(0, 0, calendar.Width, calendar.Height).Contains(pos.Value)) return;
           Mobile.Core.Extension.UserDialogsExtensions.EndingLoading();
     }
 }

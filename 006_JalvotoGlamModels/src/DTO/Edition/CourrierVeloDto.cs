@@ -66,7 +66,7 @@ namespace Jalvoto.Glam.Models.DTO.Edition
         public string OrgaCommune => SourceTechnicienOrganisme.CommuneOrganisme;
 
         public string CiviliteInspecteur => SourceTechnicienOrganisme.CiviliteInspecteur;
-        public string NomInspecteur => SourceTechnicienOrganisme.NomInspecteur.ToUpper() ?? "";
+        public string NomInspecteur => SourceTechnicienOrganisme.NomInspecteur?.ToUpper() ?? "";
         public string PrenomInspecteur => SourceTechnicienOrganisme.PrenomInspecteur + " ";
         public string SignatureInspecteur => SourceTechnicienOrganisme.UtilSignature;
         public string EmailInspecteur => SourceTechnicienOrganisme.EmailInspecteur;

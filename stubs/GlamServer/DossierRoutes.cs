@@ -271,7 +271,7 @@ public static class DossierRoutes
     static IEnumerable<Contact> ChercherContacts(Store s, CriteresContact c)
     {
         var types = c.GetContTypes();
-        var tel = c.NumeroTelephone?.Replace(" ", "").Replace("-", "");
+        var tel = c.NumeroTelephone?.Replace(" ", "").Replace("-", "").Replace(".", "");
         static string Chiffres(string t) => t?.Replace("-", "").Replace(".", "").Replace(" ", "");
         var res = s.Liste<Contact>().Where(x => x.ContDateSuppr == null
             && (c.OrganismeID == null || x.OrganismeID == c.OrganismeID)

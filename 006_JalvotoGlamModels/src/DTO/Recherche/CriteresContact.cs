@@ -112,13 +112,13 @@ namespace Jalvoto.Glam.Models.DTO.Recherche
                 $"{ToLikeSQLExpression("ContNom", "Nom", Nom)} OR " +
                 $"{ToLikeSQLExpression("ContPrenom", "Nom", Nom)})";
             }
-            // The input has spaces and dashes removed before the search, and the stored column is
+            // The input has spaces, dashes and dots removed before the search, and the stored column is
             // normalised in SQL. Both tests share @NumeroTelephone.
             if (!string.IsNullOrEmpty(NumeroTelephone))
             {
                 // Normaliser les numéros côté SQL en retirant '-', ' ' et '.'
                 // afin de matcher peu importe la mise en forme stockée.
-                filtre += $" AND ({ToLikeSQLExpression(NormaliserNumeroTelEnSql("ContTelephone"), "NumeroTelephone", NumeroTelephone.Replace(" ", "").Replace("-", ""))} OR {ToLikeSQLExpression(NormaliserNumeroTelEnSql("ContPortable"), "NumeroTelephone", NumeroTelephone.Replace(" ", "").Replace("-", ""))})";
+                filtre += $" AND ({ToLikeSQLExpression(NormaliserNumeroTelEnSql("ContTelephone"), "NumeroTelephone", NumeroTelephone.Replace(" ", "").Replace("-", "").Replace(".", ""))} OR {ToLikeSQLExpression(NormaliserNumeroTelEnSql("ContPortable"), "NumeroTelephone", NumeroTelephone.Replace(" ", "").Replace("-", "").Replace(".", ""))})";
             }
             if (!string.IsNullOrEmpty(ContRaisonSociale))
             {

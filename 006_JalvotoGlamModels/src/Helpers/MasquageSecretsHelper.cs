@@ -35,10 +35,11 @@ namespace Jalvoto.Glam.Models.Helpers
 
         // Capture le nom d'un en-tete sensible, son separateur (`:` ou `=`, entoure ou non de
         // guillemets) et la valeur qui suit, jusqu'a un guillemet, un separateur ou une fin de ligne.
+        // Pour les cookies, le point-virgule ne termine pas la valeur.
         private static readonly Regex RegexEnTete = new Regex(
-            @"(?<nom>authorization|proxy-authorization|cookie|set-cookie|x-api-key|api-key)" +
+            @"(?<nom>authorization|proxy-authorization|(?<cookie>cookie|set-cookie)|x-api-key|api-key)" +
             @"(?<separateur>""?\s*[:=]\s*""?)" +
-            @"(?<valeur>[^\r\n""',;}\]]+)",
+            @"(?<valeur>(?(cookie)[^\r\n""',}\]]+|[^\r\n""',;}\]]+))",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         // Le schema qui precede le jeton (Bearer ou Basic) et le jeton lui-meme,
@@ -92,7 +93,7 @@ namespace Jalvoto.Glam.Models.Helpers
                 return texte;
             }
 
-            // Headers go first. Their value runs up to a quote, comma, semicolon, brace, bracket
+            // Headers go first. Their value runs up to a quote, comma, semicolon (not for cookies), brace, bracket
             // or line end, so "Authorization: Bearer abc" becomes "Authorization: [Filtré]" and
             // the scheme pattern finds nothing left to mask.
             var masque = RegexEnTete.Replace(texte, "${nom}${separateur}" + VALEUR_MASQUEE);

@@ -19,11 +19,10 @@ namespace Syncfusion.Platform.Mapping
 
         internal static void RemoveChildrenInView(this UIElement element, UIElement childview)
         {
-            // A ContentControl holds one child, so "removing" here replaces the content with the
-            // given view instead of clearing it.
+            // A ContentControl holds one child, so "removing" here clears the content.
             if (element is ContentControl control)
             {
-                control.Content = childview;
+                control.Content = null;
             }
             else if (element is Panel)
             {

@@ -20,6 +20,7 @@ namespace Syncfusion.XForms.UWP.Accordion
         {            
         }
         protected IVisual ActualVisual  = VisualMarker.Default;
+        private ObservableCollection<Syncfusion.XForms.Accordion.AccordionItem> subscribedItems;
         [System.Security.SecurityCritical]
         internal SfAccordion GetNativeAccordion(Syncfusion.XForms.Accordion.SfAccordion formsAccordion)
         {
@@ -59,6 +60,7 @@ namespace Syncfusion.XForms.UWP.Accordion
                 // configuration; each forms item is also subscribed here.
                 accordionUWP.Items = ConvertFormsToNativeAccordionItems(Element.Items);
                 e.NewElement.Items.CollectionChanged += AccordionItems_CollectionChanged;
+                subscribedItems = e.NewElement.Items;
             }
         }
 
@@ -226,6 +228,11 @@ namespace Syncfusion.XForms.UWP.Accordion
             // The native entry is found by the forms item's position, which holds only while both
             // lists stay in step.
             var index = Element.Items.IndexOf(formsAccordionItem);
+            if (index < 0)
+            {
+                formsAccordionItem.PropertyChanged -= AccordionItem_PropertyChanged;
+                return;
+            }
             if (Control != null && Control.Items!=null)
             UpdateNativeAccordionItemProperty(e.PropertyName, formsAccordionItem, Control.Items[index]);
         }
@@ -237,10 +244,17 @@ namespace Syncfusion.XForms.UWP.Accordion
         /// <param name="propertyName"></param>
         void MapAccordionProperties(string propertyName)
         {
-            // Assigning a new Items collection rebuilds every native item, but the
-            // collection-change handler stays on the old collection.
+            // Assigning a new Items collection rebuilds every native item and moves the
+            // collection-change handler to the new collection.
             if (propertyName == "Items")
+            {
+                if (subscribedItems != null)
+                    subscribedItems.CollectionChanged -= AccordionItems_CollectionChanged;
                 Control.Items = ConvertFormsToNativeAccordionItems(Element.Items);
+                subscribedItems = Element.Items;
+                if (subscribedItems != null)
+                    subscribedItems.CollectionChanged += AccordionItems_CollectionChanged;
+            }
             else if (propertyName == "ItemSpacing")
                 Control.ItemSpacing = Element.ItemSpacing;
             else if (propertyName == "ExpandMode")

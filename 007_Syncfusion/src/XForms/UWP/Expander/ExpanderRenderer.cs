@@ -255,9 +255,9 @@ namespace Syncfusion.XForms.UWP.Expander
         {
             if (isHeader)
             {
-                // The header follows the Content flag and the content follows the Expanded flag;
+                // The header follows the Header flag and the content follows the Expanded flag;
                 // with neither flag set, child size changes do not trigger a new measure.
-                if (Element.Header != null && Element.DynamicSizeMode.HasFlag(DynamicSizeMode.Content))
+                if (Element.Header != null && Element.DynamicSizeMode.HasFlag(DynamicSizeMode.Header))
                 {
                     Element.Header.MeasureInvalidated += Header_MeasureInvalidated;
                 }

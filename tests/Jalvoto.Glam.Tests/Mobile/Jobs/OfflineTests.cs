@@ -91,6 +91,24 @@ public class OfflineTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
         Assert.Empty((await new ApiContactManager().GetList(new() { Nom = "Garnier", PageSize = 10 })).Item2);
     }
 
+    /// <summary>Back on the list, the last search is restored with its phone number and run again.</summary>
+    [Fact]
+    public async Task J10_Recherche_par_telephone_restauree_au_retour_sur_la_liste()
+    {
+        await appli.Demarrer(serveurEnregistre: true);
+        await Connecter();
+        await appli.Ui(() => ApplicationViewModel.Instance.Navigate<LesProprietairesViewModel>(new LesProprietairesViewModel()));
+        var liste = await Ecran<LesProprietairesViewModel>();
+        await appli.Ui(() => { liste.Search.NumeroTelephone = "06 11 22 33 44"; liste.ClickSearchButtonCommand.Execute(null); });
+        await appli.Attendre(() => liste.ListeProprietaires?.Count > 0);
+
+        var retour = new LesProprietairesViewModel();
+        await appli.Ui(() => ApplicationViewModel.Instance.Navigate<LesProprietairesViewModel>(retour));
+        await appli.Attendre(() => Navigation.NavigationViewModel == retour && retour.ListeProprietaires?.Count > 0);
+        Assert.Equal("06 11 22 33 44", retour.Search.NumeroTelephone);
+        Assert.Equal(Bernard, Assert.Single(retour.ListeProprietaires).Id);
+    }
+
     [Fact]
     public async Task J12_Prestataire_recupere_en_mode_mobile_avec_ses_meubles_et_visites()
     {

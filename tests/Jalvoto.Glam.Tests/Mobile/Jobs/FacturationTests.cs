@@ -1,9 +1,11 @@
 using System.Globalization;
+using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Facturation;
+using Jalvoto.Glam.Models.DTO;
 using Jalvoto.Glam.Tests.Mobile.Start;
 
 namespace Jalvoto.Glam.Tests.Mobile.Jobs;
@@ -93,6 +95,26 @@ public class FacturationTests(AppliStart appli) : IClassFixture<AppliStart>, IDi
         await appli.Attendre(() => liste.ListeFactures != avant);
         Assert.DoesNotContain(liste.ListeFactures, f => f.FactNumero == null);
         Assert.Contains(liste.ListeFactures, f => f.FactNumero == "FA-00002");
+    }
+
+    [Fact]
+    public async Task Facturation_FactureRouverteGardeSonAdresseDeFacturation()
+    {
+        CultureInfo.CurrentCulture = Fr;
+        var navigation = await Connecter();
+        // The client of FA-00001 has moved since he was invoiced.
+        var client = await new ApiContactManager().GetContact(new Guid("0d000000-0000-4000-8000-000000000001"));
+        client.ContAdresse1 = "7 rue Neuve";
+        await new ApiContactManager().Enregistrer(client);
+        var id = new Guid("15000000-0000-4000-8000-000000000001");
+        await appli.Ui(() => ApplicationViewModel.Instance.Navigate<FactureViewModel, FactureDTO>(new FactureDTO { FactureID = id }));
+        await appli.Attendre(() => (navigation.NavigationViewModel as FactureViewModel)?.ProprietaireSelectionne != null);
+        var facture = (FactureViewModel)navigation.NavigationViewModel;
+        await appli.Ui(() => facture.EnregistrerCommand.Execute(null));
+        await appli.Attendre(() => navigation.ToastConfiguration?.Message == "Enregistrement effectué");
+
+        Assert.Equal("3 chemin des Prés", facture.FactAdresse1);
+        Assert.Equal("3 chemin des Prés", (await new ApiFacturationManager().Get(id)).FactAdresse1);
     }
 
     [Fact]

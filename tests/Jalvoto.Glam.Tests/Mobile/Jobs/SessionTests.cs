@@ -41,6 +41,8 @@ public class SessionTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     {
         await appli.Demarrer(serveurEnregistre: true);
         await Connecter();
+        // The password was not to be remembered, so the saved settings don't hold it.
+        Assert.Null(ApplicationViewModel.Instance.Settings.UtilMotDePasse);
 
         await appli.Ui(() => Navigation.AideCommand.Execute(null));
         await appli.Attendre(() => Navigation.NavigationViewModel is SupportViewModel);
@@ -66,6 +68,13 @@ public class SessionTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
 
         await appli.Ui(() => Navigation.NaviguerVersHomePage.Execute(null));
         await appli.Attendre(() => Navigation.NavigationViewModel != accueil && (Navigation.NavigationViewModel as AccueilViewModel)?.Memo == "Réunion lundi");
+
+        // A memo typed with Windows line breaks keeps one break per line once saved.
+        var rouvert = (AccueilViewModel)Navigation.NavigationViewModel;
+        await appli.Ui(() => { rouvert.Memo = "Réunion\r\nlundi"; rouvert.MemoEnregistrer.Execute(null); });
+        await appli.Attendre(() => !rouvert.EstModifie);
+        await appli.Ui(() => Navigation.NaviguerVersHomePage.Execute(null));
+        await appli.Attendre(() => Navigation.NavigationViewModel != rouvert && (Navigation.NavigationViewModel as AccueilViewModel)?.Memo == "Réunion\nlundi");
     }
 
     [Fact]

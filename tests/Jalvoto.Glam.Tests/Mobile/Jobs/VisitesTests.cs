@@ -1,3 +1,4 @@
+using Jalvoto.Glam.Mobile.Core.Services.Manager;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation;
@@ -80,6 +81,27 @@ public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
         var rouverte = await Ouvrir(navigation, 3);
         Assert.True(rouverte.GetInfoCritere(equipement.Numero).Resultat);
         Assert.Equal("3", rouverte.QGen_Capacites.ResultatAsString);
+    }
+
+    /// <summary>Seed visit 6 is on the bike grid: without a visit date it is not saved, and the server keeps its date.</summary>
+    [Fact]
+    public async Task J15_UneVisiteVeloSansDateNEstPasEnregistree()
+    {
+        var navigation = await Connecter();
+        var liste = await Rechercher(navigation);
+        await appli.Ui(() => liste.ListeVisites.First(v => v.VisiteId == Visite(6)).NavigateVisiteCommand.Execute(null));
+        await appli.Attendre(() => navigation.NavigationViewModel is ResultatVeloViewModel);
+        var velo = (ResultatVeloViewModel)navigation.NavigationViewModel;
+        Task<bool> enregistrement = null;
+        await appli.Ui(() =>
+        {
+            velo.DateVisite = "";
+            enregistrement = velo.SaveBusiness();
+        });
+        await appli.Attendre(() => enregistrement.IsCompleted);
+
+        Assert.False(enregistrement.Result);
+        Assert.Equal(new DateTime(2026, 12, 15, 9, 0, 0), (await new ApiVisiteManager().GetVisite(Visite(6))).VisiDate);
     }
 
     [Fact]

@@ -75,4 +75,24 @@ public class GrillesTests
 
         Assert.Equal(classe, grille2022 ? moteur2022.CalculerResultat(visite, res) : moteur2011.CalculerResultat(visite, res));
     }
+
+    /// <summary>2011 grid: cleanliness scores are compared again when the category changes; 3.2 reaches the 3 asked up to 3*, not the 3.5 asked at 4*.</summary>
+    [Fact]
+    public void A_cleanliness_score_is_checked_again_when_the_category_changes()
+    {
+        var moteur = new CMoteur();
+        var res = new ResultatDeTest(3, n => moteur._Criteres[n]);
+        foreach (var n in Enumerable.Range(81, 5))
+        {
+            res.SetInfoCritere(n, new InfoCritereDeTest<double>(moteur._Criteres[n]) { Valeur = 3.2 });
+            moteur.NotifierChangementCritere(n, res);
+        }
+        Assert.True(res.GetInfoCritere(81).Resultat);
+
+        res.Categorie = 4;
+        moteur.NotifierChangementCategorie(res);
+
+        Assert.False(res.GetInfoCritere(81).Resultat);
+        Assert.Equal(0, res.GetInfoCritere(81).PointsObtenus);
+    }
 }

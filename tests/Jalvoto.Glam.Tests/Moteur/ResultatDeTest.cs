@@ -45,7 +45,8 @@ public class ResultatDeTest : IResultat
     public double? SurfaceReferencePlus75Pourcent { get; set; }
 
     public IInfoCritere GetInfoCritere(int numeroCritere, string suffix = "")
-        => numeroCritere == 57 ? GetInfoCritere<float>(numeroCritere, suffix) : GetInfoCritere<bool>(numeroCritere, suffix);
+        => string.IsNullOrEmpty(suffix) && Criteres.TryGetValue(numeroCritere, out var critere) ? critere
+        : numeroCritere == 57 ? GetInfoCritere<float>(numeroCritere, suffix) : GetInfoCritere<bool>(numeroCritere, suffix);
 
     public IInfoCritere<TValue> GetInfoCritere<TValue>(int numeroCritere, string suffix = "") where TValue : struct
     {

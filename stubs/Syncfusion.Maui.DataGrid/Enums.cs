@@ -1,5 +1,5 @@
 // Stand-in for the enumerations of Syncfusion.Maui.DataGrid (package not served here): the values the
-// 005 views set in XAML and C#.
+// Jalvoto.Glam.Mobile views set in XAML and C#.
 namespace Syncfusion.Maui.DataGrid;
 
 /// <summary>How columns without a Width are sized.</summary>

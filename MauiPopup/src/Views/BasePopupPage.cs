@@ -6,7 +6,7 @@ namespace MauiPopup.Views;
 
 /// <summary>
 /// The page every popup derives from (missing from the first commit, written from its callers:
-/// PopupAction, PopupManager, FallbackPopupService and 005's LoadingPopup). It is shown over the
+/// PopupAction, PopupManager, FallbackPopupService and Jalvoto.Glam.Mobile's LoadingPopup). It is shown over the
 /// current page; HorizontalOptions and VerticalOptions place its content and ForegroundColor paints
 /// the content's background. PopupManager completes returnResultTask when the popup closes.
 /// </summary>

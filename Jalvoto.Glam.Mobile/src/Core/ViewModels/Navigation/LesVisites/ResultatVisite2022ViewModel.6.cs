@@ -116,7 +116,7 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResul
 }
 
 // This copy of ChapitreViewModel belongs to another version (its grids are not this product's): the
-// copy in 001_JalvotoGlamMobileCore (ViewModels/Navigation/LesVisites/ChapitreViewModel.cs) is built.
+// copy in Jalvoto.Glam.Mobile.Core (ViewModels/Navigation/LesVisites/ChapitreViewModel.cs) is built.
 #if CHAPITRE_AUTRE_VERSION
 /// <summary>
 /// One chapter of a room or section: its title, number and criteria, plus whether every criterion

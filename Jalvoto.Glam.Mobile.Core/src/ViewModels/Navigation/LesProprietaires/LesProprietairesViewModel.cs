@@ -13,9 +13,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 
-using Kmi = Jalvoto.Glam.Models.DTO;
-using KmiC = Jalvoto.Glam.Models.Enums;
-using KmiS = Jalvoto.Glam.Mobile.Core.Services;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
 {

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Kmi = Jalvoto.Glam.Models;
+using Jalvoto.Glam.Models;
 
 namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
 {
@@ -21,9 +21,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
 
         private readonly LesProprietairesDetailViewModel Parent;
       
-        private readonly Kmi.Meuble Meuble;
+        private readonly Meuble Meuble;
 
-        public OngletEtablissementsElementListe(LesProprietairesDetailViewModel parent, IMeubleManager meubleManager, IContactManager contactManager, IVisiteManager visiteManager, Kmi.Meuble meuble)
+        public OngletEtablissementsElementListe(LesProprietairesDetailViewModel parent, IMeubleManager meubleManager, IContactManager contactManager, IVisiteManager visiteManager, Meuble meuble)
         {
             MeubleManager = meubleManager;
             ContactManager = contactManager;
@@ -70,7 +70,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             // busy text is cleared on exit.
             if (MeubleToDup.MeubleID != System.Guid.Empty)
             {
-                var newMeubleItem = JsonConvert.DeserializeObject<Kmi.Meuble>(serializedParent);
+                var newMeubleItem = JsonConvert.DeserializeObject<Meuble>(serializedParent);
                 // Both ids and the number are cleared so the copy is saved as a new rental rather
                 // than overwriting the source.
                 newMeubleItem.MeubleID = System.Guid.Empty;
@@ -91,7 +91,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
 
                 var appVm = ApplicationViewModel.Instance;
                 var _m = await MeubleManager.GetMeuble(_mId);
-                await appVm.Navigate<LesMeubles.LesMeublesDetailViewModel, Kmi.Meuble>(_m);
+                await appVm.Navigate<LesMeubles.LesMeublesDetailViewModel, Meuble>(_m);
             }
             }
             finally
@@ -103,7 +103,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         public IMvxCommand ModifierMeuble => new MvxCommand(async () => await onModifierMeuble());
         private async Task onModifierMeuble()
         {
-            await ApplicationViewModel.Instance.Navigate<LesMeubles.LesMeublesDetailViewModel, Kmi.Meuble>(Meuble);
+            await ApplicationViewModel.Instance.Navigate<LesMeubles.LesMeublesDetailViewModel, Meuble>(Meuble);
         }
 
         public string NomMeuble
@@ -125,7 +125,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
         /// </summary>
         public string Demandeur => InfoDemandeur?.NomComplet;
 
-        public Kmi.Contact InfoDemandeur
+        public Contact InfoDemandeur
         {
             get
             {
@@ -243,10 +243,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesProprietaires
             string message = string.Empty;
             switch (erreur)
             {
-                case Kmi.eErreurSuppression.VisitePresenteMeuble:
+                case eErreurSuppression.VisitePresenteMeuble:
                     message = "il existe des visites extraites pour ce meublé";
                     break;
-                case Kmi.eErreurSuppression.VisiteClotureeMeuble:
+                case eErreurSuppression.VisiteClotureeMeuble:
                     message = "il existe des visites terminées pour ce meublé";
                     break;
             }

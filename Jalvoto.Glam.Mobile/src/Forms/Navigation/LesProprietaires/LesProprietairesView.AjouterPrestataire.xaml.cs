@@ -5,7 +5,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesProprietaires;
 
 public partial class LesProprietairesView : ContentView
 {
-    private sealed partial class ds
+    private sealed partial class AjouterPrestataireTemplate
     {
         internal object LoadDataTemplate()
         {

@@ -4,7 +4,7 @@ using Jalvoto.Glam.Mobile.Forms.Controls;
 
 namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesProprietaires {
     public partial class LesProprietairesView : ContentView {
-        private sealed partial class dt {
+        private sealed partial class ActionsPrestataireTemplate {
             internal object LoadDataTemplate() {
                 Grid gridLaVisiteGeneralites = new Grid() {
                     Margin = new Thickness(0d, 5d, 0d, 0d),

@@ -329,9 +329,9 @@ public partial class LesProprietairesView
         dmcolumn.SetValue(Syncfusion.Maui.DataGrid.DataGridColumn.MappingNameProperty, "Id");
         dmcolumn.SetValue(Syncfusion.Maui.DataGrid.DataGridColumn.WidthProperty, 150.0);
         dmcolumn.SetValue(Syncfusion.Maui.DataGrid.DataGridColumn.AllowSortingProperty, false);
-        var headerTemplate_dataGrid_Columns6 = new DataTemplate(new ds().LoadDataTemplate);
+        var headerTemplate_dataGrid_Columns6 = new DataTemplate(new AjouterPrestataireTemplate().LoadDataTemplate);
         dmcolumn.SetValue(Syncfusion.Maui.DataGrid.DataGridColumn.HeaderTemplateProperty, headerTemplate_dataGrid_Columns6);
-        var __dataTemplate_dataGrid_Columns6 = new DataTemplate(new dt().LoadDataTemplate);
+        var __dataTemplate_dataGrid_Columns6 = new DataTemplate(new ActionsPrestataireTemplate().LoadDataTemplate);
         dmcolumn.SetValue(Syncfusion.Maui.DataGrid.DataGridColumn.CellTemplateProperty, __dataTemplate_dataGrid_Columns6);
         dataGrid.Columns.Add(dmcolumn);
 

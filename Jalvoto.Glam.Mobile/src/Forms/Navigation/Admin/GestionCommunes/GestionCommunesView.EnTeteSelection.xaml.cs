@@ -8,9 +8,9 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.GestionCommunes;
 
 public partial class GestionCommunesView : ContentView
 {
-    private sealed partial class ia
+    private sealed partial class EnTeteSelection
     {
-        internal sealed partial class ib /* DataTemplate */
+        internal sealed partial class CaseACocherTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -74,7 +74,7 @@ public partial class GestionCommunesView : ContentView
             MappingName = "EstSelectionne",
             Width = 60,
             AllowSorting = false,
-            HeaderTemplate = new DataTemplate(new ia.ib().LoadDataTemplate),
+            HeaderTemplate = new DataTemplate(new EnTeteSelection.CaseACocherTemplate().LoadDataTemplate),
             CellTemplate = new DataTemplate(LoadDataTemplate)
         };
         modificationsGrid.Columns.Add(selectionColumn);

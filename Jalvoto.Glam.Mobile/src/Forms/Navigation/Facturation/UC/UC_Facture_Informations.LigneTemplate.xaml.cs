@@ -11,7 +11,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Facturation.UC;
 
 public partial class UC_Facture_Informations : ContentView
 {
-    private sealed partial class fm
+    private sealed partial class LigneFactureTemplate
     {
         /// <summary>
         /// Builds the view for one invoice line. It is called once per item, and the line becomes

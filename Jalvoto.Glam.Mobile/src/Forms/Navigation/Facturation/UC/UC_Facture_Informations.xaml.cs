@@ -286,7 +286,7 @@ public partial class UC_Facture_Informations : ContentView
         // Invoice lines
         var lignesStack = new StackLayout();
         lignesStack.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("LesLignesFactures"));
-        BindableLayout.SetItemTemplate(lignesStack, new DataTemplate(new fm().LoadDataTemplate));
+        BindableLayout.SetItemTemplate(lignesStack, new DataTemplate(new LigneFactureTemplate().LoadDataTemplate));
         form.Children.Add(lignesStack);
 
         // Totals

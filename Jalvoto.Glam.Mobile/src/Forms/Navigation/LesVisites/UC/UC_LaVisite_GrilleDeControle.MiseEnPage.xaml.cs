@@ -131,7 +131,7 @@ public partial class UC_LaVisite_GrilleDeControle : ContentView
 		};
 		numeroColonne.SetBinding(GridBaseTemplateColumn.HeaderClickCommandProperty, new Binding("HeaderNumeroClicCommand"));
 		numeroColonne.SetBinding(GridBaseTemplateColumn.SortDirectionProperty, new Binding("NumeroSortDirection"));
-		numeroColonne.CellTemplate = new DataTemplate(new de().LoadDataTemplate);
+		numeroColonne.CellTemplate = new DataTemplate(new NumeroCritereTemplate().LoadDataTemplate);
 		GrilleControle.Columns.Add(numeroColonne);
 
 		GridBaseTextColumn intituleColonne = new GridBaseTextColumn {

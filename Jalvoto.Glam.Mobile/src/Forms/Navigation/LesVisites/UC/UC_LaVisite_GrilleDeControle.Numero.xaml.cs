@@ -5,7 +5,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC
 {
     public partial class UC_LaVisite_GrilleDeControle : ContentView
     {
-        private sealed partial class de
+        private sealed partial class NumeroCritereTemplate
         {
             /// <summary>
             /// Builds the content for one grid cell each time it is called, so every cell gets its

@@ -4,7 +4,7 @@ using Jalvoto.Glam.Mobile.Forms.Controls;
 
 public partial class UC_LaVisite_GrilleDeControleCHR : ContentView
 {
-    private sealed partial class ce
+    private sealed partial class NumeroCritereTemplate
     {
         /// <summary>
         /// Builds a fresh tile tree on each call, so every generated item gets its own controls.

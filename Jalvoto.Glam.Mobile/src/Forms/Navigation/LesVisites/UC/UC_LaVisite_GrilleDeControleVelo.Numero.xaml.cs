@@ -5,7 +5,7 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.LesVisites.UC;
 
 public partial class UC_LaVisite_GrilleDeControleVelo : ContentView
 {
-    private sealed partial class cn
+    private sealed partial class NumeroCritereTemplate
     {
         /// <summary>
         /// Builds one cell of the criteria grid. Each call returns a new badge inside a centred

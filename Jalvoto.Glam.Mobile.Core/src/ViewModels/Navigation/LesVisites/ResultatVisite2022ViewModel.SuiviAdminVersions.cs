@@ -458,8 +458,6 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             // so all versions point to the same root; a version with no number counts as 1.
             var lastVisite = Versions.First(x => x.VisiVersion.GetValueOrDefault(1) == 1);
             var oVisite = VisiteMoteurFromVisite(_visiteViewModel.Visite);
-            var visiteId = oVisite.VisiteID != Guid.Empty ? oVisite.VisiteID : oVisite.VisiteIDProvisoire;
-            var ElementListeVersionVisite = Versions.FirstOrDefault(x => x.VisiteID == visiteId);
             // The copy gets an empty server id and a fresh provisional id, so saving it creates a
             // new visit instead of overwriting the one it was copied from.
             oVisite.VisiteID = Guid.Empty;

@@ -329,8 +329,6 @@ public partial class ResultatVisite2022ViewModel : BaseViewModel<Visite>, IResul
         // calcule les données de la version
         var versionPrincipale = Versions.First(x => (x.VisiVersion ?? 1) == 1);
         var visiteVersion = VisiteMoteurFromVisite(_visiteViewModel.Visite);
-        var visiteId = visiteVersion.VisiteID != Guid.Empty ? visiteVersion.VisiteID : visiteVersion.VisiteIDProvisoire;
-        var visiteReference = Versions.FirstOrDefault(x => x.VisiteID == visiteId);
 
         // The new version starts without a server id and gets a fresh provisional one, so the save
         // creates a new record instead of overwriting the source.

@@ -36,14 +36,15 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation
         #region Constructeur
         public Navigation()
         {
+            InitializeComponent();
             var childsample = NavigationBar;
 
+            this.ScrollNavBar.Children.Clear();
             var scrollView = new ScrollView()
             {
                 Orientation = ScrollOrientation.Horizontal,
                 Content = childsample
             };
-            InitializeComponent();
             // Raising the header keeps it drawn above the hosted page where the two overlap.
             this.container.RaiseChild(Header);
             MainPageSizeLess1050();

@@ -68,15 +68,15 @@ public partial class Navigation
 
     public Navigation()
     {
-        // Built before InitializeComponent, so NavigationBar is read before the XAML assigns it;
-        // the ScrollView is only added to ScrollNavBar after initialization.
+        InitializeComponent();
+
+        // NavigationBar leaves ScrollNavBar, where the XAML put it, for the horizontal ScrollView.
+        ScrollNavBar.Children.Clear();
         var scrollNav = new ScrollView()
         {
             Orientation = ScrollOrientation.Horizontal,
             Content = NavigationBar
         };
-
-        InitializeComponent();
 
         MainPageSizeLess1050();
 

@@ -3,6 +3,8 @@ using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation;
 using Jalvoto.Glam.Models.DTO.Utilisateur;
 using Jalvoto.Glam.Tests.Mobile.Start;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
 
 namespace Jalvoto.Glam.Tests.Mobile.Jobs;
 
@@ -43,6 +45,12 @@ public class SessionTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
         await Connecter();
         // The password was not to be remembered, so the saved settings don't hold it.
         Assert.Null(ApplicationViewModel.Instance.Settings.UtilMotDePasse);
+        // The menu sits in the header's horizontal scroll view, so it scrolls sideways on a narrow window.
+        await appli.Ui(() =>
+        {
+            var entete = ((Shell)appli.Fenetre.Window.Page).CurrentPage.GetVisualTreeDescendants().OfType<Jalvoto.Glam.Mobile.Forms.Navigation.Navigation>().Single();
+            Assert.IsType<ScrollView>(entete.FindByName<View>("NavigationBar").Parent);
+        });
 
         await appli.Ui(() => Navigation.AideCommand.Execute(null));
         await appli.Attendre(() => Navigation.NavigationViewModel is SupportViewModel);

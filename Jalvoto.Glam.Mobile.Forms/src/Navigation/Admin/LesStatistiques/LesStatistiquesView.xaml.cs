@@ -186,19 +186,20 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesStatistiques
                     // transparent or themed background.
                     GraphCat.BackgroundColor = Color.White;
                 
-                    // The file name uses the current culture's default date format.
-                    GraphCat.SaveAsImage("MeublesClasses_" + DateTime.Now.ToString()); 
+                    // A fixed date format keeps the culture's slashes and colons out of the file
+                    // name.
+                    GraphCat.SaveAsImage("MeublesClasses_" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss")); 
                 }
                 else if (!dataGride.IsVisible && dataGridCA.IsVisible)
                 {
                     GraphCA.BackgroundColor = Color.White;
-                    GraphCA.SaveAsImage("ChiffreAffaire_" + DateTime.Now.ToString());
+                    GraphCA.SaveAsImage("ChiffreAffaire_" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
                 }
                 else
                 {
                     GraphTechnicien.BackgroundColor = Color.White;
                 
-                    GraphTechnicien.SaveAsImage("VisiteTechnitien_" + DateTime.Now.ToString());    
+                    GraphTechnicien.SaveAsImage("VisiteTechnitien_" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));    
                 }
             }
 

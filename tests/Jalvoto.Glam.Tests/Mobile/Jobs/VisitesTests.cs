@@ -7,6 +7,7 @@ using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Models.Extensions;
 using Jalvoto.Glam.Tests.Mobile.Start;
+using MvvmCross.Commands;
 
 namespace Jalvoto.Glam.Tests.Mobile.Jobs;
 
@@ -102,6 +103,31 @@ public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
 
         Assert.False(enregistrement.Result);
         Assert.Equal(new DateTime(2026, 12, 15, 9, 0, 0), (await new ApiVisiteManager().GetVisite(Visite(6))).VisiDate);
+    }
+
+    /// <summary>The technician takes bike visit 6 offline, then declines cancelling it: the visit stays extracted, here and on the server.</summary>
+    [Fact]
+    public async Task J15_UneVisiteVeloResteExtraiteSiLAnnulationEstRefusee()
+    {
+        await appli.Demarrer(serveurEnregistre: true);
+        var navigation = await appli.Connecter("technicien@glam.example", "Visite#2024");
+        var liste = await Rechercher(navigation);
+        await appli.Ui(() => liste.ListeVisites.First(v => v.VisiteId == Visite(6)).RecupererOffline.Execute(null));
+        await appli.Attendre(() => liste.ListeVisites.First(v => v.VisiteId == Visite(6)).EstOfflineActif);
+        await appli.Ui(() => liste.ListeVisites.First(v => v.VisiteId == Visite(6)).NavigateVisiteCommand.Execute(null));
+        await appli.Attendre(() => navigation.NavigationViewModel is ResultatVeloViewModel);
+        var velo = (ResultatVeloViewModel)navigation.NavigationViewModel;
+        Assert.True(velo.AnnulerExtractionActif);
+
+        Task annulation = null;
+        await appli.Ui(() => annulation = ((MvxAsyncCommand<bool>)velo.AnnulerExtraction).ExecuteAsync(false));
+        await appli.Attendre(() => appli.Fenetre.Pending != null);
+        await appli.Ui(() => appli.Fenetre.Pending.Buttons.First(b => b.Label == "Annuler").Answer());
+        await appli.Attendre(() => annulation.IsCompleted);
+
+        Assert.True(velo.EstOffline);
+        Assert.True(velo.AnnulerExtractionActif);
+        Assert.True((await new ApiVisiteManager().GetVisite(Visite(6))).VisiExtraction);
     }
 
     [Fact]

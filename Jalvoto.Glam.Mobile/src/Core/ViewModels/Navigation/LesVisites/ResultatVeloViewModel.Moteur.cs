@@ -197,11 +197,15 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
             {
                 var confirm = await UserDialogsExtensions.ConfirmAsync("Confirmez-vous l'annulation de cette visite ?");
 
-                // Declining skips the server call, but the local flags below are still cleared, so
-                // the screen shows the visit as no longer extracted.
+                // Declining leaves the visit unchanged; the local flags are cleared only after the
+                // server call.
                 if (confirm)
                 {
                     await VisiteManager.CancelExtract(LaVisite);
+                }
+                else
+                {
+                    return;
                 }
 
                 LaVisite.ExisteOffline = false;

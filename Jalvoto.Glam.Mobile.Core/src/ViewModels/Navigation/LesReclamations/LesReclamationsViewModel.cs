@@ -172,9 +172,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
 			}
 		}
 		/// <summary>
-		/// The getter works the value out from ReclType and overwrites the field on each read, so a
-		/// value set here lasts only until the next read, and ReclType does not change. Any type
-		/// other than Client counts as an owner.
+		/// The getter works the value out from ReclType and overwrites the field on each read; the
+		/// setter writes ReclType, so the choice is kept and saved. Any type other than Client
+		/// counts as an owner.
 		/// </summary>
 		public bool IsProp
 		{
@@ -191,6 +191,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
 				if (_IsProp != value)
 				{
 					_IsProp = value;
+					Business.ReclType = value ? eReclamationType.ProprietaireMandataire : eReclamationType.Client;
 					RaisePropertyChanged(() => IsProp);
 				}
 			}
@@ -213,6 +214,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
 				if (_IsClient != value)
 				{
 					_IsClient = value;
+					Business.ReclType = value ? eReclamationType.Client : eReclamationType.ProprietaireMandataire;
 					RaisePropertyChanged(() => IsClient);
 				}
 			}

@@ -40,8 +40,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
         #region PRIVE
 
         /// <summary>
-        /// These fields are overwritten on every getter call, so a value set through the setters
-        /// lasts only until the next read.
+        /// These fields are worked out again from the complaint type on every getter call; the
+        /// setters write the type, so the choice is kept and saved.
         /// </summary>
         bool _IsProp = new bool();
         bool _IsClient = new bool();
@@ -65,11 +65,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
         //Propriétaire ou Client
         public bool IsProp
         {
-            // Derived from the complaint type. The owner/agent type gives false here and true in
+            // Derived from the complaint type. The client type gives false here and true in
             // IsClient. Every other type, including none, gives the reverse.
             get
             {
-                if(Business.ReclType == eReclamationType.ProprietaireMandataire)
+                if(Business.ReclType == eReclamationType.Client)
                 {
                     _IsProp = false;
                 }
@@ -85,6 +85,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
                 if (_IsProp != value)
                 {
                     _IsProp = value;
+                    Business.ReclType = value ? eReclamationType.ProprietaireMandataire : eReclamationType.Client;
                     RaisePropertyChanged(() => IsProp);
                 }
             }
@@ -95,7 +96,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
         {
             get
             {
-                if (Business.ReclType == eReclamationType.ProprietaireMandataire)
+                if (Business.ReclType == eReclamationType.Client)
                 {
                     _IsClient = true;
                 }
@@ -111,6 +112,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesReclamations
                 if (_IsClient != value)
                 {
                     _IsClient = value;
+                    Business.ReclType = value ? eReclamationType.Client : eReclamationType.ProprietaireMandataire;
                     RaisePropertyChanged(() => IsClient);
                 }
             }

@@ -38,8 +38,8 @@ namespace Jalvoto.Glam.Models
         public string UtilMAJUtilisateur { get; set; }
         public Nullable<System.DateTime> UtilDateCreation { get; set; }
         /// <summary>
-        /// Holds the "iterations:salt:hash" string from CryptHelper.Hash. With 1000 iterations that
-        /// string is 74 characters, well within the 500 allowed here.
+        /// Holds the "iterations:salt:hash" string from CryptHelper.Hash. With 100000 iterations that
+        /// string is 76 characters, well within the 500 allowed here.
         /// </summary>
         [StringLength(500)]
         public string UtilMotDePasseCrypte { get; set; }

@@ -60,13 +60,13 @@ namespace Jalvoto.Glam.Models.Helpers
         }
 
         /// <summary>
-        /// The result is "1000:", then 36 base64 characters for the 25-byte salt, ":", then 32
-        /// characters for the 24-byte hash: 74 characters in all.
+        /// The result is "100000:", then 36 base64 characters for the 25-byte salt, ":", then 32
+        /// characters for the 24-byte hash: 76 characters in all.
         /// </summary>
         public static string Hash(string motDePasseEnClair)
         {
             var generateurAlea = new RNGCryptoServiceProvider();
-            var compteurIterations = 1000;
+            var compteurIterations = 100000;
             var sel = new byte[25];
             generateurAlea.GetBytes(sel);
             // Must derive exactly as Verify does; a different constructor or hash algorithm here

@@ -11,10 +11,12 @@ public class ModelsHelpersTests
     {
         var hash = CryptHelper.Hash("Secret#2024");
 
-        Assert.StartsWith("1000:", hash);
+        Assert.StartsWith("100000:", hash);
         Assert.True(CryptHelper.Verify("Secret#2024", hash));
         Assert.False(CryptHelper.Verify("secret#2024", hash));
         Assert.False(CryptHelper.Verify("Secret#2024", "pas-de-separateur"));
+        // A password stored with the earlier count of 1000 still verifies.
+        Assert.True(CryptHelper.Verify("Secret#2024", "1000:V9T8aJnLH9auwYcF/gx1CZx/qY0cD+8ceg==:cYU0nXehoH4y+e5qyd7HorVoUlM4kGww"));
     }
 
     [Theory]

@@ -4,6 +4,7 @@ using Jalvoto.Glam.Models.Extensions;
 using Jalvoto.Glam.Mobile.Core.Models.Exceptions;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using MvvmCross.Logging;
+using Omu.ValueInjecter;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,14 +40,14 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Implementations
             if (store.DirectoryExists(PATH_CORBEILLE))
             {
                 var trash = PATH_CORBEILLE + SEPARATOR;
-                var tables = store.GetDirectoryNames(trash + "*");
+                var tables = store.GetDirectoryNames(trash);
                 foreach (var table in tables)
                 {
-                    var path = trash + table + SEPARATOR;
-                    var filenames = store.GetFileNames(path + "*");
+                    var path = trash + Path.GetFileName(table) + SEPARATOR;
+                    var filenames = store.GetFileNames(path);
                     foreach (var filename in filenames)
                     {
-                        listInfo.Add(GetFileInfo(eTypeFichier.ArticleCollecte, path + filename));
+                        listInfo.Add(GetFileInfo(eTypeFichier.ArticleCollecte, path + Path.GetFileName(filename)));
                     }
                 }
             }
@@ -56,7 +57,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Implementations
         public static List<InfoFichierViewModel> GetLogFiles()
         {
             var listInfo = new List<InfoFichierViewModel>();
-            var filenames = store.GetFileNames("*.log");
+            var filenames = Directory.GetFiles(FileSystem.AppDataDirectory, "*.log");
             foreach (var filename in filenames)
             {
                 listInfo.Add(GetFileInfo(eTypeFichier.ArticleCollecte, filename));
@@ -135,13 +136,13 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Implementations
         }
 
         /// <summary>
-        /// The loaded object is discarded and vmStorage is not filled; only a missing file is
-        /// reported, through the exception.
+        /// The loaded object's properties are copied into vmStorage; a missing file is reported
+        /// through the exception.
         /// </summary>
         public static void Deserialize<T>(Guid id, T vmStorage) where T : class, ISerializableObject, new()
         {
             var nomFichier = GetNomFichier(id, vmStorage, true);
-            Deserialize<T>(nomFichier);
+            vmStorage.InjectFrom(Deserialize<T>(nomFichier));
         }
 
         /// <summary>
@@ -192,7 +193,7 @@ namespace Jalvoto.Glam.Mobile.Core.Services.Implementations
 
         public static void DeleteLogFiles()
         {
-            var filenames = store.GetFileNames("*.log");
+            var filenames = Directory.GetFiles(FileSystem.AppDataDirectory, "*.log");
             foreach (var filename in filenames)
             {
                 store.DeleteFile(filename);

@@ -85,6 +85,9 @@ public class LocalStoreTests
 
         Assert.NotEqual(visite.VisiteIDProvisoire, version.VisiteIDProvisoire);
         Assert.Equal(1, (await visites.GetVisite(visite.VisiteIDProvisoire)).VisiVersion);
+        var relue = new Visite();
+        OfflineSerialization.Deserialize(version.VisiteIDProvisoire, relue);
+        Assert.Equal(2, relue.VisiVersion);
         Assert.Equal([1, 2], (await visites.GetVersions(new Meuble(), visite.VisiteIDProvisoire)).Select(x => x.VisiVersion).Order());
         var lignes = await visites.Rechercher(new CriteresVisite());
         Assert.Equal(2, lignes.Count);
@@ -92,5 +95,9 @@ public class LocalStoreTests
 
         await visites.Supprimer(visite);
         Assert.Empty(await visites.Rechercher(new CriteresVisite()));
+        // Both files are kept in the recycle bin; a log file at the root of the store is listed.
+        Assert.Equal(2, OfflineSerialization.GetFilesInTrash().Count);
+        File.WriteAllText(Path.Combine(Microsoft.Maui.Storage.FileSystem.AppDataDirectory, "glam.log"), "");
+        Assert.Single(OfflineSerialization.GetLogFiles());
     }
 }

@@ -3,6 +3,7 @@ using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Models.Extensions;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Microsoft.Maui.Storage;
+using Omu.ValueInjecter;
 
 namespace Jalvoto.Glam.Mobile.Core.Services.Implementations;
 
@@ -103,17 +104,17 @@ public static class OfflineSerialization
     List<InfoFichierViewModel> trash = new List<InfoFichierViewModel>();
     if (store.DirectoryExists(PATH_CORBEILLE))
     {
-      // GetDirectories returns full paths, so dir and filename already hold absolute paths; once
-      // combined they stay absolute.
+      // GetDirectories and GetFiles list a folder and return full paths, so only the name of
+      // each dir and filename is joined to the relative path.
       string baseDir = $@"{PATH_CORBEILLE}/";
 
-      string[] dirs = store.GetDirectoryNames($@"{baseDir}*");
+      string[] dirs = store.GetDirectoryNames(baseDir);
       foreach (string dir in dirs)
       {
-        string path = $@"{baseDir}{dir}/";
-        foreach (string filename in store.GetFileNames($@"{path}*"))
+        string path = $@"{baseDir}{Path.GetFileName(dir)}/";
+        foreach (string filename in store.GetFileNames(path))
         {
-          trash.Add(GetFileInfo(eTypeFichier.Aucun, $@"{path}{filename}"));
+          trash.Add(GetFileInfo(eTypeFichier.Aucun, $@"{path}{Path.GetFileName(filename)}"));
         }
       }
     }
@@ -129,7 +130,7 @@ public static class OfflineSerialization
     // Récupération des fichiers de logs.
     List<InfoFichierViewModel> trash = new List<InfoFichierViewModel>();
 
-    foreach (string filename in store.GetFileNames("*.log"))
+    foreach (string filename in Directory.GetFiles(FileSystem.AppDataDirectory, "*.log"))
     {
       trash.Add(GetFileInfo(eTypeFichier.Log, filename));
     }
@@ -243,9 +244,8 @@ public static class OfflineSerialization
   /// <param name="vmStorage"></param>
   public static void Deserialize<T>(Guid id, T vmStorage) where T : class, ISerializableObject, new()
   {
-    // The loaded object is returned by the overload but discarded here; vmStorage is not filled
-    // in.
-    Deserialize<T>(GetNomFichier(id, vmStorage, true));
+    // The loaded object's properties are copied into vmStorage, which the caller keeps.
+    vmStorage.InjectFrom(Deserialize<T>(GetNomFichier(id, vmStorage, true)));
   }
 
   /// <summary>
@@ -323,7 +323,7 @@ public static class OfflineSerialization
   /// </summary>
   public static void DeleteLogFiles()
   {
-    foreach (string filename in store.GetFileNames("*.log"))
+    foreach (string filename in Directory.GetFiles(FileSystem.AppDataDirectory, "*.log"))
     {
       store.DeleteFile(filename);
     }

@@ -23,10 +23,6 @@ namespace Jalvoto.Glam.Models
         /// </summary>
         public int? AccesTypeID { get; set; }
 
-        /// <summary>
-        /// The foreign-key attribute names a navigation property "Thesaurus" that this class does
-        /// not declare.
-        /// </summary>
         [ForeignKey("Thesaurus")]
         public int? ThesaurusID { get; set; }
 
@@ -44,5 +40,6 @@ namespace Jalvoto.Glam.Models
         public DateTime? AcceDateCreation { get; set; }
 
         public virtual Meuble? Meuble { get; set; }
+        public virtual Thesaurus? Thesaurus { get; set; }
     }
 }

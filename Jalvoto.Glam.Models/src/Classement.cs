@@ -25,10 +25,12 @@ namespace Jalvoto.Glam.Models
         public string ClassValeur { get; set; }
 
         /// <summary>
-        /// The attribute names a "Thesaurus" navigation that this class does not declare.
+        /// Thesaurus is tied to ThesaurusID through the attribute, which names the navigation below.
         /// </summary>
         [ForeignKey("Thesaurus")]
         public int? ThesaurusID { get; set; }
+
+        public Thesaurus Thesaurus { get; set; }
 
         public DateTime? ClassDate { get; set; }
 

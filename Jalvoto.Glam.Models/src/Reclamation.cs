@@ -62,5 +62,6 @@ namespace Jalvoto.Glam.Models
         [StringLength(50)]
         public string ReclMAJUtilisateur { get; set; }
         public virtual Contact Client { get; set; }
+        public virtual Meuble Meuble { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using Jalvoto.Glam.Mobile.Core.Services.Implementations;
 using Jalvoto.Glam.Mobile.Core.ViewModels;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Base;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation;
@@ -6,6 +7,7 @@ using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesCommunes;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifaires;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits;
 using Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduitsBoutique;
+using Jalvoto.Glam.Models;
 using Jalvoto.Glam.Models.Enums;
 using Jalvoto.Glam.Tests.Mobile.Start;
 using MauiHost;
@@ -156,8 +158,20 @@ public class Admin2Tests(AppliStart appli) : IClassFixture<AppliStart>, IDisposa
         await appli.Attendre(() => fiche.ListeProduits != null);
         await appli.Ui(() => { fiche.Libelle = "Tarif test"; fiche.AjouterLigneGrilleTarifaireCommand.Execute(null); });
         await appli.Attendre(() => fiche.ListeLigneGrilleTarifaire.Count == 1);
+        // The line's id as it stands when each toast shows: the toast comes once the lines are saved.
+        var lignesAuToast = new List<LigneGrilleTarifaire>();
+        Navigation.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(Navigation.ToastConfiguration)) lignesAuToast.Add(fiche.ListeLigneGrilleTarifaire.FirstOrDefault()?.LigneGrilleTarifaire); };
         await appli.Ui(() => { fiche.ListeLigneGrilleTarifaire[0].ProduitSelectionne = fiche.ListeProduits[0]; fiche.EnregistrerCommand.Execute(null); });
         await appli.Attendre(() => fiche.ListeLigneGrilleTarifaire[0].LigneGrilleTarifaire.LigneGrilleTarifaireID != Guid.Empty);
+        await appli.Attendre(() => lignesAuToast.Count == 1);
+        Assert.NotEqual(Guid.Empty, lignesAuToast[0].LigneGrilleTarifaireID);
+
+        // The line just created is removed and the grid saved again: the server no longer has it.
+        await appli.Ui(() => fiche.ListeLigneGrilleTarifaire[0].SupprimerLigneGrilleTarifaireCommand.Execute(null));
+        await appli.Attendre(() => fiche.ListeLigneGrilleTarifaire.Count == 0);
+        await appli.Ui(() => fiche.EnregistrerCommand.Execute(null));
+        await appli.Attendre(() => lignesAuToast.Count == 2);
+        Assert.Empty(await new ApiServiceImpl<LigneGrilleTarifaire>().ApiGetList($"/api/LigneGrilleTarifaire?$filter=GrilleTarifaireID eq {lignesAuToast[0].GrilleTarifaireID}"));
 
         await appli.Ui(() => ApplicationViewModel.Instance.NavigateBack());
         await appli.Attendre(() => vm.ListeGrillesTarifaires.Count == 2);

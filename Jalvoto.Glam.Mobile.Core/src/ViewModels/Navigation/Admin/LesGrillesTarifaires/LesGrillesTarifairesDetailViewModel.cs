@@ -107,32 +107,31 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
         }
 
         /// <summary>
-        /// Runs three passes, delete, update, then create; each lambda is async void, so the calls
-        /// are started but not awaited and may finish after this method returns, with failures not
-        /// reaching the caller.
+        /// Runs three passes, delete, update, then create; each pass waits for its calls, so the
+        /// lines are saved when this task ends and a failure reaches the caller.
         /// </summary>
-        public void SaveLignesGrilleTarifaire()
+        public async Task SaveLignesGrilleTarifaire()
         {
             // Supprimer les relations supprimées :
             List<LigneGrilleTarifaire> listLigneGilleTarifaireRestantes = ListeLigneGrilleTarifaire.Select(x => x.LigneGrilleTarifaire).ToList();
             // Any original line missing from the current list by reference is deleted on the
             // server.
-            ListeLigneGrilleTarifaireOriginale.Where(x => !listLigneGilleTarifaireRestantes.Contains(x)).ToList().ForEach(async x => await new ApiServiceImpl<LigneGrilleTarifaire>().ApiDelete(x.LigneGrilleTarifaireID.ToString()));
+            await Task.WhenAll(ListeLigneGrilleTarifaireOriginale.Where(x => !listLigneGilleTarifaireRestantes.Contains(x)).Select(x => new ApiServiceImpl<LigneGrilleTarifaire>().ApiDelete(x.LigneGrilleTarifaireID.ToString())));
 
             // Mettre à jour les relations existantes modifiées :
-            ListeLigneGrilleTarifaire.Where(x => x.HasChanged && x.LigneGrilleTarifaire.LigneGrilleTarifaireID != Guid.Empty)
-                .ForEach(async x =>
+            await Task.WhenAll(ListeLigneGrilleTarifaire.Where(x => x.HasChanged && x.LigneGrilleTarifaire.LigneGrilleTarifaireID != Guid.Empty)
+                .Select(async x =>
                 {
                     x.LigneGrilleTarifaire.LignDateMAJ = DateTime.Now;
                     x.LigneGrilleTarifaire.LignMAJUtilisateur = "utilisateur";
                     await new ApiServiceImpl<LigneGrilleTarifaire>().ApiUpdate(x.LigneGrilleTarifaire);
                     x.HasChanged = false;
-                });
+                }));
 
             // On ajoute les nouvelles lignes de grille tarifaire
-            ListeLigneGrilleTarifaire.Where(x => x.LigneGrilleTarifaire.LigneGrilleTarifaireID == Guid.Empty)
+            await Task.WhenAll(ListeLigneGrilleTarifaire.Where(x => x.LigneGrilleTarifaire.LigneGrilleTarifaireID == Guid.Empty)
                 .Where(x => x.ProduitSelectionne !=  null)
-                .ForEach(async x =>
+                .Select(async x =>
             {
                 x.LigneGrilleTarifaire.GrilleTarifaireID = Business.GrilleTarifaireID;
                 x.LigneGrilleTarifaire.LignDateCreation = DateTime.Now;
@@ -144,7 +143,10 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
                 // updates it instead of creating it again.
                 x.LigneGrilleTarifaire = ligneGrilleTarifaire;
                 x.HasChanged = false;
-            });
+            }));
+
+            // Les lignes enregistrées deviennent les lignes d'origine de la prochaine sauvegarde
+            ListeLigneGrilleTarifaireOriginale = ListeLigneGrilleTarifaire.Select(x => x.LigneGrilleTarifaire).Where(x => x.LigneGrilleTarifaireID != Guid.Empty).ToList();
         }
 
         /// <summary>
@@ -300,8 +302,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
         public IMvxCommand EnregistrerCommand => new MvxCommand(ClickSaveButton);
 
         /// <summary>
-        /// The grid is awaited, but the line saves start without waiting, so the toast can appear
-        /// before they finish.
+        /// The grid, then its lines, are awaited before the toast; a failed call shows an error
+        /// toast instead.
         /// </summary>
         async void ClickSaveButton()
         {
@@ -309,7 +311,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesGrillesTarifai
             try
             {
                 await SaveGrillesTarifaire();
-                SaveLignesGrilleTarifaire();
+                await SaveLignesGrilleTarifaire();
+            }
+            catch (Exception)
+            {
+                UserDialogsExtensions.Toast("Erreur lors de l'enregistrement", UserDialogsExtensions.eToastType.Error);
+                return;
             }
             finally
             {

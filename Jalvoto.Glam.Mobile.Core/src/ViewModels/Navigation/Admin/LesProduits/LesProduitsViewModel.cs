@@ -199,12 +199,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesProduits
         }
 
         /// <summary>
-        /// Refreshing reruns the whole initialisation, so product types are fetched again and both
-        /// groups are put back to Tous after the reload.
+        /// Refreshing fetches the product types and the products again with the filters currently
+        /// chosen, which are kept.
         /// </summary>
         public override async Task RefreshData()
         {
-            await Initialize();
+            await LoadTypeProduits();
+            await LoadProduits();
         }
 
         /// <summary>

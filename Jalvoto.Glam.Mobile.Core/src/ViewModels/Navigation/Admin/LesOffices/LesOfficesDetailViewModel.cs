@@ -94,12 +94,12 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
             }
             else
             {
-                // A session without an organisation gives Guid.Empty here, and FirstOrDefault then
-                // returns null, so reading OrgaNom throws when no organisation matches.
+                // A session without an organisation gives Guid.Empty here; when no organisation
+                // matches, the entry has no label.
                 var organId = ApplicationViewModel.Instance.Session.OrganismeID.GetValueOrDefault();
                 listeFinale.Add(new ElementListeOrganisme()
                 {
-                    Libelle = listeOrganisme.Where(x => x.OrganismeID == organId).FirstOrDefault().OrgaNom,
+                    Libelle = listeOrganisme.Where(x => x.OrganismeID == organId).FirstOrDefault()?.OrgaNom,
                     OrganismeId = organId
                 });
             }
@@ -655,14 +655,24 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
         }
 
         /// <summary>
-        /// async void: if SaveOffice throws, EndingLoading is skipped and the loading dialog stays
-        /// shown.
+        /// async void: a failure of SaveOffice is shown as an error toast, and the loading dialog
+        /// is closed either way.
         /// </summary>
         private async void onEnregistrerCommand()
         {
             UserDialogsExtensions.ShowLoading("Enregistrement ...");
-            await SaveOffice();
-            await UserDialogsExtensions.EndingLoading();
+            try
+            {
+                await SaveOffice();
+            }
+            catch (Exception)
+            {
+                UserDialogsExtensions.Toast("Erreur lors de l'enregistrement", UserDialogsExtensions.eToastType.Error);
+            }
+            finally
+            {
+                await UserDialogsExtensions.EndingLoading();
+            }
         }
 
         public IMvxCommand SelectInformationsCommand

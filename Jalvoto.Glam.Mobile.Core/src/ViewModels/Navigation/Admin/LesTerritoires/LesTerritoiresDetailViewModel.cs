@@ -69,7 +69,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesTerritoires
                 Guid idOrgaCurrent = ApplicationViewModel.Instance.Session.OrganismeID.GetValueOrDefault();
                 organisme.Add(new LesUtilisateursDetailViewModel.ElementListeOrganisme()
                 {
-                    Libelle = ListeTOTALEOrga.FirstOrDefault(x => x.OrganismeID == idOrgaCurrent).OrgaNom,
+                    Libelle = ListeTOTALEOrga.FirstOrDefault(x => x.OrganismeID == idOrgaCurrent)?.OrgaNom,
                     OrganismeId = idOrgaCurrent
                 });
             }

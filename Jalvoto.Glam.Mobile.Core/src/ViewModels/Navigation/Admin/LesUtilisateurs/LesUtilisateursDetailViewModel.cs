@@ -90,8 +90,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
             {
                 Guid currentOrganismeId = ApplicationViewModel.Instance.Session.OrganismeID.GetValueOrDefault();
                 // FirstOrDefault returns null if the session organisation is not in the server
-                // list, and reading OrgaNom then throws.
-                liste.Add(new ElementListeOrganisme() { Libelle = organismes.FirstOrDefault(x => x.OrganismeID == currentOrganismeId).OrgaNom, OrganismeId = currentOrganismeId });
+                // list; the entry then has no label.
+                liste.Add(new ElementListeOrganisme() { Libelle = organismes.FirstOrDefault(x => x.OrganismeID == currentOrganismeId)?.OrgaNom, OrganismeId = currentOrganismeId });
             }
             // Setting the list also raises OrganismeSelectionne so the picker shows the user's
             // current organisation.

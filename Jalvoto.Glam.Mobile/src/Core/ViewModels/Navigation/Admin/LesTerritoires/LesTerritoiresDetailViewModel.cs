@@ -56,9 +56,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesTerritoires
             {
                 var currentOrganismeId = ApplicationViewModel.Instance.Session.OrganismeID.GetValueOrDefault();
                 // If the session organisation is missing from the API result, orga is null and the
-                // next line throws.
+                // entry has no label.
                 var orga = res.FirstOrDefault(x => x.OrganismeID == currentOrganismeId);
-                list.Add(new ElementListeOrganisme() { Libelle = orga.OrgaNom, OrganismeId = currentOrganismeId });
+                list.Add(new ElementListeOrganisme() { Libelle = orga?.OrgaNom, OrganismeId = currentOrganismeId });
             }
             ListeOrganisme = list;
 

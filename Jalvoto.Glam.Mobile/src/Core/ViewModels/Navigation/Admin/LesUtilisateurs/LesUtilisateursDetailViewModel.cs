@@ -80,11 +80,11 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesUtilisateurs
             else
             {
                 // With no organisation in the session this looks up Guid.Empty, and FirstOrDefault
-                // returns null if no organisation matches, so reading OrgaNom would throw.
+                // returns null if no organisation matches; the entry then has no label.
                 var currentOrganismeId = ApplicationViewModel.Instance.Session.OrganismeID ?? Guid.Empty;
                 _liste.Add(new ElementListeOrganisme()
                 {
-                    Libelle = organismes.FirstOrDefault(x => x.OrganismeID == currentOrganismeId).OrgaNom
+                    Libelle = organismes.FirstOrDefault(x => x.OrganismeID == currentOrganismeId)?.OrgaNom
                     ,
                     OrganismeId = currentOrganismeId
                 });

@@ -655,24 +655,13 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.Admin.LesOffices
         }
 
         /// <summary>
-        /// async void: a failure of SaveOffice is shown as an error toast, and the loading dialog
-        /// is closed either way.
+        /// async void: SafeExecuteAsync reports a failure of SaveOffice and closes the loading
+        /// dialog either way.
         /// </summary>
         private async void onEnregistrerCommand()
         {
             UserDialogsExtensions.ShowLoading("Enregistrement ...");
-            try
-            {
-                await SaveOffice();
-            }
-            catch (Exception)
-            {
-                UserDialogsExtensions.Toast("Erreur lors de l'enregistrement", UserDialogsExtensions.eToastType.Error);
-            }
-            finally
-            {
-                await UserDialogsExtensions.EndingLoading();
-            }
+            await SafeExecuteAsync(SaveOffice);
         }
 
         public IMvxCommand SelectInformationsCommand

@@ -207,10 +207,10 @@ namespace Jalvoto.Glam.Mobile.Forms.Navigation.Admin.LesRapports.UC
             lastCriteriaRow.Add(reponseField);
 
             var extraitOptions = new StackLayout { Orientation = StackOrientation.Horizontal };
-            extraitOptions.SetValue(RadioButtonGroup.GroupNameProperty, "SectionReponse");
-            extraitOptions.Add(CreateRadioButton("Toutes", "ReponseProprietaireTous", 75));
-            extraitOptions.Add(CreateRadioButton("Oui", "ReponseProprietaireOui"));
-            extraitOptions.Add(CreateRadioButton("Non", "ReponseProprietaireNon"));
+            extraitOptions.SetValue(RadioButtonGroup.GroupNameProperty, "SectionExtrait");
+            extraitOptions.Add(CreateRadioButton("Toutes", "ExtraitTous", 75));
+            extraitOptions.Add(CreateRadioButton("Oui", "ExtraitOui"));
+            extraitOptions.Add(CreateRadioButton("Non", "ExtraitNon"));
             var extraitField = new StackLayout();
             extraitField.Add(new Label { Text = "Extrait" });
             extraitField.Add(extraitOptions);

@@ -98,6 +98,31 @@ public class MeublesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     }
 
     [Fact]
+    public async Task Fiche_LaCommuneChoisieSousUnAutreCodePostalEnregistreCeCodePostal()
+    {
+        var fiche = await Ouvrir(await Rechercher(), "Appartement Le Pâquier");
+        await appli.Ui(() => fiche.StringRechercheCommune = "7437");
+        await appli.Ui(() => { fiche.CommuneSelectionnee = fiche.ListeCommuneFiltrees.Single(); fiche.EnregistrerCommand.Execute(null); });
+        await appli.Attendre(() => !fiche.IsMajEnCours);
+        var enregistre = await new ApiMeubleManager().GetMeuble(Guid.Parse("0e000000-0000-4000-8000-000000000002"));
+        Assert.Equal(("74010", "74370"), (enregistre.CommuneID, enregistre.MeubCodePostal));
+    }
+
+    [Fact]
+    public async Task Retour_EnregistrementAccepteMaisRefuseResteSurLaFiche()
+    {
+        var fiche = await Ouvrir(await Rechercher(), "Chalet Les Gentianes");
+        // Agent as requester, but the chalet has no agent: the required-field checks fail.
+        await appli.Ui(() => fiche.IsMandataireChecked = true);
+        Task retour = null;
+        await appli.Ui(() => retour = ApplicationViewModel.Instance.NavigateBack());
+        await Repondre("Enregistrer");
+        await retour;
+        Assert.Equal("Tous les champs obligatoires ne sont pas renseignés", Navigation.ToastConfiguration?.Message);
+        Assert.Same(fiche, Navigation.NavigationViewModel);
+    }
+
+    [Fact]
     public async Task Suppression_RefuseeAvecVisitesTermineesSinonFaite()
     {
         var liste = await Rechercher();

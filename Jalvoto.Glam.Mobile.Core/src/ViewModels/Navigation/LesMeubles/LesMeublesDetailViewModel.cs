@@ -546,7 +546,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
                 {
                     _CommuneSelectionnee = value;
                     // A null selection leaves the rental's commune and postal code unchanged.
-                    if (value != null && Business.CommuneID != value.CommuneID)
+                    if (value != null && (Business.CommuneID != value.CommuneID || Business.MeubCodePostal != value.CodePostalID))
                     {
                         Business.CommuneID = value.CommuneID;
                         Business.MeubCodePostal = value.CodePostalID;
@@ -1365,10 +1365,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             RaisePropertyChangedWithTrace(() => AnnulerExtractionActif);
         }
 
-        public override Task<bool> SaveBusiness()
+        public override async Task<bool> SaveBusiness()
         {
-            Enregistrer();
-            return base.SaveBusiness();
+            return await Enregistrer() && await base.SaveBusiness();
         }
 
         public string DerniereMaj

@@ -130,6 +130,21 @@ public class VisitesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
         Assert.True((await new ApiVisiteManager().GetVisite(Visite(6))).VisiExtraction);
     }
 
+    /// <summary>The owner of the meublé of bike visit 6 becomes a company known only by its trade name: the visit shows that name.</summary>
+    [Fact]
+    public async Task J15_UneVisiteVeloNommeLeProprietaireParSaRaisonSociale()
+    {
+        var navigation = await Connecter();
+        var proprietaire = await new ApiContactManager().GetContact(new Guid("0d000000-0000-4000-8000-000000000002"));
+        proprietaire.ContRaisonSociale = "SCI Le Pâquier";
+        proprietaire.ContNom = proprietaire.ContPrenom = null;
+        await new ApiContactManager().Enregistrer(proprietaire);
+        var liste = await Rechercher(navigation);
+        await appli.Ui(() => liste.ListeVisites.First(v => v.VisiteId == Visite(6)).NavigateVisiteCommand.Execute(null));
+        await appli.Attendre(() => navigation.NavigationViewModel is ResultatVeloViewModel);
+        Assert.Equal("SCI Le Pâquier", ((ResultatVeloViewModel)navigation.NavigationViewModel).NomProprietaire);
+    }
+
     [Fact]
     public async Task J15_LeSejourAvecCouchageEstLaPieceAvecLits()
     {

@@ -602,9 +602,9 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
                 // trimmed only at the ends.
                 if (Meuble.Proprietaire == null)
                 {
-                    return (Meuble.Mandataire?.ContRaisonSociale + " " + Meuble.Mandataire?.ContNom.ToUpper() + " " + Meuble.Mandataire?.ContPrenom).Trim();
+                    return (Meuble.Mandataire?.ContRaisonSociale + " " + Meuble.Mandataire?.ContNom?.ToUpper() + " " + Meuble.Mandataire?.ContPrenom).Trim();
                 }
-                return (Meuble.Proprietaire?.ContRaisonSociale + " " + Meuble.Proprietaire?.ContNom.ToUpper() + " " + Meuble.Proprietaire?.ContPrenom).Trim();
+                return (Meuble.Proprietaire?.ContRaisonSociale + " " + Meuble.Proprietaire?.ContNom?.ToUpper() + " " + Meuble.Proprietaire?.ContPrenom).Trim();
             }
         }
 

@@ -3101,7 +3101,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
         {
             // Uses the owner when there is one, otherwise the agent. Empty parts are trimmed off
             // the ends.
-            get => Meuble.Proprietaire == null ? (Meuble.Mandataire?.ContRaisonSociale + " " + Meuble.Mandataire?.ContNom.ToUpper() + " " + Meuble.Mandataire?.ContPrenom).Trim() : (Meuble.Proprietaire?.ContRaisonSociale + " " + Meuble.Proprietaire?.ContNom.ToUpper() + " " + Meuble.Proprietaire?.ContPrenom).Trim();
+            get => Meuble.Proprietaire == null ? (Meuble.Mandataire?.ContRaisonSociale + " " + Meuble.Mandataire?.ContNom?.ToUpper() + " " + Meuble.Mandataire?.ContPrenom).Trim() : (Meuble.Proprietaire?.ContRaisonSociale + " " + Meuble.Proprietaire?.ContNom?.ToUpper() + " " + Meuble.Proprietaire?.ContPrenom).Trim();
         }
         public string Adresse
         {

@@ -246,8 +246,8 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesVisites
 
                 // Owner first, mandated agent otherwise. Trim removes the spaces left by blank
                 // parts.
-                return Meuble?.Proprietaire != null ? $"{Meuble.Proprietaire?.ContRaisonSociale} {Meuble.Proprietaire?.ContNom.ToUpper()} {Meuble.Proprietaire?.ContPrenom}".Trim() :
-                    $"{Meuble.Mandataire?.ContRaisonSociale} {Meuble.Mandataire?.ContNom.ToUpper()} {Meuble.Mandataire?.ContPrenom}".Trim();
+                return Meuble?.Proprietaire != null ? $"{Meuble.Proprietaire?.ContRaisonSociale} {Meuble.Proprietaire?.ContNom?.ToUpper()} {Meuble.Proprietaire?.ContPrenom}".Trim() :
+                    $"{Meuble?.Mandataire?.ContRaisonSociale} {Meuble?.Mandataire?.ContNom?.ToUpper()} {Meuble?.Mandataire?.ContPrenom}".Trim();
             }
         }
         public string Adresse

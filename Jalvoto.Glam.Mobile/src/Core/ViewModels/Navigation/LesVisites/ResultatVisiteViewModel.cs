@@ -3515,7 +3515,7 @@ public class ResultatVisiteViewModel : Base.BaseViewModel<Visite>, IResultat, IN
     /// The owner is shown when present, otherwise the representative. Empty parts leave spaces that
     /// Trim removes only at the ends.
     /// </summary>
-    public string NomProprietaire => ( Meuble.Proprietaire == null ? $"{Meuble.Mandataire?.ContRaisonSociale} {Meuble.Mandataire?.ContNom.ToUpper()} {Meuble.Mandataire?.ContPrenom}" : $"{Meuble.Proprietaire?.ContRaisonSociale} {Meuble.Proprietaire?.ContNom.ToUpper()} {Meuble.Proprietaire?.ContPrenom}").Trim();
+    public string NomProprietaire => ( Meuble.Proprietaire == null ? $"{Meuble.Mandataire?.ContRaisonSociale} {Meuble.Mandataire?.ContNom?.ToUpper()} {Meuble.Mandataire?.ContPrenom}" : $"{Meuble.Proprietaire?.ContRaisonSociale} {Meuble.Proprietaire?.ContNom?.ToUpper()} {Meuble.Proprietaire?.ContPrenom}").Trim();
 
     public string Adresse => $"{Meuble?.MeubAdresse1} {Meuble?.MeubAdresse2} - {Meuble?.MeubCodePostal} {Meuble?.Commune?.CommNom}";
 

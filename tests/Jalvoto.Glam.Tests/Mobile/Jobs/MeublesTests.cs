@@ -109,6 +109,15 @@ public class MeublesTests(AppliStart appli) : IClassFixture<AppliStart>, IDispos
     }
 
     [Fact]
+    public async Task Fiche_LaRechercheDuProprietaireAccepteUnContactSansNom()
+    {
+        var fiche = await Ouvrir(await Rechercher(), "Chalet Les Gentianes");
+        var societe = await new ApiContactManager().Enregistrer(new Jalvoto.Glam.Models.Contact { ContType = eTypeContact.Proprietaire, ContRaisonSociale = "SCI Les Gentianes" });
+        await appli.Ui(() => fiche.StringRechercheProprietaire = "sci");
+        await appli.Attendre(() => fiche.ListeProprietaires?.Any(p => p.ContID == societe.ContactID) == true);
+    }
+
+    [Fact]
     public async Task Retour_EnregistrementAccepteMaisRefuseResteSurLaFiche()
     {
         var fiche = await Ouvrir(await Rechercher(), "Chalet Les Gentianes");

@@ -423,7 +423,7 @@ namespace Jalvoto.Glam.Mobile.Core.ViewModels.Navigation.LesMeubles
             resul.Item2.OrderBy(x => x.ContNom).ToList().ForEach(x => listProprietaires.Add(new ElementListeProprietaires()
             {
                 ContID = x.ContactID,
-                Libelle = x.ContNom.ToUpper() + " " + x.ContPrenom + " - " + x.ContCommNom
+                Libelle = x.ContNom?.ToUpper() + " " + x.ContPrenom + " - " + x.ContCommNom
             }));
             ListeProprietaires = listProprietaires;
         }
